@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class PlayOnClick : MonoBehaviour
+{
+    void OnClick() 
+    {
+        AudioPlayback.PlaySoundEffect(LookAndFeelController.UITapSound);
+    }
+}

@@ -1,0 +1,31 @@
+#pragma warning disable 1591
+
+/// <summary>
+/// Search table for keys starting with 's', in the same row shape as all_61.
+/// </summary>
+[System.Serializable]
+public class all_73 : UnityEngine.MonoBehaviour
+{
+    /// <summary>
+    /// Rows are ordered by the full lowercase key, not grouped by purpose. That puts "sendhit"
+    /// between "sendexceptionhit" and "senditemhit" instead of first among the send methods. It
+    /// also puts "setstringescaping" after every "send" key, because 't' follows 'n' at the third
+    /// letter. A new row must be inserted at its sorted place.
+    /// </summary>
+    public object[][] searchData=new object[][]
+{
+  new object[] { "sendappscreenhit", new object[] { "sendAppScreenHit", new object[] { "../class_google_universal_analytics.html#a26b589eced70037e4715b352cc12011e", 1, "GoogleUniversalAnalytics" } } },
+  new object[] { "sendbrowsertiminghit", new object[] { "sendBrowserTimingHit", new object[] { "../class_google_universal_analytics.html#a8f43a9229cc93a1be4fb2386af2b2d36", 1, "GoogleUniversalAnalytics" } } },
+  new object[] { "sendeventhit", new object[] { "sendEventHit", new object[] { "../class_google_universal_analytics.html#a73e58349df8362383113d97f6772045d", 1, "GoogleUniversalAnalytics" } } },
+  new object[] { "sendexceptionhit", new object[] { "sendExceptionHit", new object[] { "../class_google_universal_analytics.html#ad93b317055af9be8f247c27229c04443", 1, "GoogleUniversalAnalytics" } } },
+  new object[] { "sendhit", new object[] { "sendHit", new object[] { "../class_google_universal_analytics.html#accdfb003cc3d20bc46bda6be0fcc3e24", 1, "GoogleUniversalAnalytics" } } },
+  new object[] { "senditemhit", new object[] { "sendItemHit", new object[] { "../class_google_universal_analytics.html#a62c015473efa7b69b16c9dc50409fd0e", 1, "GoogleUniversalAnalytics" } } },
+  new object[] { "sendpageviewhit", new object[] { "sendPageViewHit", new object[] { "../class_google_universal_analytics.html#aa3284016061df696ceabf7e9d3c3d131", 1, "GoogleUniversalAnalytics" } } },
+  new object[] { "sendsocialhit", new object[] { "sendSocialHit", new object[] { "../class_google_universal_analytics.html#a0c8d9ff1d2c1733e85a3a61321a23023", 1, "GoogleUniversalAnalytics" } } },
+  new object[] { "sendtransactionhit", new object[] { "sendTransactionHit", new object[] { "../class_google_universal_analytics.html#a7a641cf2473a2fdc8a8c5d7587c6b612", 1, "GoogleUniversalAnalytics" } } },
+  new object[] { "sendusertiminghit", new object[] { "sendUserTimingHit", new object[] { "../class_google_universal_analytics.html#a2c68e830197ff8bf01f5ac2471027ddc", 1, "GoogleUniversalAnalytics" } } },
+  new object[] { "setstringescaping", new object[] { "setStringEscaping", new object[] { "../class_google_universal_analytics.html#a592fc0da4ee9f13cd15229a034788f53", 1, "GoogleUniversalAnalytics" } } }
+};
+}
+
+#pragma warning restore 1591
