@@ -2,6 +2,8 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System;
+using Random = UnityEngine.Random;
 using Vectrosity;
 
 public class Base : MonoBehaviour, System.IComparable<Base>  {

@@ -45,7 +45,7 @@ public class CannonBullet : MonoBehaviour
             }
             else
             {
-                if (baseIterator.Team == Team || baseIterator.currentBaseState == Base.BaseState.Neutral)
+                if (baseIterator.Team == Team || baseIterator.currentBaseState == Base.State.Unaligned)
                 {
                     Physics2D.IgnoreCollision(gameObject.collider2D, baseIterator.gameObject.collider2D);
                     Physics2D.IgnoreCollision(gameObject.collider2D, baseIterator.shieldIcon.collider2D);
@@ -283,7 +283,7 @@ public class CannonBullet : MonoBehaviour
             }
             else
             {
-                if (c.gameObject.GetComponent<Base>().currentBaseState == Base.BaseState.Neutral || c.gameObject.GetComponent<Base>().Team == teamColor)
+                if (c.gameObject.GetComponent<Base>().currentBaseState == Base.State.Unaligned || c.gameObject.GetComponent<Base>().Team == teamColor)
                 {
                     Physics2D.IgnoreCollision(gameObject.collider2D, c.gameObject.collider2D);
                     return;

@@ -324,7 +324,7 @@ public class ElementSelector : MonoBehaviour
                 {
                     BasicUnit unit = cols[i].GetComponent<BasicUnit>();
                     // Units carrying a power are skipped, so a tap can only select plain units.
-                    if (unit.power == BasicUnit.PowerType.Nothing)
+                    if (unit.power == BasicUnit.Power.None)
                     {
                         list.Add(unit);
                         GameController.Instance.UnitsSelected(list);
@@ -340,7 +340,7 @@ public class ElementSelector : MonoBehaviour
                 if (GameController.Instance.onlineMode && cols[i].name.Contains(PvpController.Instance.PlayerColor(PvpController.Instance.Player) + "Unit"))
                 {
                     BasicUnit unit = cols[i].GetComponent<BasicUnit>();
-                    if (unit.power == BasicUnit.PowerType.Nothing)
+                    if (unit.power == BasicUnit.Power.None)
                     {
                         list.Add(unit);
                         GameController.Instance.UnitsSelected(list);
@@ -378,7 +378,7 @@ public class ElementSelector : MonoBehaviour
 			{
 				if (!GameController.Instance.onlineMode)
 				{
-					if (selectedBase.Team == "Blue" && selectedBase.baseLevel > 0 && selectedBase.BaseState != Base.StateType.Capturing)
+					if (selectedBase.Team == "Blue" && selectedBase.baseLevel > 0 && selectedBase.BaseState != Base.State.Unaligned)
 					{
 						baseMoveToSelection = true;
 						if (baseMoveToSelection)
@@ -403,7 +403,7 @@ public class ElementSelector : MonoBehaviour
 					    || selectedBase.Team == "Red" && PvpController.Instance.Player == 2
 					    || selectedBase.Team == "Green" && PvpController.Instance.Player == 3
 					    || selectedBase.Team == "Orange" && PvpController.Instance.Player == 4
-					    && selectedBase.baseLevel > 0 && selectedBase.BaseState != Base.StateType.Capturing)
+					    && selectedBase.baseLevel > 0 && selectedBase.BaseState != Base.State.Unaligned)
 					{
 						baseMoveToSelection = true;
 						if (baseMoveToSelection)

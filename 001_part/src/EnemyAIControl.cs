@@ -94,7 +94,7 @@ public class EnemyAIControl : MonoBehaviour {
         {
             tValue += targetScan.baseLevel;
         }
-        if (targetScan.defenseType != Base.DefenseType.Normal)
+        if (targetScan.defenseType != Base.DefenseType.None)
         {
             tValue++;
         }
@@ -459,7 +459,7 @@ public class EnemyAIControl : MonoBehaviour {
         int totalUnits = 0;
         foreach(BasicUnit unit in GetCloseUnits(baseScript))
         {
-            if(unit != null && unit.Team == baseScript.Team && unit.enemyUnitTarget == null && unit.power == BasicUnit.Power.Normal) {
+            if(unit != null && unit.Team == baseScript.Team && unit.enemyUnitTarget == null && unit.power == BasicUnit.Power.None) {
                 unit.SetMoveTarget(targetPosition);
                 // Only Normal-power units move, and units already targeting an enemy are kept
                 // back.
@@ -1446,7 +1446,7 @@ public class EnemyAIControl : MonoBehaviour {
                 // The laser is only used when no other defense or special production mode is
                 // active on the base.
                 bool isReadyToFireLaser =
-                    usingBase.defenseType == Base.DefenseType.Normal &&
+                    usingBase.defenseType == Base.DefenseType.None &&
                     usingBase.productionMode == Base.ProductionMode.Normal;
                 if (tempStrat.bools.defendFlag)
                 {
@@ -1470,7 +1470,7 @@ public class EnemyAIControl : MonoBehaviour {
                 }
                 else
                 {
-                    if (usingBase.defenseType == Base.DefenseType.Normal && usingBase.productionMode == Base.ProductionMode.Normal)
+                    if (usingBase.defenseType == Base.DefenseType.None && usingBase.productionMode == Base.ProductionMode.Normal)
                     {
                         for (int z = 0; z < usingBase.neighbors.Count; z++)
                         {
@@ -1509,7 +1509,7 @@ public class EnemyAIControl : MonoBehaviour {
 
                 bool isThereWaitTimeOver = timeSinceAILastPlayedPower > 60f;
                 bool isDefensiveFlag =
-                    usingBase.defenseType == Base.DefenseType.Normal && 
+                    usingBase.defenseType == Base.DefenseType.None && 
                     usingBase.productionMode == Base.ProductionMode.Normal;
                 if (tempStrat.bools.defendFlag)
                 {
@@ -1532,7 +1532,7 @@ public class EnemyAIControl : MonoBehaviour {
                 {
                     // Outside defend mode, the cannon is only considered while the base is not
                     // defending.
-                    if (usingBase.defenseType == Base.DefenseType.Normal && usingBase.productionMode == Base.ProductionMode.Normal && usingBase.defending == false)
+                    if (usingBase.defenseType == Base.DefenseType.None && usingBase.productionMode == Base.ProductionMode.Normal && usingBase.defending == false)
                     {
                         for (int z = 0; z < usingBase.neighbors.Count; z++)
                         {
@@ -1561,7 +1561,7 @@ public class EnemyAIControl : MonoBehaviour {
                 {
                     return false;
                 }
-                if (usingBase.defenseType == Base.DefenseType.Normal && usingBase.productionMode == Base.ProductionMode.Normal)
+                if (usingBase.defenseType == Base.DefenseType.None && usingBase.productionMode == Base.ProductionMode.Normal)
                 {
                     for (int z = 0; z < usingBase.neighbors.Count; z++)
                     {
@@ -1585,7 +1585,7 @@ public class EnemyAIControl : MonoBehaviour {
                 {
                     return false;
                 }
-                if (usingBase.defenseType == Base.DefenseType.Normal && usingBase.productionMode == Base.ProductionMode.Normal)
+                if (usingBase.defenseType == Base.DefenseType.None && usingBase.productionMode == Base.ProductionMode.Normal)
                 {
                     for (int z = 0; z < usingBase.neighbors.Count; z++)
                     {
@@ -1605,7 +1605,7 @@ public class EnemyAIControl : MonoBehaviour {
                 if(UnityEngine.Random.value > tempStrat.Chance * baseLevelAdjust) {
                     return false;
                 }
-                if (usingBase.defenseType == Base.DefenseType.Normal && usingBase.productionMode == Base.ProductionMode.Normal)
+                if (usingBase.defenseType == Base.DefenseType.None && usingBase.productionMode == Base.ProductionMode.Normal)
                 {
                     for (int z = 0; z < usingBase.neighbors.Count; z++)
                     {

@@ -9,7 +9,7 @@ public class FBLoginButton : MonoBehaviour {
 
     private void Update() {
         // Object cast makes this a reference check, bypassing any overloaded ==.
-        bool currentUserNotLoggedIn = !FB.IsLoggedIn && (object)Miveria.PBManager.User == null;
+        bool currentUserNotLoggedIn = !FB.IsLoggedIn && (object)Playblazer.PBManager.User == null;
 
         // Collider off blocks presses on the hidden button.
         collider.enabled = currentUserNotLoggedIn; 

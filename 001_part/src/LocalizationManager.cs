@@ -27,7 +27,8 @@ public class LocalizationManager : MonoBehaviour {
         downloadScript = gameObject.AddComponent<DownloadNImport>();
         downloadScript.onDownloadComplete = onDownloadComplete;
         downloadScript.url = remoteLocalizationURL;
-        downloadScript.Download();
+        // Download is a coroutine; a plain call only built it and never downloaded.
+        downloadScript.StartCoroutine("Download");
     }
 
 	void Start () {
@@ -44,6 +45,8 @@ public class LocalizationManager : MonoBehaviour {
 
     public void onDownloadComplete(string text)
     {
+        // A failed download hands over error text; it must not replace the dictionaries or the cache.
+        if (text.StartsWith("error")) return;
         Debug.Log("localization finished downloading");
         FillDictionaries(text);
 

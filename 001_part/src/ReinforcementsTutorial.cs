@@ -16,7 +16,7 @@ public class ReinforcementsTutorial : MonoBehaviour
         // last filled slot; if none is filled they keep their previous positions.
         foreach (GameObject itemSlot in PowerupInventory.Instance.itemSlot1)
         {
-            if (itemSlot.GetComponent<DragAndDropPowerup>().powerupEnum != DragAndDropPowerup.PowerupEnum.EMPTY)
+            if (itemSlot.GetComponent<DragAndDropPowerup>().powerupEnum != DragAndDropPowerup.PowerupEnum.none)
             {
                 // Position is set in world space, then nudged in local units, so the -10 offsets
                 // are in the parent's local space, not screen pixels.

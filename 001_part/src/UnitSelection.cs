@@ -58,7 +58,7 @@ public class UnitSelection : MonoBehaviour
                         // The blue label counts levels, including powered units. Only unpowered
                         // units join the selection, and blueUnitCount counts those units one each.
                         totalBlueUnitCount += selection.Level;
-                        if (selection.power == BasicUnit.UnitPowers.NONE)
+                        if (selection.power == BasicUnit.Power.None)
                         {
                             blueUnitCount++;
                             selectedUnits.Add(selection);
@@ -84,22 +84,22 @@ public class UnitSelection : MonoBehaviour
                 {
                     // Online, the unit colour that matches the local player number (1 blue, 2 red,
                     // 3 green, 4 orange) is selectable. Labels are not tallied, so they all hide.
-                    if (selection.gameObject.tag == "BlueUnit" && PvpController.Instance.Player == 1 && selection.power == BasicUnit.UnitPowers.NONE)
+                    if (selection.gameObject.tag == "BlueUnit" && PvpController.Instance.Player == 1 && selection.power == BasicUnit.Power.None)
                     {
                         blueUnitCount++;
                         selectedUnits.Add(selection);
                     }
-                    else if (selection.gameObject.tag == "RedUnit" && PvpController.Instance.Player == 2 && selection.power == BasicUnit.UnitPowers.NONE)
+                    else if (selection.gameObject.tag == "RedUnit" && PvpController.Instance.Player == 2 && selection.power == BasicUnit.Power.None)
                     {
                         blueUnitCount++;
                         selectedUnits.Add(selection);
                     }
-                    else if (selection.gameObject.tag == "GreenUnit" && PvpController.Instance.Player == 3 && selection.power == BasicUnit.UnitPowers.NONE)
+                    else if (selection.gameObject.tag == "GreenUnit" && PvpController.Instance.Player == 3 && selection.power == BasicUnit.Power.None)
                     {
                         blueUnitCount++;
                         selectedUnits.Add(selection);
                     }
-                    else if (selection.gameObject.tag == "OrangeUnit" && PvpController.Instance.Player == 4 && selection.power == BasicUnit.UnitPowers.NONE)
+                    else if (selection.gameObject.tag == "OrangeUnit" && PvpController.Instance.Player == 4 && selection.power == BasicUnit.Power.None)
                     {
                         blueUnitCount++;
                         selectedUnits.Add(selection);
@@ -184,7 +184,7 @@ public class UnitSelection : MonoBehaviour
 		for (int i = 0; i < colliders.Length; i++) {
 			BasicUnit selection = colliders [i].GetComponent<BasicUnit> ();
 			if (selection) {
-				if(selection.gameObject.tag == "BlueUnit" && !GameController.Instance.onlineMode && selection.power == BasicUnit.UnitPowers.NONE)
+				if(selection.gameObject.tag == "BlueUnit" && !GameController.Instance.onlineMode && selection.power == BasicUnit.Power.None)
                 {
                     blueUnitCount++;
                     Vector3 diff = (selection.transform.position - _selectionPoint);
@@ -199,7 +199,7 @@ public class UnitSelection : MonoBehaviour
                     }
                     selectedUnits.Add(selection);
                 }
-                else if(GameController.Instance.onlineMode && selection.power == BasicUnit.UnitPowers.NONE)
+                else if(GameController.Instance.onlineMode && selection.power == BasicUnit.Power.None)
                 {
                     if (selection.gameObject.tag == "BlueUnit" && PvpController.Instance.Player == 1)
                     {

@@ -1,0 +1,99 @@
+using UnityEngine;
+
+/// <summary>
+/// The energy bar that pays for powers. Energy is counted in cells: a match starts with
+/// PowersValues.LevelStartEnergyLevel cells and, once StartPowerBar has run, one more cell fills
+/// every PowersValues.TimeToRecoverEnergyCel seconds of game time. A power costs
+/// PowersValues.GetPowerCost cells ("reinforce" and "reinforcements" alike). The most recently
+/// awakened instance becomes StaticInstance.
+/// </summary>
+public class PowersInfoBarDisplay : MonoBehaviour
+{
+	public static PowersInfoBarDisplay StaticInstance;
+
+	public UILabel chargesLabel;
+	/// <summary>
+	/// Shows the cost of the power being dragged or tapped.
+	/// </summary>
+	public UILabel costLabel;
+
+	float _energy;
+	bool _running;
+	bool _matchWasInProgress;
+
+	void Awake()
+	{
+		StaticInstance = this;
+	}
+
+	/// <summary>
+	/// A match that starts (GameController.gameInProgress turning true) refills the bar to the
+	/// level-start energy.
+	/// </summary>
+	void Update()
+	{
+		bool inProgress = GameController.Instance != null && GameController.Instance.gameInProgress;
+		if (inProgress && !_matchWasInProgress)
+		{
+			_energy = PowersValues.LevelStartEnergyLevel;
+		}
+		_matchWasInProgress = inProgress;
+
+		if (_running && inProgress && PowersValues.TimeToRecoverEnergyCel > 0)
+		{
+			_energy += Time.deltaTime / PowersValues.TimeToRecoverEnergyCel;
+		}
+		if (chargesLabel)
+		{
+			chargesLabel.text = Charges.ToString();
+		}
+	}
+
+	/// <summary>
+	/// Lets the bar recover; it keeps the energy it has.
+	/// </summary>
+	public void StartPowerBar()
+	{
+		_running = true;
+	}
+
+	public bool CanUsePower(string power)
+	{
+		return Charges >= PowersValues.GetPowerCost(power);
+	}
+
+	public bool checkIfCanBuyThisAmount(int amount)
+	{
+		return Charges >= amount;
+	}
+
+	public void RemoveCharges(string power)
+	{
+		_energy -= PowersValues.GetPowerCost(power);
+	}
+
+	public void ShowCost(string power)
+	{
+		if (costLabel)
+		{
+			costLabel.text = PowersValues.GetPowerCost(power).ToString();
+			costLabel.gameObject.SetActive(true);
+		}
+	}
+
+	public void HideCost()
+	{
+		if (costLabel)
+		{
+			costLabel.gameObject.SetActive(false);
+		}
+	}
+
+	/// <summary>
+	/// Whole cells filled.
+	/// </summary>
+	int Charges
+	{
+		get { return Mathf.FloorToInt(_energy); }
+	}
+}

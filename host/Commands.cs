@@ -1,0 +1,102 @@
+// The host's typed commands (the player's device): pointer input at world points, clicks on named UI objects,
+// OnGUI button presses, typing, keys, a second Photon player, waiting, and `show`, which prints the screen.
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+
+public class Commands {
+	readonly TextWriter output;
+	bool held;
+	Vector3 heldAt;
+
+	public Commands(TextWriter output) { this.output = output; }
+
+	/// <summary>Runs one command line; false once the user quits.</summary>
+	public bool Execute(string line) {
+		string[] words = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0) return true;
+		string rest = line.Trim().Substring(words[0].Length).Trim();
+		try {
+			switch (words[0]) {
+			case "quit": return false;
+			case "show": Show(); return true;
+			case "wait": Release(); Runtime.Run(Number(words[1])); return true;
+			case "click": Release(); if (!UICamera.Click(Active(rest))) output.WriteLine("cannot click " + rest); Runtime.Run(0.1f); return true;
+			case "gui": Release(); GUI.Press(rest); Runtime.Run(0.1f); return true;
+			case "tap": Release(); Press(World(words, 1), true); Press(World(words, 1), false); Runtime.Run(0.1f); return true;
+			case "hold": Release(); Press(World(words, 1), true); Runtime.Run(Number(words[3])); held = true; heldAt = World(words, 1); return true;
+			case "drag": Drag(World(words, 1), World(words, 3)); return true;
+			case "dragobj": Release(); UICamera.Drag(Active(string.Join(" ", words, 1, words.Length - 3)), Screen(World(words, words.Length - 2))); Runtime.Run(0.1f); return true;
+			case "type": Release(); Type(words[1], rest.Substring(words[1].Length).Trim()); return true;
+			case "peer": Release(); if (PhotonNetwork.JoinFakePeer(rest) == null) output.WriteLine("no room to join"); Runtime.Run(0.1f); return true;
+			case "key": Release(); Key((KeyCode)Enum.Parse(typeof(KeyCode), rest, true)); return true;
+			default: output.WriteLine("unknown command: " + words[0]); return true;
+			}
+		} catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException) {
+			output.WriteLine("cannot read: " + line.Trim() + " (" + e.Message + ")");
+			return true;
+		}
+	}
+
+	static float Number(string word) { return float.Parse(word, CultureInfo.InvariantCulture); }
+
+	static Vector3 World(string[] words, int at) { return new Vector3(Number(words[at]), Number(words[at + 1]), 0f); }
+
+	static Vector3 Screen(Vector3 world) { return Camera.main != null ? Camera.main.WorldToScreenPoint(world) : world; }
+
+	/// <summary>The active object of that name (the last made, as it is the one on top).</summary>
+	static GameObject Active(string name) {
+		return Runtime.SceneObjects.LastOrDefault(go => go.name == name && go.activeInHierarchy);
+	}
+
+	void Press(Vector3 world, bool down) {
+		Input.SetMouse(Screen(world), down);
+		Runtime.Frame();
+	}
+
+	void Release() {
+		if (held) { held = false; Press(heldAt, false); }
+	}
+
+	/// <summary>A drag in steps; it continues a `hold` at its start point, else it presses there first.</summary>
+	void Drag(Vector3 from, Vector3 to) {
+		if (!held || heldAt != from) { Release(); Press(from, true); }
+		held = false;
+		for (int i = 1; i <= 12; i++) Press(Vector3.Lerp(from, to, i / 12f), true);
+		Press(to, false);
+		Runtime.Run(0.1f);
+	}
+
+	void Type(string name, string text) {
+		GameObject go = Active(name);
+		UIInput input = go != null ? go.GetComponent<UIInput>() : null;
+		if (input == null) { output.WriteLine("no input " + name); return; }
+		UIInput.current = input;
+		input.value = text;
+		input.Submit();
+		Runtime.Run(0.1f);
+	}
+
+	void Key(KeyCode key) {
+		Input.SetKey(key, true);
+		Runtime.Frame();
+		Input.SetKey(key, false);
+		Runtime.Frame();
+	}
+
+	/// <summary>Prints the scene, the active screens, the visible labels, the bases and the OnGUI controls.</summary>
+	public void Show() {
+		output.WriteLine("scene: " + Application.loadedLevelName);
+		output.WriteLine("screens: " + string.Join(", ", Scenes.ShownScreens()));
+		foreach (UILabel label in UnityEngine.Object.FindObjectsOfType<UILabel>())
+			if (label.enabled && label.text.Length > 0) output.WriteLine("label " + label.name + ": " + label.text);
+		foreach (UnityEngine.UI.Text text in UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>())
+			if (text.enabled && text.text.Length > 0) output.WriteLine("text " + text.name + ": " + text.text);
+		foreach (Base b in UnityEngine.Object.FindObjectsOfType<Base>())
+			output.WriteLine(string.Format(CultureInfo.InvariantCulture, "base {0} at ({1:0.#}, {2:0.#}): level {3}/{4}, units {5}",
+				b.Team, b.transform.position.x, b.transform.position.y, b.baseLevel, b.maxLevel, b.UnitCount));
+		foreach (GUIControl control in GUI.Controls) output.WriteLine("gui " + control);
+	}
+}

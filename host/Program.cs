@@ -1,0 +1,28 @@
+// The start: does the Unity player's part and no more. It registers the scene builders, loads the first scene
+// (FirstScene, or the scene named by the first argument), runs frames, and is the player's device: it reads typed
+// commands on standard input and prints what the screen shows.
+using System;
+using System.IO;
+using UnityEngine;
+
+public static class Program {
+
+	public static int Main(string[] args) {
+		Setup(Environment.GetEnvironmentVariable("PLAYERPREFS_FILE") ?? "PlayerPrefs.txt");
+		Runtime.LoadScene(args.Length > 0 ? args[0] : "FirstScene");
+		Runtime.Run(0.5f);
+		var commands = new Commands(Console.Out);
+		string line;
+		Console.Out.WriteLine("ready: type show, click NAME, gui TEXT, tap X Y, drag X1 Y1 X2 Y2, hold X Y SECONDS, dragobj NAME X Y, type NAME TEXT, peer NAME, key KEY, wait SECONDS, quit");
+		while ((line = Console.In.ReadLine()) != null) {
+			if (!commands.Execute(line)) break;
+		}
+		return 0;
+	}
+
+	/// <summary>What the player sets up before the first scene: the saved prefs and the scene builders.</summary>
+	public static void Setup(string prefsFile) {
+		PlayerPrefs.FilePath = prefsFile;
+		Scenes.Register();
+	}
+}

@@ -1,0 +1,18 @@
+// Stand-in for the Google Universal Analytics plugin's Analytics helper component (analytics, not available here): holds the tracker and the app version.
+using UnityEngine;
+
+public class Analytics : MonoBehaviour
+{
+	/// <summary>The tracker; hits only go to GoogleUniversalAnalytics.Hits, so it exists before any helper wakes.</summary>
+	public static GoogleUniversalAnalytics gua = GoogleUniversalAnalytics.Instance;
+
+	public static Analytics Instance;
+
+	public string appVersion = "1.0";
+
+	void Awake()
+	{
+		Instance = this;
+		gua = GoogleUniversalAnalytics.Instance;
+	}
+}
