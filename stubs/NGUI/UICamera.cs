@@ -119,7 +119,7 @@ public class UICamera : MonoBehaviour
 
 			foreach (Collider c in UnityEngine.Object.FindObjectsOfType<Collider>())
 			{
-				if (!c.enabled || c.gameObject.layer == 2) continue; // 2: Ignore Raycast
+				if (!c.enabled || !c.gameObject.activeInHierarchy || c.gameObject.layer == 2) continue; // 2: Ignore Raycast
 				Vector3 center, half;
 				c.WorldBox(out center, out half);
 				Vector3 w = cam.ScreenToWorldPoint(new Vector3(pos.x, pos.y, center.z - cam.transform.position.z));

@@ -17,13 +17,9 @@ namespace UnityEngine
 		public static bool isDebugBuild { get { return false; } }
 
 		public static void Log(object message) { Write("Log", message); }
-		public static void Log(object message, Object context) { Write("Log", message); }
 		public static void LogWarning(object message) { Write("Warning", message); }
-		public static void LogWarning(object message, Object context) { Write("Warning", message); }
 		public static void LogError(object message) { Write("Error", message); }
-		public static void LogError(object message, Object context) { Write("Error", message); }
 		public static void LogException(Exception exception) { Write("Exception", Describe(exception)); }
-		public static void LogException(Exception exception, Object context) { LogException(exception); }
 
 		/// <summary>Type and message of the innermost reflection-wrapped exception, the method that threw and, if that is a stand-in's, the game method that called it.</summary>
 		static string Describe(Exception e)

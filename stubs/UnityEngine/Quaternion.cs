@@ -43,7 +43,7 @@ namespace UnityEngine
 			return n > 0f ? new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n) : identity;
 		}
 
-		static Quaternion AngleAxis(float angle, Vector3 axis)
+		public static Quaternion AngleAxis(float angle, Vector3 axis)
 		{
 			axis = axis.normalized;
 			double h = angle * Mathf.Deg2Rad * 0.5;

@@ -66,14 +66,14 @@ namespace UnityEngine
 			inFrame = true;
 			try
 			{
-				Input.BeginFrame();
+				Guard(Input.BeginFrame);
 				Time.frameCount++;
 				Time.unscaledDelta = dt;
 				Time.frameDelta = dt * Time.timeScale;
 				Time.frameTime += Time.frameDelta;
 				Time.realtime += dt;
 				ProcessLoads();
-				RunMessages(null);
+				RunMessages(null, true);
 				for (int steps = 0; Time.fixedTimeNow + Time.fixedDeltaTime <= Time.frameTime + 1e-6; steps++)
 				{
 					if (steps == 16) { Time.fixedTimeNow = Time.frameTime; break; }
@@ -81,19 +81,19 @@ namespace UnityEngine
 					Time.inFixedStep = true;
 					try
 					{
-						RunMessages(i => i.FixedUpdate);
-						Physics2D.Step(Time.fixedDeltaTime);
+						RunMessages(i => i.FixedUpdate, false);
+						Guard(() => Physics2D.Step(Time.fixedDeltaTime));
 						ResumeCoroutines(Wait.Fixed);
 					}
 					finally { Time.inFixedStep = false; }
 				}
-				RunMessages(i => i.Update);
+				RunMessages(i => i.Update, true);
 				ResumeCoroutines(Wait.Frame);
 				RunInvokes();
-				RunMessages(i => i.LateUpdate);
-				GUI.BeginPass();
-				try { RunMessages(i => i.OnGUI); }
-				finally { GUI.EndPass(); }
+				RunMessages(i => i.LateUpdate, false);
+				Guard(GUI.BeginPass);
+				RunMessages(i => i.OnGUI, false);
+				Guard(GUI.EndPass);
 				inEndOfFrame = true;
 				ResumeCoroutines(Wait.EndOfFrame);
 				inEndOfFrame = false;
@@ -102,6 +102,13 @@ namespace UnityEngine
 				Compact();
 			}
 			finally { inFrame = inEndOfFrame = false; }
+		}
+
+		/// <summary>Runs another stand-in's part of the frame; an exception is logged and the frame goes on.</summary>
+		static void Guard(Action part)
+		{
+			try { part(); }
+			catch (Exception e) { Debug.LogException(e); }
 		}
 
 		/// <summary>Frames of dt until that much unscaled time has passed.</summary>
@@ -142,8 +149,8 @@ namespace UnityEngine
 			{
 				if (!go.activeInHierarchy) continue;
 				if (wantObject) { yield return go; continue; }
-				foreach (Component c in go.components.ToArray())
-					if (!c.destroyed && type.IsInstanceOfType(c)) yield return c;
+				for (int i = 0; i < go.components.Count; i++)
+					if (!go.components[i].destroyed && type.IsInstanceOfType(go.components[i])) yield return go.components[i];
 			}
 		}
 
@@ -505,13 +512,14 @@ namespace UnityEngine
 			if (routine != null && mb != null) StartCoroutine(mb, routine, null);
 		}
 
-		/// <summary>Start (once, first) and then the picked message, for enabled components on active objects; components added during the pass wait.</summary>
-		static void RunMessages(Func<TypeInfo, MethodInfo> pick)
+		/// <summary>The picked message for enabled components on active objects; components added during the pass wait. Start comes first, once, in the
+		/// start and Update passes; the other passes skip components not started yet.</summary>
+		static void RunMessages(Func<TypeInfo, MethodInfo> pick, bool start)
 		{
 			for (int i = 0, n = live.Count; i < n; i++)
 			{
 				Component c = live[i];
-				if (c.destroyed || !c.onEnabled) continue;
+				if (c.destroyed || !c.onEnabled || !c.started && !start) continue;
 				if (!c.started)
 				{
 					c.started = true;

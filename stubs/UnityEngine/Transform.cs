@@ -4,8 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum Space { World = 0, Self = 1 }
-
 	public class Transform : Component, IEnumerable
 	{
 		internal Transform _parent;
@@ -52,11 +50,8 @@ namespace UnityEngine
 			return new Vector3(s.x == 0f ? 0f : v.x / s.x, s.y == 0f ? 0f : v.y / s.y, s.z == 0f ? 0f : v.z / s.z);
 		}
 
-		public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
-		public void Translate(Vector3 translation, Space relativeTo)
-		{
-			position += relativeTo == Space.World ? translation : TransformDirection(translation);
-		}
+		/// <summary>Moves along the transform's own axes.</summary>
+		public void Translate(Vector3 translation) { position += TransformDirection(translation); }
 
 		/// <summary>Setting the parent keeps the world position, rotation and scale.</summary>
 		public Transform parent { get { return _parent; } set { SetParent(value, true); } }
