@@ -24,7 +24,7 @@ public class Commands {
 			case "show": Show(); return true;
 			case "wait": Release(); Runtime.Run(Number(words[1])); return true;
 			case "click": Release(); if (!UICamera.Click(Active(rest))) output.WriteLine("cannot click " + rest); Runtime.Run(0.1f); return true;
-			case "gui": Release(); GUI.Press(rest); Runtime.Run(0.1f); return true;
+			case "gui": Release(); Gui(rest); Runtime.Run(0.1f); return true;
 			case "tap": Release(); Press(World(words, 1), true); Press(World(words, 1), false); Runtime.Run(0.1f); return true;
 			case "hold": Release(); Press(World(words, 1), true); Runtime.Run(Number(words[3])); held = true; heldAt = World(words, 1); return true;
 			case "drag": Drag(World(words, 1), World(words, 3)); return true;
@@ -69,6 +69,18 @@ public class Commands {
 		Runtime.Run(0.1f);
 	}
 
+	/// <summary>Presses an OnGUI button by its label; "TEXT #N" presses the N-th button (from 1, in the order `show`
+	/// lists them) labelled TEXT, "#N" the N-th button whatever its label (a tic-tac-toe cell).</summary>
+	void Gui(string text) {
+		int hash = text.LastIndexOf('#'), n;
+		if (hash < 0 || !int.TryParse(text.Substring(hash + 1), out n)) { GUI.Press(text); return; }
+		string label = text.Substring(0, hash).Trim();
+		GUIControl[] buttons = GUI.Controls.Where(c => c.Kind == "Button" && (label.Length == 0 || c.Text == label)).ToArray();
+		if (n < 1 || n > buttons.Length || !buttons[n - 1].Enabled) { output.WriteLine("no enabled button " + text); return; }
+		GUIControl button = buttons[n - 1];
+		GUI.Press(button.Text, GUI.Controls.TakeWhile(c => c != button).Count(c => c.Kind == "Button" && c.Enabled && c.Text == button.Text));
+	}
+
 	void Type(string name, string text) {
 		GameObject go = Active(name);
 		UIInput input = go != null ? go.GetComponent<UIInput>() : null;
@@ -91,12 +103,17 @@ public class Commands {
 		output.WriteLine("scene: " + Application.loadedLevelName);
 		output.WriteLine("screens: " + string.Join(", ", Scenes.ShownScreens()));
 		foreach (UILabel label in UnityEngine.Object.FindObjectsOfType<UILabel>())
-			if (label.enabled && label.text.Length > 0) output.WriteLine("label " + label.name + ": " + label.text);
+			if (label.enabled && label.text.Length > 0 && Scenes.OnShownScreen(label)) output.WriteLine("label " + label.name + ": " + label.text);
+		foreach (OpenLevelButton level in UnityEngine.Object.FindObjectsOfType<OpenLevelButton>())
+			if (Scenes.OnShownScreen(level)) output.WriteLine("level " + level.name + ": " + level.buttonState);
 		foreach (UnityEngine.UI.Text text in UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>())
 			if (text.enabled && text.text.Length > 0) output.WriteLine("text " + text.name + ": " + text.text);
 		foreach (Base b in UnityEngine.Object.FindObjectsOfType<Base>())
-			output.WriteLine(string.Format(CultureInfo.InvariantCulture, "base {0} at ({1:0.#}, {2:0.#}): level {3}/{4}, units {5}",
-				b.Team, b.transform.position.x, b.transform.position.y, b.baseLevel, b.maxLevel, b.UnitCount));
+			output.WriteLine(string.Format(CultureInfo.InvariantCulture, "base {0} at ({1:0.#}, {2:0.#}): level {3}/{4}, units {5}{6}",
+				b.BaseState == Base.State.OnTeam ? b.Team : "Unaligned", b.transform.position.x, b.transform.position.y, b.baseLevel, b.maxLevel, b.UnitCount,
+				b.BaseState == Base.State.OnTeam || b.Team == "Unaligned" ? "" : ", " + b.Team + " taking it " + b.Health + "/" + b.growToLevel1));
+		foreach (var team in UnityEngine.Object.FindObjectsOfType<BasicUnit>().GroupBy(u => u.Team))
+			output.WriteLine("units " + team.Key + ": " + team.Count() + ", levels " + team.Sum(u => u.Level));
 		foreach (GUIControl control in GUI.Controls) output.WriteLine("gui " + control);
 	}
 }

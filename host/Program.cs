@@ -8,6 +8,8 @@ using UnityEngine;
 public static class Program {
 
 	public static int Main(string[] args) {
+		// The engine's log (Debug.Log: "Log: ...", "Warning: ...") is printed with the commands' output, in order.
+		Debug.Output = Console.Out;
 		Setup(Environment.GetEnvironmentVariable("PLAYERPREFS_FILE") ?? "PlayerPrefs.txt");
 		Runtime.LoadScene(args.Length > 0 ? args[0] : "FirstScene");
 		Runtime.Run(0.5f);

@@ -13,13 +13,24 @@ public static partial class Scenes {
 	public static void Register() {
 		Runtime.RegisterScene("FirstScene", FirstScene);
 		Runtime.RegisterScene("FirstPlayable", FirstPlayable);
+		RegisterDemoScenes();
 	}
+
+	/// <summary>The Playblazer demo scenes (Welcome, Dashboard, Leaderboards, CoreGame, Challenge, Matchmaking).</summary>
+	static partial void RegisterDemoScenes();
 
 	/// <summary>The names of the shown screens: the builders' marked ones and the game's GameScreens.</summary>
 	public static IEnumerable<string> ShownScreens() {
 		screens.RemoveAll(go => go == null);
 		return screens.Where(go => go.activeInHierarchy).Select(go => go.name)
-			.Concat(UnityEngine.Object.FindObjectsOfType<GameScreen>().Select(s => s.name)).Distinct();
+			.Concat(UnityEngine.Object.FindObjectsOfType<GameScreen>().Where(s => s.Visible).Select(s => s.name)).Distinct();
+	}
+
+	/// <summary>False for what sits on a GameScreen that is not shown (its camera is off) or on a see-through panel.</summary>
+	public static bool OnShownScreen(Component c) {
+		GameScreen screen = c.transform.root.GetComponent<GameScreen>();
+		UIPanel panel = c.GetComponentInParent<UIPanel>();
+		return (screen == null || screen.Visible) && (panel == null || panel.alpha > 0f);
 	}
 
 	/// <summary>A new object under parent (or at the root), active or not.</summary>
@@ -34,6 +45,31 @@ public static partial class Scenes {
 		var go = Obj(name, parent, active);
 		screens.Add(go);
 		return go;
+	}
+
+	/// <summary>Sets a field as the inspector would, private serialized ones too.</summary>
+	static void Set(object target, string field, object value) {
+		for (Type t = target.GetType(); t != null; t = t.BaseType) {
+			var f = t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
+			if (f != null) { f.SetValue(target, value); return; }
+		}
+		throw new ArgumentException(target.GetType() + " has no field " + field);
+	}
+
+	/// <summary>What an inspector field left empty holds: a destroyed component, equal to null, that no placeholder
+	/// replaces.</summary>
+	static T None<T>() where T : Component {
+		var go = new GameObject("None");
+		T component = go.AddComponent<T>();
+		UnityEngine.Object.DestroyImmediate(go, true);
+		return component;
+	}
+
+	/// <summary>Leaves empty (None) every field of type T that the builder did not set on the component.</summary>
+	static void Leave<T>(Component component) where T : Component {
+		for (Type t = component.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+			foreach (var f in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+				if (f.FieldType == typeof(T) && f.GetValue(component) == null) f.SetValue(component, None<T>());
 	}
 
 	/// <summary>A clickable object: an NGUI button with a collider, whose click runs onClick.</summary>
@@ -67,7 +103,4 @@ public static partial class Scenes {
 		}
 	}
 
-	/// <summary>FirstPlayable, the game; its objects come with the game's own issues.</summary>
-	static void FirstPlayable() {
-	}
 }

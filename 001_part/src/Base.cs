@@ -413,7 +413,33 @@ public class Base : MonoBehaviour, System.IComparable<Base>  {
 		}
 		_approachingEnemyColliders = new List<Collider2D>(); 
 		unitDetectionZone.radius = GameController.Instance.DetectionSize;
+		neighbors = new List<Base>();
+		berserkSprite = transform.FindChild("BerserkSprite").gameObject;
+		defenderSprite = transform.FindChild("DefenderSprite").gameObject;
+		cannonIcon = transform.FindChild("CannonIcon").gameObject;
+		laserIcon = transform.FindChild("LaserIcon").gameObject;
+		shieldIcon = transform.FindChild("ShieldIconSprite").gameObject;
     }
+
+	/// <summary>
+	/// Shows the area in which the base notices enemy units.
+	/// </summary>
+	private void DrawCircle()
+	{
+		DrawSelectionCircle circle = GetComponent<DrawSelectionCircle>();
+		circle.UpdateSelectionCircle(transform.position, unitDetectionZone.radius);
+		circle.RevealSelectionCircle();
+	}
+
+	/// <summary>
+	/// The base swells for a moment as it gives birth to a unit.
+	/// </summary>
+	private IEnumerator BasePopAnimation()
+	{
+		baseSprite.transform.localScale = startScale * 1.1f;
+		yield return new WaitForSeconds(.1f);
+		baseSprite.transform.localScale = startScale;
+	}
 
 	private void Update()
 	{

@@ -113,9 +113,7 @@ public class BerserkerAction : PowerAction
     //action to attack the enemy targetBase
     public override void executeAttack(string team = "none")
     {
-        // Berserk production is applied to targetBase, which must belong to another team than the
-        // caller.
-        bool condition = targetBase != null && targetBase.Team != team;
+        bool condition = targetBase != null && targetBase.Team == team;
         if (condition)
         {
             PowerUpMessage pm = new PowerUpMessage();

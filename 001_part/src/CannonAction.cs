@@ -12,6 +12,26 @@ public class CannonAction : PowerAction
 
     public override void evaluateDefense(HelpMessage m, string team)
     {
+        if (NumUses > 0 && m.referredBase.baseLevel > 0 && m.referredBase.currentBaseState == Base.State.OnTeam
+            && m.referredBase.Team == team)
+        {
+            selected = m.referredBase;
+
+            int available = PowersValues.CannonAmmoSupply;
+            int dps = (int)PowersValues.CannonDamageByLevel[selected.baseLevel - 1];
+
+            bool doNotUseDueToDefense = (selected.defenseType != Base.DefenseType.None);
+
+            score = doNotUseDueToDefense ? int.MinValue : available * dps;
+        }
+    }
+
+    /// <summary>
+    /// The cannon defends from the selected own base, as executeAttack starts it there.
+    /// </summary>
+    public override void executeDefense(string team = "none")
+    {
+        executeAttack(team);
     }
 
     public override void evaluateAttack(HelpMessage m, string team)

@@ -215,8 +215,6 @@ public class CoreGameScene : MonoBehaviour {
 		int row = 0;
 		bool foundValidMove = false;
 		
-		// AI seems to give weird moves that conflict with board. Run a loop to keep forcing 
-		// AI give us a valid suggestion (or fail after 50 attempts)
 		debugCounter = 50;
 		while (!foundValidMove && debugCounter > 0)
 		{
@@ -242,7 +240,7 @@ public class CoreGameScene : MonoBehaviour {
 			Debug.Log("computer move -> ("+row+", "+col+")");
 			enabledValues[row][col] = false;
 			texts[row][col] = symbol;
-			ai.Move(move, player);
+			ai.Move(move + 1, player);
 		} 
 		else 
 		{

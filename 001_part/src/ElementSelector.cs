@@ -911,6 +911,7 @@ public class ElementSelector : MonoBehaviour
 		baseLine = new Vectrosity.VectorLine ("baseLine", linePoints, lineMaterial, linePixelWidth, Vectrosity.LineType.Continuous);
 		baseLine.textureScale = lineTextureScale; 
 		baseLine.sortingOrder = 5;
+		baseStreak = new Vectrosity.VectorLine ("baseStreak", linePoints, lineMaterialStreak, linePixelWidth, Vectrosity.LineType.Continuous);
 	}
 
 	public void CreateBaseCircle ()

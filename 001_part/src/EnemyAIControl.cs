@@ -293,6 +293,7 @@ public class EnemyAIControl : MonoBehaviour {
 			// them, so reports[z] always describes neighbors[z]. Each base lists itself, since its
 			// distance to itself is 0 and within NeighborDistance.
 			if(levelStarting) { //Determine bases within range on level start
+				b.neighbors = new List<Base>();
                 foreach(Base b2 in GameController.Instance.NormalBases) {
 					float distance = Vector3.Distance(b.transform.position, b2.transform.position);
 					if(distance <= GameController.Instance.NeighborDistance) {
@@ -405,14 +406,14 @@ public class EnemyAIControl : MonoBehaviour {
     /// </summary>
     public void StartAIRoutine() {
         if(!GameController.Instance.onlineMode) {
-            StartCoroutine(AIRoutine());
+            StartCoroutine("AIRoutine");
             powerupTimer.Reset();
             powerupTimer.Start();
         }
     }
 
     public void StopAIRoutine() {
-        StopCoroutine(AIRoutine());
+        StopCoroutine("AIRoutine");
         foreach(AIPlayer player in players) {
             player.StopAllCoroutines();
         }
@@ -1864,7 +1865,7 @@ public class EnemyAIControl : MonoBehaviour {
                 // IF base is pending AND my units are attacking them add INT
                 if (currentPlayer.basePendingOfAttack(b))
                 {
-                    score += int.MaxValue;
+                    score += int.MaxValue / 2;
                 }
                 for (int j = 0; j < b.neighbors.Count; j++)
                 {
@@ -1917,7 +1918,7 @@ public class EnemyAIControl : MonoBehaviour {
                 // threatLevel.
                 baseScore = helthOrTrigger;
                 if(b.BaseState == Base.State.Unaligned) {
-                    helthOrTrigger -= b.MaxLevel * (1 - currentPlayer.errorPercentage);
+                    helthOrTrigger -= (int)(b.MaxLevel * (1 - errorValue));
                 } else {
                     helthOrTrigger += b.maxLevel;
                 }

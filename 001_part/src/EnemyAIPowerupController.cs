@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Sits on the EnemyAIControl object and hears of the AI's attacks (SendMessage "AcceptAttackReport")
-/// so the AI can back them with powers.
+/// so the AI can back them with powers: the attacking team's player is told of the target, and on its
+/// next tick it evaluates its attack powers on it.
 /// </summary>
 public class EnemyAIPowerupController : MonoBehaviour
 {
@@ -17,6 +18,12 @@ public class EnemyAIPowerupController : MonoBehaviour
 
 	public void AcceptAttackReport(AttackReport report)
 	{
-		throw new System.NotImplementedException("issue 4");
+		AIPlayer player = GetComponent<EnemyAIControl>().getAIPlayer(report.attacker.Team);
+		if (player != null)
+		{
+			HelpMessage message = new HelpMessage();
+			message.referredBase = report.target;
+			player.receiveMessage(message);
+		}
 	}
 }

@@ -1,5 +1,6 @@
 /// <summary>
-/// The Playblazer demo Dashboard's chat handler. The Dashboard only declares it; its work comes with issue 9.
+/// The Playblazer demo Dashboard's chat handler. The Dashboard only declares a field of it and never sets or
+/// calls it, so it needs nothing more.
 /// </summary>
 public class MyChatHandler {
 }

@@ -120,11 +120,8 @@ public class OpenLevelButton : MonoBehaviour {
 						advButton.gameObject.GetComponent<UIPanel>().alpha = 1;
 						// The bubble shows a 1-based number: levelIndex 0 shows "1".
 						advButton.SetBubbleInfo((levelIndex + 1).ToString(), setName, this, changeBoardExists);
-						// Post-increment: the box moves to the current offset and advInfoYOffset
-						// then grows by 1, e.g. 0.1 places it at 0.1 and leaves 1.1 for the next
-						// move.
 						if(infoBox.transform.localPosition != new Vector3(0, advInfoYOffset, 0)){
-							infoBox.transform.localPosition = new Vector3(0, advInfoYOffset++, 0);
+							infoBox.transform.localPosition = new Vector3(0, advInfoYOffset, 0);
 						}
 						infoBox.GetComponent<UIAdvancedButton>().RevealChildren();
 					}

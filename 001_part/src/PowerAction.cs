@@ -18,22 +18,18 @@ public class PowerAction
 
 	public virtual void evaluateDefense(HelpMessage m, string team)
 	{
-		throw new System.NotImplementedException("issue 4");
 	}
 
 	public virtual void evaluateAttack(HelpMessage m, string team)
 	{
-		throw new System.NotImplementedException("issue 4");
 	}
 
 	public virtual void executeDefense(string team = "none")
 	{
-		throw new System.NotImplementedException("issue 4");
 	}
 
 	public virtual void executeAttack(string team = "none")
 	{
-		throw new System.NotImplementedException("issue 4");
 	}
 
 	public virtual void reset()

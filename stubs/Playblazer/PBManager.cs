@@ -17,12 +17,12 @@ namespace Playblazer
 		public readonly Dictionary<string, float> currencies = new Dictionary<string, float>();
 		public readonly List<KeyValuePair<PBNotificationMessage, DateTime>> inbox = new List<KeyValuePair<PBNotificationMessage, DateTime>>();
 
-		/// <summary>Names come from the service's profile (for "fb" the Facebook name, here the user id): "Ann Smith" gives Ann / Smith.</summary>
+		/// <summary>Names come from the service's profile (for "fb" the Facebook name, here the user id): "Ann Smith" gives Ann / Smith, "local-player" local / player.</summary>
 		public PBProfile(string mode, string id, string fullName, double xp)
 		{
 			this.mode = mode;
 			this.id = id;
-			string[] parts = (fullName ?? string.Empty).Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+			string[] parts = (fullName ?? string.Empty).Split(new[] { ' ', '-', '_', '.' }, 2, StringSplitOptions.RemoveEmptyEntries);
 			attribs["first_name"] = parts.Length > 0 ? parts[0] : string.Empty;
 			attribs["last_name"] = parts.Length > 1 ? parts[1] : string.Empty;
 			attribs[mode + "_id"] = id;

@@ -13,6 +13,21 @@ public static class Play {
 		foreach (var p in prefs) PlayerPrefs.SetInt(p.key, p.value);
 	}
 
+	/// <summary>A new launch: a fresh engine that keeps the prefs saved so far.</summary>
+	public static void Restart() {
+		Runtime.Reset();
+		Scenes.Register();
+	}
+
+	/// <summary>Frames until the level catalogue, which LevelSelector parses on a worker thread, is in: frames here
+	/// take no real time, so the worker is given some between them.</summary>
+	public static void CatalogueLoaded() {
+		for (int i = 0; i < 1000 && (LevelSelector.instance == null || LevelSelector.Levels == null || !LevelSelector.Levels.ContainsKey("Level")); i++) {
+			System.Threading.Thread.Sleep(1);
+			Runtime.Frame();
+		}
+	}
+
 	/// <summary>Runs host commands, one a line, and returns what they printed.</summary>
 	public static string Commands(params string[] lines) {
 		var output = new StringWriter();

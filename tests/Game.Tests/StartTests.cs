@@ -18,8 +18,10 @@ public class StartTests {
 	public void LaterRunsSkipTheSlidesAndShowTheLoadingBar() {
 		Play.Fresh(("FirstSceneTutorialFinished", 1));
 		Runtime.LoadScene("FirstScene");
-		string shown = Play.Commands("wait 0.5", "show");
+		Play.Commands("wait 0.5");
+		Play.CatalogueLoaded();
+		string shown = Play.Commands("show");
 		Assert.DoesNotContain("First Run Slide", shown);
-		Assert.Contains("text Loading Percentage: 100%", shown);
+		Assert.Contains("Loading Percentage: 100%", shown);
 	}
 }

@@ -20,6 +20,7 @@ namespace UnityEngine
 		}
 
 		public static int GetInt(string key, int defaultValue = 0) { object v = Get(key); return v is int i ? i : defaultValue; }
+		public static float GetFloat(string key, float defaultValue = 0f) { object v = Get(key); return v is float f ? f : defaultValue; }
 		public static string GetString(string key, string defaultValue = "") { object v = Get(key); return v is string s ? s : defaultValue; }
 		public static bool HasKey(string key) { return Get(key) != null; }
 

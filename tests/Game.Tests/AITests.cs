@@ -1,0 +1,123 @@
+// The AI opponents (issue 4): an AI team left alone takes the neutral bases and then goes for the player, defends a
+// base the player attacks and uses the power its level gives it; then the rules under them: the weakest target
+// with a team's error rate, pending attacks, and help for a base under attack.
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class AITests {
+	static GameController Game { get { return GameController.Instance; } }
+	static EnemyAIControl AI { get { return EnemyAIControl.Instance; } }
+
+	/// <summary>A later launch that opens a level from the level select once the catalogue is loaded.</summary>
+	static string OpenLevel(string level) {
+		Play.Fresh(("FirstSceneTutorialFinished", 1), ("first", 1), ("Level 3", 1), ("Level 4", 1));
+		Runtime.LoadScene("FirstScene");
+		for (int i = 0; i < 20 && !Play.Commands("wait 0.5", "show").Contains("level " + level + ": Unlocked"); i++) { }
+		return Play.Commands("click " + level, "click " + level, "wait 0.2", "show");
+	}
+
+	static Base BaseAt(float x, float y) { return Game.normalBases.First(b => b.transform.position == new Vector3(x, y, 0)); }
+
+	static BasicUnit NewUnit(Base home, int level, float x, float y) {
+		Game.CreateUnit(home, home.transform.position, level);
+		BasicUnit unit = Game.allCurrentUnits.Last();
+		unit.transform.position = new Vector3(x, y, 0);
+		return unit;
+	}
+
+	/// <summary>Runs half seconds until the test holds (at most the given seconds); true if it did.</summary>
+	static bool WaitFor(float seconds, System.Func<bool> test) {
+		for (float t = 0; t < seconds && !test(); t += .5f) Play.Commands("wait 0.5");
+		return test();
+	}
+
+	[Fact]
+	public void AnAITeamTakesTheNeutralBasesThenGoesForThePlayer() {
+		string shown = OpenLevel("Level 3");
+		Assert.Contains("base Unaligned at (0, 3)", shown);
+		Base red = BaseAt(6, 0), blue = BaseAt(-6, 0);
+		Assert.True(WaitFor(20, () => Game.allCurrentUnits.Any(u => u.Team == "Red" && u.baseTarget != null && u.baseTarget.Team == "Unaligned")));
+		Assert.True(WaitFor(30, () => Play.Commands("show").Contains("base Red at (0, 3)") && Play.Commands("show").Contains("base Red at (0, -3)")));
+		Assert.True(WaitFor(40, () => Game.allCurrentUnits.Any(u => u.Team == "Red" && u.baseTarget == blue)));
+		Assert.Equal("Red", red.Team);
+	}
+
+	[Fact]
+	public void ABaseThePlayerAttacksCallsForHelpAndItsTeamUsesThePowerTheLevelGivesIt() {
+		OpenLevel("Level 4");
+		XMLParser.Results level = XMLParser.LoadDoc("Level 4");
+		var given = (from team in new[] { "Red", "Green", "Orange" }
+			from power in new[] { "Laser", "Cannon", "Berserker", "Reinforcements" }
+			where level.GetIntData("Level/LevelData/" + team + power) > 0 select (team, power)).First();
+		Base attacked = Game.normalBases.First(b => b.Team == given.team);
+		AIPlayer player = AI.getAIPlayer(given.team);
+		Play.Commands("wait 4");
+		Vector3 start = attacked.transform.position + (BaseAt(-6, -3).transform.position - attacked.transform.position).normalized * 5;
+		Game.UnitsSelected(new[] { NewUnit(BaseAt(-6, -3), 20, start.x, start.y) }.ToList());
+		Game.BaseSelected(attacked);
+		Assert.True(WaitFor(12, () => player.basePendingOfDefense(attacked)));
+		string expected = LocalizationManager.Local(given.team) + LocalizationManager.Local("AI_used_" + given.power.ToLower());
+		Assert.True(WaitFor(3, () => Play.Commands("show").Contains("label Message: " + expected)), expected);
+	}
+
+	[Fact]
+	public void WithItsErrorRateATeamMostlyPicksTheCheapestTargetAndSometimesTheWorstOneWithNoThreat() {
+		OpenLevel("Level 4");
+		Base green = BaseAt(6, -3), red = BaseAt(6, 3), neutral = BaseAt(0, 0);
+		// Green (20% errors) can afford both targets next to it: the neutral base (10 to take) and Red, strong here.
+		NewUnit(green, 50, 0, -20);
+		neutral.maxLevel = 3;
+		green.myUnitCount = 0;
+		red.myUnitCount = 12;
+		var picks = Enumerable.Range(0, 200).Select(i => AI.weakestTarget("Green")).ToList();
+		// A neutral base's max level makes it cheaper, by the error rate's share, not 19 times dearer.
+		Assert.All(picks.Where(m => m.threatLevel != 0), m => { Assert.Same(neutral, m.referredBase); Assert.Equal(10, m.threatLevel); });
+		Assert.Contains(picks, m => m.threatLevel == 0 && m.referredBase == red);
+		Assert.InRange(picks.Count(m => m.threatLevel == 0), 15, 80);
+	}
+
+	[Fact]
+	public void AnAttackedBaseStaysPendingUntilTakenAndTheNextTickGoesForAnotherTarget() {
+		OpenLevel("Level 3");
+		Base red = BaseAt(6, 0), north = BaseAt(0, 3), south = BaseAt(0, -3);
+		AIPlayer player = AI.getAIPlayer("Red");
+		for (int i = 0; i < 30; i++) NewUnit(red, 1, 6, -1.5f);
+		player.tick();
+		Base first = Game.allCurrentUnits.First(u => u.Team == "Red" && u.baseTarget != null).baseTarget;
+		Base second = first == north ? south : north;
+		Assert.True(player.basePendingOfAttack(first));
+		Assert.Equal(11, Game.allCurrentUnits.Where(u => u.baseTarget == first).Sum(u => u.Level));
+		// The pending base ranks behind the other one, not first through an overflow.
+		Assert.Same(second, AI.weakestTarget("Red").referredBase);
+		player.tick();
+		Assert.True(player.basePendingOfAttack(second));
+		Assert.Equal(11, Game.allCurrentUnits.Where(u => u.baseTarget == second).Sum(u => u.Level));
+		int sent = Game.allCurrentUnits.Count(u => u.baseTarget != null);
+		player.tick();
+		Assert.Equal(sent, Game.allCurrentUnits.Count(u => u.baseTarget != null));
+		// Taken, the base is no longer pending.
+		Assert.True(WaitFor(8, () => first.Team == "Red" && first.BaseState == Base.State.OnTeam));
+		Assert.False(player.basePendingOfAttack(first));
+	}
+
+	[Fact]
+	public void ABaseOutnumberedByAttackersGetsHelpFromItsNeighbourUntilItsDefenceEnds() {
+		OpenLevel("Level 3");
+		Base red = BaseAt(6, 0), north = BaseAt(0, 3);
+		AIPlayer player = AI.getAIPlayer("Red");
+		NewUnit(red, 10, 1, 3).CaptureBase(north);
+		Assert.True(WaitFor(1, () => north.Team == "Red" && north.BaseState == Base.State.OnTeam));
+		// Before the AI's first tick: idle units at Red's first base, and an attacker inside the new base's zone.
+		for (int i = 0; i < 30; i++) NewUnit(red, 1, 6, -1.5f);
+		NewUnit(BaseAt(-6, 0), 8, -2, 3).CaptureBase(north);
+		Play.Commands("wait 0.2");
+		Assert.False(player.basePendingOfDefense(north));
+		player.tick();
+		Assert.True(player.basePendingOfDefense(north));
+		// Red's other base, within the level's neighbour distance, sends idle units to it.
+		Assert.Equal(8, Game.allCurrentUnits.Where(u => u.Team == "Red" && u.currentState == BasicUnit.State.Moving && u.baseTarget == null).Sum(u => u.Level));
+		player.updateReports(player.pendingTime);
+		Assert.False(player.basePendingOfDefense(north));
+	}
+}

@@ -1,0 +1,117 @@
+// Sound levels and music fades (AudioPlayback), the shield power (PowerUpShieldHandler) and the life label over a base.
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class SoundAndShieldTests {
+	/// <summary>Sets the power values as the settings file does at start.</summary>
+	class Values : PowersValues {
+		public static void Set(int shieldHealth, float cannonDamageLvl1) { ShieldHealth = shieldHealth; CannonDamageByLevel = new[] { cannonDamageLvl1, 0f, 0f }; }
+	}
+
+	static void Start() {
+		Runtime.Reset();
+		new GameObject("Sounds").AddComponent<SoundProviderScriptCustom>().sounds = new[] { AudioClip.Create("tap", 4410, 1, 44100, false) };
+		AudioPlayback.SoundFxLevel = AudioPlayback.newSndFxLevel = 1f; // as the volume slider does at start
+	}
+
+	static float LastVolume() { return AudioSource.Played.Last().Volume; }
+
+	[Fact]
+	public void EffectsFollowTheSavedLevelsAndTheVolumeSurvivesARestart() {
+		PlayerPrefs.FilePath = null;                       // prefs in memory: kept across Runtime.Reset
+		Start();
+		var tap = new SoundEffect { audioClip = SoundProviderScriptCustom.GetSound("tap"), relativeVolume = 0.5f };
+		AudioListener.volume = 0.4f;                       // the slider
+		AudioPlayback.newSndFxLevel = 0.5f;
+		AudioPlayback.PlaySoundEffect(tap);
+		Assert.Equal(0.2f, LastVolume(), 3);               // the new level waits for the save
+		AudioPlayback.SaveSettings();
+		AudioPlayback.PlaySoundEffect(tap);
+		Assert.Equal(0.1f, LastVolume(), 3);
+
+		Start();                                           // a new launch
+		Assert.Equal(0.4f, AudioListener.volume, 3);
+		AudioPlayback.PlaySoundEffect(SoundProviderScriptCustom.GetSound("tap"));
+		Assert.Equal(0.4f, LastVolume(), 3);
+	}
+
+	[Fact]
+	public void MenuMusicFadesInToFullAndOutToAStop() {
+		Start();
+		AudioClip theme = AudioClip.Create("theme", 44100 * 30, 1, 44100, false);
+		AudioPlayback.MainMenuMusic.Clip = theme;
+		AudioPlayback.MainMenuMusic.FadeIn();
+		AudioSource music = AudioSource.Played.Last(p => p.Clip == theme).Source;
+		Assert.True(music.isPlaying);
+		Assert.Equal(0f, music.volume);
+		Runtime.Run(0.5f);
+		Assert.InRange(music.volume, 0.3f, 0.7f);
+		AudioPlayback.MainMenuMusic.FadeIn();              // again, as each screen change does: no restart
+		Runtime.Run(1.2f);
+		Assert.Equal(1f, music.volume);
+		Assert.Single(AudioSource.Played, p => p.Clip == theme);
+
+		AudioPlayback.MainMenuMusic.FadeOut();
+		Runtime.Run(0.5f);
+		Assert.True(music.isPlaying);
+		Runtime.Run(1f);
+		Assert.Equal(0f, music.volume);
+		Assert.False(music.isPlaying);
+	}
+
+	static (Base, GameObject, PowerUpShieldHandler) ShieldedBase() {
+		Runtime.Reset();
+		var baseObject = new GameObject("Blue Base");
+		baseObject.SetActive(false);                       // no life cycle: only the shield's rules run
+		Base b = baseObject.AddComponent<Base>();
+		var icon = new GameObject("ShieldIconSprite");
+		icon.transform.SetParent(baseObject.transform);
+		var shield = icon.AddComponent<PowerUpShieldHandler>();
+		shield.motherBase = b;
+		b.shieldIcon = icon;
+		b.baseLevel = 1;
+		b.IsUsingShield = true;
+		return (b, icon, shield);
+	}
+
+	[Fact]
+	public void ShieldTakesHitsUpToItsHealthThenDrops() {
+		Values.Set(3, 5f);
+		var (b, icon, shield) = ShieldedBase();
+		shield.Damage(false, false);
+		shield.Damage(false, true);                        // a hit of no damage
+		shield.Damage(false, false);
+		Assert.True(b.IsUsingShield);
+		Assert.True(icon.activeSelf);
+		shield.Damage(false, false);
+		Assert.False(b.IsUsingShield);
+		Assert.False(icon.activeSelf);
+
+		icon.SetActive(true);                              // raised again: whole
+		b.IsUsingShield = true;
+		shield.Damage(false, false);
+		Assert.True(b.IsUsingShield);
+		shield.Damage(true, false);                        // one shell of 5 breaks it
+		Assert.False(b.IsUsingShield);
+	}
+
+	[Fact]
+	public void LifeLabelShowsPercentThenFullAndHides() {
+		Runtime.Reset();
+		var go = new GameObject("lifePercentageDisplay");
+		var display = go.AddComponent<BaseLifePercentageDisplay>();
+		display.label = go.AddComponent<UILabel>();
+		display.Appear(2);
+		display.SetLifePercentageLabel(0.456f, "Unaligned");
+		Assert.Equal("46%", display.label.text);
+		Runtime.Run(0.5f);
+		Assert.True(display.label.enabled);
+		display.SetLifeFullMessage(1);
+		Assert.Equal("LEVEL 1", display.label.text);
+		display.SetLifeFullMessage(2);
+		Assert.Equal("FULL", display.label.text);
+		Runtime.Run(1.2f);
+		Assert.False(display.label.enabled);
+	}
+}
