@@ -10,6 +10,7 @@ public class Commands {
 	readonly TextWriter output;
 	bool held;
 	Vector3 heldAt;
+	PlayedSound heard;
 
 	public Commands(TextWriter output) { this.output = output; }
 
@@ -26,12 +27,14 @@ public class Commands {
 			case "click": Release(); if (!UICamera.Click(Active(rest))) output.WriteLine("cannot click " + rest); Runtime.Run(0.1f); return true;
 			case "gui": Release(); Gui(rest); Runtime.Run(0.1f); return true;
 			case "tap": Release(); Press(World(words, 1), true); Press(World(words, 1), false); Runtime.Run(0.1f); return true;
-			case "hold": Release(); Press(World(words, 1), true); Runtime.Run(Number(words[3])); held = true; heldAt = World(words, 1); return true;
+			case "hold": Release(); if (HoldObject(words)) return true; Press(World(words, 1), true); Runtime.Run(Number(words[3])); held = true; heldAt = World(words, 1); return true;
 			case "drag": Drag(World(words, 1), World(words, 3)); return true;
-			case "dragobj": Release(); UICamera.Drag(Active(string.Join(" ", words, 1, words.Length - 3)), Screen(World(words, words.Length - 2))); Runtime.Run(0.1f); return true;
+			case "dragobj": Release(); DragObject(rest); Runtime.Run(0.1f); return true;
 			case "type": Release(); Type(words[1], rest.Substring(words[1].Length).Trim()); return true;
-			case "peer": Release(); if (PhotonNetwork.JoinFakePeer(rest) == null) output.WriteLine("no room to join"); Runtime.Run(0.1f); return true;
+			case "peer": Release(); if (!Scenes.Peer(rest)) output.WriteLine("no room to join"); Runtime.Run(0.1f); return true;
+			case "network": PhotonNetwork.SimulateConnectFailure = rest == "off"; return true;
 			case "key": Release(); Key((KeyCode)Enum.Parse(typeof(KeyCode), rest, true)); return true;
+			case "slide": Release(); Slide(string.Join(" ", words, 1, words.Length - 2), Number(words[words.Length - 1])); return true;
 			default: output.WriteLine("unknown command: " + words[0]); return true;
 			}
 		} catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException) {
@@ -49,6 +52,23 @@ public class Commands {
 	/// <summary>The active object of that name (the last made, as it is the one on top).</summary>
 	static GameObject Active(string name) {
 		return Runtime.SceneObjects.LastOrDefault(go => go.name == name && go.activeInHierarchy);
+	}
+
+	/// <summary>"NAME X Y" drags the UI object NAME to a world point; "NAME to TARGET" onto the UI object TARGET.</summary>
+	void DragObject(string rest) {
+		int to = rest.IndexOf(" to ", StringComparison.Ordinal);
+		string[] words = rest.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+		bool dragged = to >= 0 ? UICamera.Drag(Active(rest.Substring(0, to).Trim()), Active(rest.Substring(to + 4).Trim()))
+			: UICamera.Drag(Active(string.Join(" ", words, 0, words.Length - 2)), Screen(World(words, words.Length - 2)));
+		if (!dragged) output.WriteLine("cannot drag " + rest);
+	}
+
+	/// <summary>"hold NAME SECONDS" keeps pressing the UI object NAME (a button) for that long; false for no such object.</summary>
+	bool HoldObject(string[] words) {
+		GameObject go = Active(string.Join(" ", words, 1, words.Length - 2));
+		if (go == null) return false;
+		UICamera.Drag(go, go, Mathf.RoundToInt(Number(words[words.Length - 1]) * 60));
+		return true;
 	}
 
 	void Press(Vector3 world, bool down) {
@@ -91,6 +111,16 @@ public class Commands {
 		Runtime.Run(0.1f);
 	}
 
+	/// <summary>Moves the slider on NAME to VALUE (0 to 1) as a finger would, and lets go.</summary>
+	void Slide(string name, float value) {
+		GameObject go = Active(name);
+		UISlider slider = go != null ? go.GetComponent<UISlider>() : null;
+		if (slider == null) { output.WriteLine("no slider " + name); return; }
+		slider.value = value;
+		if (slider.onDragFinished != null) slider.onDragFinished();
+		Runtime.Run(0.1f);
+	}
+
 	void Key(KeyCode key) {
 		Input.SetKey(key, true);
 		Runtime.Frame();
@@ -102,8 +132,16 @@ public class Commands {
 	public void Show() {
 		output.WriteLine("scene: " + Application.loadedLevelName);
 		output.WriteLine("screens: " + string.Join(", ", Scenes.ShownScreens()));
+		if (Time.timeScale != 1f) output.WriteLine("time scale: " + Time.timeScale.ToString(CultureInfo.InvariantCulture));
+		int from = AudioSource.Played.IndexOf(heard) + 1;
+		if (from < AudioSource.Played.Count) output.WriteLine("sounds: " + string.Join(", ", AudioSource.Played.Skip(from).Select(s => s.Clip.name).Distinct()));
+		heard = AudioSource.Played.LastOrDefault();
 		foreach (UILabel label in UnityEngine.Object.FindObjectsOfType<UILabel>())
 			if (label.enabled && label.text.Length > 0 && Scenes.OnShownScreen(label)) output.WriteLine("label " + label.name + ": " + label.text);
+		foreach (UISlider slider in UnityEngine.Object.FindObjectsOfType<UISlider>())
+			if (Scenes.OnShownScreen(slider)) output.WriteLine(string.Format(CultureInfo.InvariantCulture, "slider {0}: {1:0.00}", slider.name, slider.value));
+		string selected = string.Join(", ", UnityEngine.Object.FindObjectsOfType<UISprite>().Where(s => s.name == "Selected" && s.enabled && Scenes.OnShownScreen(s)).Select(s => s.transform.parent.name));
+		if (selected.Length > 0) output.WriteLine("selected: " + selected);
 		foreach (OpenLevelButton level in UnityEngine.Object.FindObjectsOfType<OpenLevelButton>())
 			if (Scenes.OnShownScreen(level)) output.WriteLine("level " + level.name + ": " + level.buttonState);
 		foreach (UnityEngine.UI.Text text in UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>())
@@ -115,5 +153,6 @@ public class Commands {
 		foreach (var team in UnityEngine.Object.FindObjectsOfType<BasicUnit>().GroupBy(u => u.Team))
 			output.WriteLine("units " + team.Key + ": " + team.Count() + ", levels " + team.Sum(u => u.Level));
 		foreach (GUIControl control in GUI.Controls) output.WriteLine("gui " + control);
+		if (UIAdManager.instance != null && UIAdManager.IsBannerOnline) output.WriteLine("ad banner shown");
 	}
 }

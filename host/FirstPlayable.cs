@@ -23,6 +23,10 @@ public static partial class Scenes {
 	static void FirstPlayable() {
 		GameParts game = GamePart();
 		// The parts of other issues go here, one line each: e.g. MenusPart(game);
+		StorePart(game);
+		PowersPart(game);
+		MenusPart(game);
+		PvpPart(game);
 	}
 
 	static GameParts GamePart() {
@@ -72,6 +76,7 @@ public static partial class Scenes {
 		g.controller = controllerObject.AddComponent<GameController>();
 		EnemyAIControl ai = controllerObject.AddComponent<EnemyAIControl>();
 		ai.playerPrefab = Runtime.CreatePrefab("AIPlayer", go => go.AddComponent<AIPlayer>());
+		controllerObject.AddComponent<EnemyAIPowerupController>();
 		g.controller.cameraControlScript = panZoom;
 		g.controller.levelSelectGameScreen = g.levelSelectScreen;
 
@@ -152,11 +157,9 @@ public static partial class Scenes {
 		levelButton.levelSet = levelSet;
 		levelSet.levelButtons = new[] { levelButton };
 
-		// The level screen: the message line, the energy, the tutorials' steps and the end-of-level panels.
+		// The level screen: the message line, the tutorials' steps and the end-of-level panels.
 		g.hud = Obj("HUD", g.levelScreen.gameObject);
 		g.controller.tutorialMessage = Label("Message", g.hud, "");
-		g.controller.powersInfoBarDisplay = Obj("Energy", g.hud).AddComponent<PowersInfoBarDisplay>();
-		g.controller.powersInfoBarDisplay.chargesLabel = g.controller.powersInfoBarDisplay.gameObject.AddComponent<UILabel>();
 		g.controller.tutorial1 = TutorialSteps(g.controller, 0, "Tutorial Step", tutorialTexts);
 		g.controller.tutorial2 = TutorialSteps(g.controller, 1, "Route Tutorial Step", routeTutorialTexts);
 		Obj("End Panel", g.hud).AddComponent<EndLevelPanelDisplay>();
@@ -235,13 +238,13 @@ public static partial class Scenes {
 	}
 
 	/// <summary>The base: its zones (enemies noticed, units arriving), the "SelectBase" collider that taps find, its
-	/// health bars and the children its powers show.</summary>
-	static GameObject BasePrefab() {
+	/// health bars and the children its powers show; `more` adds to a named variant (the PvP bases).</summary>
+	static GameObject BasePrefab(string name = "Base", Action<Base> more = null) {
 		GameObject energyBar = Runtime.CreatePrefab("Base Energy Bar", go => {
 			Obj("filled progress bar", go).AddComponent<EnergyBar>();
 			Obj("Energy Bar Anchor", go).AddComponent<EnergyBarToolkitNGUIAnchor>();
 		});
-		GameObject prefab = Runtime.CreatePrefab("Base", go => {
+		GameObject prefab = Runtime.CreatePrefab(name, go => {
 			Base b = go.AddComponent<Base>();
 			go.AddComponent<AudioSource>();
 			go.AddComponent<DrawSelectionCircle>();
@@ -276,13 +279,17 @@ public static partial class Scenes {
 			Obj("LaserIcon", go, false).AddComponent<UISprite>();
 			GameObject shield = Obj("ShieldIconSprite", go, false);
 			shield.AddComponent<CircleCollider2D>().isTrigger = true;
-			shield.AddComponent<PowerUpShieldHandler>();
+			shield.AddComponent<PowerUpShieldHandler>().motherBase = b;
 			// Found at run time (by tag) or written by the AI: left empty, as in the inspector.
 			b._elementSelector = None<ElementSelector>();
 			b.highestPointBase = None<Base>();
+			if (more != null) more(b);
 		});
 		return prefab;
 	}
+
+	/// <summary>The win and lose messages of an end panel (the menus' part).</summary>
+	static partial void EndPanelMessages(GameObject panel);
 
 	/// <summary>An end-of-level panel: its title (normal or tutorial), the level and time labels, and its buttons, given
 	/// as name and EndLevelPanelListeners handler pairs.</summary>
@@ -295,6 +302,7 @@ public static partial class Scenes {
 			info.tutorialTittle.SetActive(false);
 			info.labelLevel = Label("Panel Level", go, "");
 			info.labelTime = Label("Panel Time", go, "");
+			EndPanelMessages(go);
 			for (int i = 0; i + 1 < buttons.Length; i += 2)
 				InterfaceButton(buttons[i], go).GetComponent<UIButton>().onClick.Add(new EventDelegate(listeners, buttons[i + 1]));
 		});

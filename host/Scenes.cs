@@ -13,6 +13,7 @@ public static partial class Scenes {
 	public static void Register() {
 		Runtime.RegisterScene("FirstScene", FirstScene);
 		Runtime.RegisterScene("FirstPlayable", FirstPlayable);
+		Runtime.RegisterScene("LevelEditor", LevelEditor);
 		RegisterDemoScenes();
 	}
 

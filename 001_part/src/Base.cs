@@ -475,6 +475,50 @@ public class Base : MonoBehaviour, System.IComparable<Base>  {
 		view.RPC("AcceptDeathRPC", PhotonTargets.AllViaServer);
 	}
 
+	/// <summary>
+	/// A PvP base of its prefab's colour as PvpSpawner spawns it: placed, levelled, owned and given its
+	/// starting units, as a level's bases are. Base.Start returns early on the master, so the master
+	/// starts the base here.
+	/// </summary>
+	[RPC]
+	public void SetUpPvpBase(Vector3 startPos, int maxLevel, int baseIndex, int startingLevel, int startingUnits)
+	{
+		PlacePvpBase(startPos, maxLevel, baseIndex, startingLevel);
+		StartControlledBase(startingLevel);
+		LoadStartingUnit(startingUnits);
+		StartPvpBaseOnMaster();
+	}
+
+	[RPC]
+	public void SetUpUnalignedPvpBase(Vector3 startPos, int maxLevel, int baseIndex)
+	{
+		PlacePvpBase(startPos, maxLevel, baseIndex, 0);
+		SetUnaligned();
+		StartPvpBaseOnMaster();
+	}
+
+	void PlacePvpBase(Vector3 startPos, int maxLevel, int baseIndex, int startingLevel)
+	{
+		transform.position = startPos;
+		this.maxLevel = maxLevel;
+		BaseIndex = baseIndex;
+		baseLevel = startingLevel;
+		teamIdentifier = whichTeam() + 1;
+		// The master listed it when spawning it; the other players list it here.
+		if (!GameController.Instance.normalBases.Contains(this))
+		{
+			GameController.Instance.normalBases.Add(this);
+		}
+	}
+
+	void StartPvpBaseOnMaster()
+	{
+		if (GameController.Instance.onlineMode && PhotonNetwork.isMasterClient)
+		{
+			StartBase();
+		}
+	}
+
 	[RPC]
 	public void AcceptDeathRPC()
 	{
@@ -719,7 +763,7 @@ public class Base : MonoBehaviour, System.IComparable<Base>  {
 				break;
 				case DefenseType.Laser:
 				targetCannon = laserSprite;
-				targetPoint = laserIcon;
+				targetPoint = cannonTip;
 				turnTime = GameController.Instance.laserTurnRate;
                 Debug.Log("Need to update range with new system");
 				rangeD = GameController.Instance.laserRange;
@@ -1630,7 +1674,7 @@ public class Base : MonoBehaviour, System.IComparable<Base>  {
 	public void LowerHealthRPC(string color, float lowerAmount, Vector3 unitPos)
 	{
 		PhotonView view = PhotonView.Get(this);
-		view.RPC("LowerHealth", PhotonTargets.AllViaServer, color, lowerAmount, unitPos);
+		view.RPC("LowerHealth", PhotonTargets.AllViaServer, color, lowerAmount, unitPos, false);
 	}
 
 	[RPC]

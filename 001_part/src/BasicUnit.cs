@@ -147,7 +147,15 @@ public class BasicUnit : MonoBehaviour
 		{
 			if (target.Health < target.MaxHealth)
 			{
-				target.RaiseHealth(Team, level, transform.position);
+				// Online, every player's copy of the base takes the change.
+				if (GameController.Instance.onlineMode)
+				{
+					target.RaiseHealthRPC(Team, level, transform.position);
+				}
+				else
+				{
+					target.RaiseHealth(Team, level, transform.position);
+				}
 				Death();
 				return;
 			}
@@ -155,7 +163,14 @@ public class BasicUnit : MonoBehaviour
 			currentState = State.Idle;
 			return;
 		}
-		target.LowerHealth(Team, level, transform.position);
+		if (GameController.Instance.onlineMode)
+		{
+			target.LowerHealthRPC(Team, level, transform.position);
+		}
+		else
+		{
+			target.LowerHealth(Team, level, transform.position);
+		}
 		Death();
 	}
 

@@ -192,9 +192,7 @@ public class CannonBullet : MonoBehaviour
         // along the heading and clamps speed to velocityCap.
         while (distanceTraveled < bulletRange)
         {
-            // Distance uses localPosition against a world startingPos, so the check only works if
-            // the parent has no offset.
-            distanceTraveled = Vector3.Distance(startingPos, transform.localPosition);
+            distanceTraveled = Vector3.Distance(startingPos, transform.position);
             rigidbody2D.AddForce(heading * GameController.Instance.cannonVelocity);
             rigidbody2D.velocity = Vector3.ClampMagnitude(rigidbody2D.velocity, velocityCap);
             yield return null;

@@ -17,6 +17,10 @@ public class ChallengeMenu : MonoBehaviour {
 
 	public string LatestChallengerName { get; private set; }
 
+	public UILabel challengeLabel;
+
+	private PBUser latestChallenger;
+
 	void Awake()
 	{
 		instance = this;
@@ -27,18 +31,48 @@ public class ChallengeMenu : MonoBehaviour {
 		return latestChallengerID;
 	}
 
+	/// <summary>
+	/// An invite opens the panel with the challenger's name; the challenger's cancel closes it.
+	/// </summary>
 	public void OnChallengeNotificationReceived(List<PBNotificationMessage> msgs, string TAG)
 	{
-		throw new System.NotImplementedException("issue 8");
+		foreach (PBNotificationMessage msg in msgs)
+		{
+			string sender = msg.data["senderFBid"];
+			if (msg.data["invite"] == "yes")
+			{
+				latestChallengerID = sender;
+				latestChallenger = msg.sender;
+				LatestChallengerName = msg.data["name"];
+				challengeLabel.text = LatestChallengerName + " challenges you to a duel!";
+				gameObject.SetActive(true);
+			}
+			else if (msg.data.ContainsKey("cancel") && sender == latestChallengerID)
+			{
+				gameObject.SetActive(false);
+			}
+		}
 	}
 
+	/// <summary>
+	/// Joins the challenger's room.
+	/// </summary>
 	public void AcceptChallenge()
 	{
-		throw new System.NotImplementedException("issue 8");
+		gameObject.SetActive(false);
+		PvpController.Instance.JoinMatchFriend(latestChallengerID);
 	}
 
+	/// <summary>
+	/// Tells the challenger no and closes the panel.
+	/// </summary>
 	public void RejectChallenge()
 	{
-		throw new System.NotImplementedException("issue 8");
+		Dictionary<string, string> data = new Dictionary<string, string>();
+		data.Add("senderFBid", PBManager.User.id);
+		data.Add("name", PBManager.User.attribs["first_name"] + " " + PBManager.User.attribs["last_name"]);
+		data.Add("invite", "no");
+		PBManager.PostNotification(latestChallenger, "Not now", data, null, null, -1, false, null);
+		gameObject.SetActive(false);
 	}
 }

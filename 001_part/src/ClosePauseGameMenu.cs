@@ -87,7 +87,6 @@ public class ClosePauseGameMenu : MonoBehaviour {
 		// Online matches are never paused, so there is nothing to resume.
 		if(resumeGameSpeedOnClose && !GameController.Instance.onlineMode){
 			GameController.Instance.PauseGameplay(false);
-			string	nameOfScene = GameController.Instance.levelList[GameController.Instance.currentLevel.levelIndex];
 		}
 
 		ScreenController.ScreenTransition(

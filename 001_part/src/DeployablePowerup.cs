@@ -24,15 +24,46 @@ public class DeployablePowerup : MonoBehaviour
 	}
 
 	/// <summary>
-	/// target is the base hit (or null) and effect the power's display prefab (or null).
+	/// The power's target: the base hit (or null), where it was dropped, and its display prefab
+	/// (or null).
+	/// </summary>
+	protected Base target;
+	protected Vector3 position;
+	protected GameObject effect;
+	/// <summary>
+	/// Seconds since it was deployed.
+	/// </summary>
+	protected float elapsed;
+
+	/// <summary>
+	/// target is the base hit (or null) and effect the power's display prefab (or null). The power
+	/// joins PowerupInventory.activeEffects, which runs it each frame.
 	/// </summary>
 	public virtual void Deploy(Base target, Vector3 position, GameObject effect)
 	{
-		throw new System.NotImplementedException("issue 6");
+		this.target = target;
+		this.position = position;
+		this.effect = effect;
+		elapsed = 0f;
+		PowerupInventory.activeEffects.Add(this);
 	}
 
+	/// <summary>
+	/// A timed power: it lasts GameController.basePowerupTimer seconds, then its display goes and it
+	/// leaves the active effects.
+	/// </summary>
 	public virtual void Run(float deltaTime)
 	{
-		throw new System.NotImplementedException("issue 6");
+		elapsed += deltaTime;
+		if (elapsed < GameController.Instance.basePowerupTimer)
+		{
+			return;
+		}
+		if (effect != null)
+		{
+			PowerupInventory.activePowerupPrefabsInScene.Remove(effect);
+			Destroy(effect);
+		}
+		PowerupInventory.effectsDoneThisFrame.Add(this);
 	}
 }

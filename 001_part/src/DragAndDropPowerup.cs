@@ -282,7 +282,7 @@ public class DragAndDropPowerup : MonoBehaviour
 		}
 		
 		// A shield always targets friendly bases, whatever appliesTo was set to in the scene.
-		if(powerupName.text == "shield")
+		if(powerupName.text.ToLower() == "shield")
 		{
 			appliesTo = AppliesTo.FriendlyBases;
 		}
@@ -508,12 +508,6 @@ public class DragAndDropPowerup : MonoBehaviour
 			PowerupInventory.Instance.gunRadiusLine.active = false;
 		}
         PowersInfoBarDisplay.StaticInstance.HideCost();
-		
-		if(uniqueDeploymentScript != null)
-		{
-			uniqueDeploymentScript.OnDragFinished(ElementSelector.instance.LocalInputPosition(gameCamera));
-		
-		}
 	}
 	
 	public void ClearClone()
@@ -543,6 +537,7 @@ public class DragAndDropPowerup : MonoBehaviour
 		string number = gameObject.name.Substring(gameObject.name.IndexOf("_")+1);
 		int powerslot = int.Parse(number) -1;
 		GameValues.vPowerSavedSlot[powerslot] = -1;
+		PlayerPrefs.SetInt(PlayerPrefsKeys.POWERUP_SLOT + powerslot, -1);
 	}
 	
 	public void EquipSlot(DragAndDropPowerup draggedPowerUp,bool mandatory)
@@ -636,6 +631,7 @@ public class DragAndDropPowerup : MonoBehaviour
 			// A mandatory equip leaves the saved slot index unchanged. Otherwise the index of the
 			// source power among its siblings is stored, and -1 means the slot is empty.
 			GameValues.vPowerSavedSlot[powerslot] = draggedPowerUp.gameObject.transform.GetSiblingIndex();
+			PlayerPrefs.SetInt(PlayerPrefsKeys.POWERUP_SLOT + powerslot, GameValues.vPowerSavedSlot[powerslot]);
 		}
 
 		// PlayOneShot is only reached while this slot is active in the hierarchy. The other
@@ -680,6 +676,7 @@ public class DragAndDropPowerup : MonoBehaviour
 		string number = gameObject.name.Substring(gameObject.name.IndexOf("_")+1);
 		int powerslot = int.Parse(number) -1;
 		GameValues.vPowerSavedSlot[powerslot] = -1;
+		PlayerPrefs.SetInt(PlayerPrefsKeys.POWERUP_SLOT + powerslot, -1);
 		
 	}
 	
@@ -931,6 +928,7 @@ public class DragAndDropPowerup : MonoBehaviour
 		}
 		
 		prePowerSelected = true;
+		PowerupInventory.Instance.currentPrePower = this;
 
 		        
 		foreach(Transform child in powersTransform)

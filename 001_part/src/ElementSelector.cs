@@ -603,6 +603,8 @@ public class ElementSelector : MonoBehaviour
 
                 if (GameController.Instance.currentLevel.levelFileName == "Level 6")
                 {
+                    // The route is set: the route tutorial's last step goes.
+                    GameController.Instance.ProgressTutorial(1, -1);
                     // Errors from switching "Level 6" bases to normal production are logged and
                     // swallowed so the route still finishes below.
                     try 

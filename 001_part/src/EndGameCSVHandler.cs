@@ -20,6 +20,18 @@ public class EndGameCSVHandler : MonoBehaviour {
     public GameObject[] timeBoxObjects;
     string[,] parseText;
 
+    /// <summary>
+    /// The panel picks its messages as it appears.
+    /// </summary>
+    void Start()
+    {
+        ChooseText();
+    }
+
+    /// <summary>
+    /// A win panel shows two messages of column 0; a lose panel (the one with loseMessage) shows
+    /// one of column 1.
+    /// </summary>
     public void ChooseText()
     {
         parseText = CSVReader.SplitCsvGrid(csv.text);
@@ -44,6 +56,14 @@ public class EndGameCSVHandler : MonoBehaviour {
             }
         }
         
+        if (loseMessage != null)
+        {
+            loseMessage.text = parseText[1, rnd1];
+            loseMessageScale.ResetToBeginning();
+            loseMessageScale.PlayForward();
+            return;
+        }
+
         message1.text = parseText[0, rnd1];
         message2.text = parseText[0, rnd2];
 

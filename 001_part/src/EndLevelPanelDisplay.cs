@@ -83,7 +83,7 @@ public class EndLevelPanelDisplay : MonoBehaviour {
 	public void DisplayLostLevelPanel(string level, string time)
 	{
 		DestroyPanel();
-		panelType = EnumPanelType.WinLevel;
+		panelType = EnumPanelType.LoseLevel;
 		panel = Instantiate(PrefabLibrary.StaticInstance.LoseLevelPanel) as GameObject;
 		panel.transform.parent = this.gameObject.transform;
 		panel.transform.localPosition = Vector3.zero;

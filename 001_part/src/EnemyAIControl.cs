@@ -293,7 +293,6 @@ public class EnemyAIControl : MonoBehaviour {
 			// them, so reports[z] always describes neighbors[z]. Each base lists itself, since its
 			// distance to itself is 0 and within NeighborDistance.
 			if(levelStarting) { //Determine bases within range on level start
-				b.neighbors = new List<Base>();
                 foreach(Base b2 in GameController.Instance.NormalBases) {
 					float distance = Vector3.Distance(b.transform.position, b2.transform.position);
 					if(distance <= GameController.Instance.NeighborDistance) {

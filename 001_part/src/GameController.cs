@@ -164,6 +164,9 @@ public class GameController : MonoBehaviour
 	public GameObject laserUnlockEndGame;
 	public GameObject cannonUnlockEndGame;
 	public PowersInfoBarDisplay powersInfoBarDisplay;
+	public GameScreen pvpResultsScreen;
+	public UILabel pvpResultLabel;
+	public FreeStarGranted freeStarGranted;
 	public string reinforcementsDescription;
 	public string berserkerDescription;
 	#endregion
@@ -189,6 +192,9 @@ public class GameController : MonoBehaviour
 	{
 		Instance = this;
 		GamePaused = false;
+		// One handler for the whole run, whichever controller is the current one.
+		SupersonicEvents.onRewardedVideoAdRewardedEvent -= OnRewardedVideo;
+		SupersonicEvents.onRewardedVideoAdRewardedEvent += OnRewardedVideo;
 	}
 
 	/// <summary>
@@ -198,6 +204,8 @@ public class GameController : MonoBehaviour
 	void Start()
 	{
 		ApplyGameValues();
+		RestorePowers();
+		UIGameSpeedSlider.SetGameSpeedSliderValue(savedTimeScale);
 		FillPools();
 		LevelSelector.instance.StartLevelInfo();
 	}
@@ -208,13 +216,17 @@ public class GameController : MonoBehaviour
 	/// </summary>
 	void Update()
 	{
-		if (!gameInProgress || onlineMode || endGameDelayStarted)
+		if (!gameInProgress || endGameDelayStarted)
 		{
 			return;
 		}
 		if (IsGameOver())
 		{
 			endGameDelayStarted = true;
+			if (onlineMode)
+			{
+				PvpController.Instance.BroadcastEndGame();
+			}
 			StartCoroutine("EndLevel");
 		}
 	}
@@ -222,7 +234,11 @@ public class GameController : MonoBehaviour
 	IEnumerator EndLevel()
 	{
 		yield return new WaitForSeconds(endGameDelayTime);
-		if (PlayerBaseCount() > 0)
+		if (onlineMode)
+		{
+			PvpMatchEnded(PlayerBaseCount() > 0);
+		}
+		else if (PlayerBaseCount() > 0)
 		{
 			PlayerWon();
 		}
@@ -252,6 +268,32 @@ public class GameController : MonoBehaviour
 		{
 			CommandSetUpPurchases.SetNoAds();
 		}
+	}
+
+	/// <summary>
+	/// The powers whose unlock level is beaten and the finished change-powers tutorial are on again,
+	/// the saved slots are equipped, and the energy bar and the power buttons show once a power is
+	/// unlocked.
+	/// </summary>
+	void RestorePowers()
+	{
+		PowerupInventory inventory = PowerupInventory.Instance;
+		inventory.reinforcementsOn = LevelBeaten(inventory.unlockReinforce);
+		inventory.shieldOn = LevelBeaten(inventory.unlockShield);
+		inventory.berserkOn = LevelBeaten(inventory.unlockBerserk);
+		inventory.laserOn = LevelBeaten(inventory.unlockLaser);
+		inventory.cannonOn = LevelBeaten(inventory.unlockCannon);
+		inventory.changePowerOn = LevelBeaten(inventory.changePowerUnlock) || PlayerPrefs.GetInt("ChangePowersFTUE") == 1;
+		inventory.UpdateSlotGridFromPlayerPrefs();
+		bool unlocked = inventory.reinforcementsOn || inventory.shieldOn || inventory.berserkOn || inventory.laserOn || inventory.cannonOn;
+		powersInfoBarDisplay.gameObject.SetActive(unlocked);
+		IngamePowersFeed.StaticInstance.gameObject.SetActive(unlocked);
+		inventory.ClearDescriptionBox();
+	}
+
+	static bool LevelBeaten(string levelFileName)
+	{
+		return PlayerPrefs.GetInt(levelFileName) == (int)OpenLevelButton.State.Beaten;
 	}
 
 	/// <summary>
@@ -362,6 +404,7 @@ public class GameController : MonoBehaviour
 		StopCoroutine("EndLevel");
 		gameInProgress = false;
 		endGameDelayStarted = false;
+		EnemyAIControl.Instance.StopAIRoutine();
 		EnemyAIControl.Instance.stopAI();
 		ClearSelected();
 		foreach (BasicUnit unit in allCurrentUnits)
@@ -383,6 +426,10 @@ public class GameController : MonoBehaviour
 			}
 		}
 		normalBases.Clear();
+		foreach (GameObject unlock in new[] { reinforceUnlockEndGame, shieldUnlockEndGame, berserkUnlockEndGame, laserUnlockEndGame, cannonUnlockEndGame })
+		{
+			unlock.SetActive(false);
+		}
 		ProgressTutorial(0, -1);
 		ProgressTutorial(1, -1);
 		EndLevelPanelDisplay.StaticInstance.DestroyPanel();
@@ -440,16 +487,27 @@ public class GameController : MonoBehaviour
 		sentLostMessage = false;
 		PauseGameplay(false);
 		gameInProgress = true;
+		powersInfoBarDisplay.StartPowerBar();
 		foreach (string team in aiTeams)
 		{
 			ai.addAIPLayer(team);
 		}
 		ai.AssignNeighbors(true);
 		ai.StartAI();
+		ai.StartAIRoutine();
 		AudioPlayback.SetAmbience();
 		if (currentLevel.levelFileName == "Level 1")
 		{
 			ProgressTutorial(0, 0);
+		}
+		else if (currentLevel.levelFileName == "Level 6")
+		{
+			ProgressTutorial(1, 0);
+		}
+		else if (PowerupInventory.Instance.reinforcementsOn && !PlayerPrefs.HasKey("ForcedPurchaseCompleted"))
+		{
+			// The reinforcements tutorial, until the first reinforcements are deployed.
+			ProgressTutorial(0, 21);
 		}
 	}
 
@@ -492,12 +550,14 @@ public class GameController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// True when the player holds no base, or holds every base.
+	/// True when the player holds no base, or holds every base; online also when no other player
+	/// holds a base.
 	/// </summary>
 	public bool IsGameOver()
 	{
 		int playerBases = PlayerBaseCount();
-		return playerBases == 0 || playerBases == normalBases.Count;
+		return playerBases == 0 || playerBases == normalBases.Count
+			|| onlineMode && !normalBases.Exists(b => b != null && b.BaseState == Base.State.OnTeam && b.Team != GetPlayerTeam);
 	}
 
 	int PlayerBaseCount()
@@ -521,11 +581,32 @@ public class GameController : MonoBehaviour
 		EndMatch();
 		// Levels set no star times, so a win is worth the three stars.
 		LevelSelector.BeatLevel(3);
+		PowerupInventory.Instance.CheckUnlock();
+		PowerupInventory.Instance.ClearDescriptionBox();
 		OpenLevelButton next = currentLevel.nextLevel != null ? currentLevel.nextLevel.GetComponent<OpenLevelButton>() : null;
 		bool nextNeedsPaying = next != null && next.usesPaywall && !LevelLockedWithPaywallDisplay.IsLevelPaidFor(next.levelFileName);
 		bool tutorial = currentLevel.levelFileName == "Level 1" || currentLevel.levelFileName.Contains("Tutorial");
 		EndLevelPanelDisplay.StaticInstance.DisplayWinLevelPanel(currentLevel.levelIndex + 1, currentLevel.levelFileName, PlayTime(), tutorial, nextNeedsPaying);
 		AudioPlayback.PlaySoundEffect(LookAndFeelController.WinRoundMusic);
+	}
+
+	/// <summary>
+	/// An online match is over: the win or loss is counted with its experience and the results
+	/// show over the map.
+	/// </summary>
+	void PvpMatchEnded(bool won)
+	{
+		EndMatch();
+		if (won)
+		{
+			PvpController.Instance.AddPlayerWin();
+		}
+		else
+		{
+			PvpController.Instance.AddPlayerLoss();
+		}
+		pvpResultLabel.text = won ? "You won!" : "You lost";
+		ScreenController.ScreenTransition(ScreenController.TransitionType.Overlay, pvpResultsScreen, ScreenController.OverlayMode.Activate);
 	}
 
 	void PlayerLost()
@@ -545,6 +626,7 @@ public class GameController : MonoBehaviour
 		gameInProgress = false;
 		ClearSelected();
 		ProgressTutorial(0, -1);
+		EnemyAIControl.Instance.StopAIRoutine();
 		EnemyAIControl.Instance.stopAI();
 		foreach (Base b in normalBases)
 		{
@@ -691,7 +773,7 @@ public class GameController : MonoBehaviour
 
 	public void Snap()
 	{
-		throw new System.NotImplementedException("issue 5");
+		LevelSetSnap();
 	}
 
 	/// <summary>
@@ -721,24 +803,41 @@ public class GameController : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// The current level's group ("Level" or "Pack"), the prefix of its localization keys.
+	/// </summary>
 	public string ReturnLevelName()
 	{
-		throw new System.NotImplementedException("issue 5");
+		return LevelSelector.Levels[currentLevel.setName][currentLevel.levelIndex].name;
 	}
 
+	/// <summary>
+	/// Back on the level select, the level just left is the bubble's selection: one tap on it
+	/// starts it again.
+	/// </summary>
 	public void ReplayLevelThroughLoadout()
 	{
-		throw new System.NotImplementedException("issue 5");
+		if (currentLevel != null)
+		{
+			SnapToLevel(currentLevel, false);
+			UIAdvancedButton.Instance.buttonSelect = currentLevel;
+		}
 	}
 
+	/// <summary>
+	/// Keeps an on/off display option under its name, 1 for on.
+	/// </summary>
 	public void SetIcons(string optionName, bool on)
 	{
-		throw new System.NotImplementedException("issue 5");
+		PlayerPrefs.SetInt(optionName, on ? 1 : 0);
 	}
 
+	/// <summary>
+	/// The saved progress goes: every level but the first is locked again.
+	/// </summary>
 	public void ClearSave()
 	{
-		throw new System.NotImplementedException("issue 5");
+		LevelSelector.instance.ResetAllLevels();
 	}
 	#endregion
 
@@ -775,7 +874,7 @@ public class GameController : MonoBehaviour
 
 	/// <summary>
 	/// A unit that a power brings (reinforcements): it appears beside position and belongs to the
-	/// team's nearest base.
+	/// team's nearest base. level is the unit's level, so one unit of level n is a batch of n units.
 	/// </summary>
 	public void CreatePowerupUnit(string team, Vector3 position, int level)
 	{
@@ -902,19 +1001,53 @@ public class GameController : MonoBehaviour
 	#endregion
 
 	#region Powers and store
+	/// <summary>
+	/// While a power is dragged, the bases it cannot go on are dimmed: all but the player's own
+	/// (friendly) or all but the other teams' (not friendly).
+	/// </summary>
 	public void HighLightBases(bool friendly)
 	{
-		throw new System.NotImplementedException("issue 6");
+		foreach (Base b in normalBases)
+		{
+			bool target = b.BaseState == Base.State.OnTeam && (b.Team == GetPlayerTeam) == friendly;
+			b.baseSprite.color = target ? Color.white : Color.grey;
+		}
 	}
 
+	/// <summary>
+	/// Undoes HighLightBases.
+	/// </summary>
 	public void MakeEverythingBright()
 	{
-		throw new System.NotImplementedException("issue 6");
+		foreach (Base b in normalBases)
+		{
+			b.baseSprite.color = Color.white;
+		}
 	}
 
+	/// <summary>
+	/// The rewarded video of the free star; its end grants the star (OnRewardedVideo).
+	/// </summary>
 	public void ShowStarAd()
 	{
-		throw new System.NotImplementedException("issue 7");
+		GameValues.VideoWatchedPlace = EnumPlacesWherePurchase.None;
+		Supersonic.Agent.showRewardedVideo();
+	}
+
+	/// <summary>
+	/// A rewarded video watched to its end: from the win screen it pays for the next level, else it
+	/// grants the free star.
+	/// </summary>
+	static void OnRewardedVideo(SupersonicPlacement placement)
+	{
+		if (GameValues.VideoWatchedPlace == EnumPlacesWherePurchase.WinScreen)
+		{
+			EndLevelPanelDisplay.StaticInstance.UserEndWatchVideo();
+		}
+		else
+		{
+			Instance.freeStarGranted.PlayStarAnim();
+		}
 	}
 	#endregion
 }

@@ -33,6 +33,9 @@ public class GenerateXML : MonoBehaviour
     [SerializeField]
     private int selectionMenuColumn;
 
+    [SerializeField]
+    private bool needsPaywall;
+
 	[SerializeField]
 	private int secondsGold1;
 
@@ -167,6 +170,11 @@ public class GenerateXML : MonoBehaviour
         XmlElement selectionMenuColumnElement = xDoc.CreateElement("INT");
         selectionMenuColumnElement.SetAttribute("MenuColumnIndex", selectionMenuColumn.ToString());
         HeadXNode.AppendChild(selectionMenuColumnElement);
+
+        //Create the tag to store whether the level waits behind the paywall
+        XmlElement needsPaywallElement = xDoc.CreateElement("BOOL");
+        needsPaywallElement.SetAttribute("NeedsPaywall", needsPaywall.ToString());
+        HeadXNode.AppendChild(needsPaywallElement);
 
 		//Creating the NeighborSize
 		XmlElement NeighborSize = xDoc.CreateElement("FLOAT");

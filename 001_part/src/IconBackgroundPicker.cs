@@ -283,6 +283,9 @@ public class IconBackgroundPicker : MonoBehaviour {
 			bg = Resources.Load("Backgrounds/" + backgrounds[4].name + suffix) as Texture;
 		}
 
+		// The restored background shows on the screens, as a new pick does.
+		LookAndFeelController.Instance.ChangeBG(bg);
+
 		// Frees textures no longer referenced after swapping backgrounds.
 		Resources.UnloadUnusedAssets();
 

@@ -10,6 +10,8 @@ public class LevelLockedWithPaywallDisplay : MonoBehaviour
 	public static LevelLockedWithPaywallDisplay StaticInstance;
 
 	public GameObject panel;
+	[SerializeField]
+	float timeShowingMessages = 3.0f;
 
 	void Awake()
 	{
@@ -26,13 +28,24 @@ public class LevelLockedWithPaywallDisplay : MonoBehaviour
 		PlayerPrefs.SetInt(levelFileName + "Paid", 1);
 	}
 
+	/// <summary>
+	/// A purchase made while the panel shows is one of the level menu.
+	/// </summary>
 	public void Show()
 	{
 		panel.SetActive(true);
+		GameValues.PaywallPurchasedPlace = EnumPlacesWherePurchase.LevelMenu;
 	}
 
+	/// <summary>
+	/// The panel closes and the purchase confirmation stays for timeShowingMessages seconds.
+	/// </summary>
 	public void DisplaySuccessfulPurchasePanel()
 	{
-		throw new System.NotImplementedException("issue 7");
+		panel.SetActive(false);
+		GameObject message = Instantiate(PrefabLibrary.StaticInstance.PurchaseDoneScreen) as GameObject;
+		message.transform.parent = transform;
+		Destroy(message, timeShowingMessages);
+		GameValues.PaywallPurchasedPlace = EnumPlacesWherePurchase.None;
 	}
 }

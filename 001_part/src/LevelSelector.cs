@@ -396,6 +396,11 @@ public class LevelSelector : MonoBehaviour
 				GameController.Instance.adCounter = 1;
 			else
 				GameController.Instance.adCounter++;
+			// The banner shows on every third counted win, unless the no-ads purchase turned ads off.
+			if (GameController.Instance.adCounter == 3 && GameSettings.HasPaywall) {
+				UIAdManager.DisplayAd();
+				adShownThisLevel = true;
+			}
 			if (!adShownThisLevel && !newPowerupUnlockedThisLevel)
 				instance.AttemptShowRateMe();			
 		}	
@@ -518,7 +523,7 @@ public class LevelSelector : MonoBehaviour
 		
 		Analytics.gua.sendEventHit(Analytics.gua.clientID, pack + "_Purchased_Android");
 		if (GameController.Instance.currentLevel != null)
-			Analytics.gua.sendEventHit(Analytics.gua.clientID, GameController.Instance.levelList[GameController.Instance.currentLevel.levelIndex] + "_Purchased_Android");
+			Analytics.gua.sendEventHit(Analytics.gua.clientID, GameController.Instance.currentLevel.levelFileName + "_Purchased_Android");
 		UnityAnalyticsIntegration.Instance.ReportTransaction(pack, Unibiller.GetPurchasableItemById(pack).priceInLocalCurrency, Unibiller.GetPurchasableItemById(pack).isoCurrencySymbol, null, null);
 	}
 	public static void CurrentRowPurchased()

@@ -162,7 +162,10 @@ public class LocalizationManager : MonoBehaviour {
 
     void ChangeLanguage ()
     {
-
+        foreach (LocalizedLabel localized in labels)
+        {
+            localized.label.text = Local(localized.tag);
+        }
     }
 
 }

@@ -247,6 +247,7 @@ public class LookAndFeelController : MonoBehaviour
 
         if (changeBG)
         {
+            ChangeBG(whiteGameBG);
         }
 
         newUnitDeath = lookToUse.unitDeath;
@@ -314,7 +315,11 @@ public class LookAndFeelController : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// A level starts: the loading screen takes the look of the game's loading.
+    /// </summary>
     public void SetLoadingGameBG()
     {
+        ChangeSprites(newLoadingScreenBG, newLoadingScreenBGGame);
     }
 }

@@ -93,5 +93,21 @@ public class MapSelectManager : MonoBehaviour
         mapNumber = UnityEngine.Random.Range(1, 4);
         float minValue = float.MaxValue;
         Transform finalTrans = null;
+        // The map of the shown size's grid that sits under the highlight, its number on its label.
+        Transform grid = mapPanel4p.activeSelf ? trans4pGrid : mapPanel3p.activeSelf ? trans3pGrid : trans2pGrid;
+        foreach (Transform map in grid)
+        {
+            float distance = Vector3.Distance(map.position, transHighlight.position);
+            if (distance < minValue)
+            {
+                minValue = distance;
+                finalTrans = map;
+            }
+        }
+        if (finalTrans != null)
+        {
+            mapNumber = int.Parse(finalTrans.GetComponentInChildren<UILabel>().text);
+        }
+        maptext.text = mapNumber.ToString();
     }
 }

@@ -22,6 +22,7 @@ public class OnlineLobby : Photon.MonoBehaviour
 
     public void StartConnection()
     {
+        connectFailed = false;
         PhotonNetwork.automaticallySyncScene = false;
 
         if (PhotonNetwork.connectionStateDetailed == PeerState.PeerCreated)
@@ -30,7 +31,7 @@ public class OnlineLobby : Photon.MonoBehaviour
         }
         if (PlayerPrefs.HasKey("PlayerName"))
         {
-            PhotonNetwork.playerName = Playblazer.PBManager.User.attribs["first_name"] + " " + Playblazer.PBManager.User.attribs["last_name"];
+            PhotonNetwork.playerName = PlayerPrefs.GetString("PlayerName");
             playerName.value = PhotonNetwork.playerName;
         }
         if (string.IsNullOrEmpty(PhotonNetwork.playerName))
@@ -55,7 +56,7 @@ public class OnlineLobby : Photon.MonoBehaviour
         }
         if (PlayerPrefs.HasKey("PlayerName"))
         {         
-            PhotonNetwork.playerName = Playblazer.PBManager.User.attribs["first_name"] + " " + Playblazer.PBManager.User.attribs["last_name"];
+            PhotonNetwork.playerName = PlayerPrefs.GetString("PlayerName");
             playerName.value = PhotonNetwork.playerName;
         }
     }
@@ -151,7 +152,7 @@ public class OnlineLobby : Photon.MonoBehaviour
                 else
                 {
                     string roomName = !rankedMode ? string.Empty : "RANKED";
-                    roomName = (numRooms+1).ToString();
+                    roomName += (numRooms+1).ToString();
                     roomNameField.text = roomName;
 
                     CreateRoom();
@@ -163,6 +164,14 @@ public class OnlineLobby : Photon.MonoBehaviour
             }
         }
     }
+    /// <summary>
+    /// Called by Photon when connecting fails; ConnectionTest then shows the retry button.
+    /// </summary>
+    void OnFailedToConnectToPhoton(DisconnectCause cause)
+    {
+        connectFailed = true;
+    }
+
     void OnPhotonJoinRoomFailed(object[] reason)
     {
         Debug.LogError("Photon join room failed");
@@ -227,7 +236,7 @@ public class OnlineLobby : Photon.MonoBehaviour
     // updates photon player's name based on playblazer
     public void SetPlayerName()
     {
-		PhotonNetwork.playerName = PlayBlazerWrapper.instance.user.attribs["first_name"] + " " + PlayBlazerWrapper.instance.user.attribs["last_name"]; 
+		PhotonNetwork.playerName = Playblazer.PBManager.User.attribs["first_name"] + " " + Playblazer.PBManager.User.attribs["last_name"]; 
         PlayerPrefs.SetString("PlayerName", PhotonNetwork.playerName);
     }
 

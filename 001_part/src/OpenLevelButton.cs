@@ -84,6 +84,7 @@ public class OpenLevelButton : MonoBehaviour {
 	}
 	
 	private void setText(){
+		Text = (levelIndex + 1).ToString();
 	}
 	
 	/// <summary>
@@ -250,6 +251,7 @@ public class OpenLevelButton : MonoBehaviour {
             }
             else
             {
+                sprite.spriteName = buttonState == State.Beaten ? _beatenDefaultSpriteName : buttonState == State.Unlocked ? _unlockedDefaultSpriteName : _lockedSpriteName;
                 OnEnable();
             }
         }

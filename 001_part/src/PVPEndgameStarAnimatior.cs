@@ -41,7 +41,8 @@ public class PVPEndgameStarAnimatior : MonoBehaviour
             case 1: star2.GetComponent<TweenAlpha>().PlayForward(); break;
             case 2: star3.GetComponent<TweenAlpha>().PlayForward(); break;
         }
-        endgameRankLabel.text = "Rank " + (PlayBlazerWrapper.instance.GetPlayerRank() + 1);
+        // The score is raised after this runs: the rank rises only with the third star.
+        endgameRankLabel.text = "Rank " + (PlayBlazerWrapper.instance.GetPlayerRank() + (oldStarCount == 2 ? 1 : 0));
         yield return new WaitForSeconds(2.1f);
         if (oldStarCount == 2)
         {
@@ -62,7 +63,8 @@ public class PVPEndgameStarAnimatior : MonoBehaviour
         }
 
         yield return new WaitForSeconds(2f);
-        endgameRankLabel.text = "Rank " + (PlayBlazerWrapper.instance.GetPlayerRank() - 1);
+        // By now the score has been lowered.
+        endgameRankLabel.text = "Rank " + PlayBlazerWrapper.instance.GetPlayerRank();
         if (oldStarCount == 0)
         {
             star1.alpha = 1f;

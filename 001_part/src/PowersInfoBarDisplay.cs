@@ -4,8 +4,9 @@ using UnityEngine;
 /// The energy bar that pays for powers. Energy is counted in cells: a match starts with
 /// PowersValues.LevelStartEnergyLevel cells and, once StartPowerBar has run, one more cell fills
 /// every PowersValues.TimeToRecoverEnergyCel seconds of game time. A power costs
-/// PowersValues.GetPowerCost cells ("reinforce" and "reinforcements" alike). The most recently
-/// awakened instance becomes StaticInstance.
+/// PowersValues.GetPowerCost cells ("reinforce" and "reinforcements" alike). Whenever the whole
+/// cells change, the in-match power buttons are told (IngamePowersFeed.CheckIfEnablePowerup). The
+/// most recently awakened instance becomes StaticInstance.
 /// </summary>
 public class PowersInfoBarDisplay : MonoBehaviour
 {
@@ -20,6 +21,7 @@ public class PowersInfoBarDisplay : MonoBehaviour
 	float _energy;
 	bool _running;
 	bool _matchWasInProgress;
+	int _shownCharges = -1;
 
 	void Awake()
 	{
@@ -28,14 +30,15 @@ public class PowersInfoBarDisplay : MonoBehaviour
 
 	/// <summary>
 	/// A match that starts (GameController.gameInProgress turning true) refills the bar to the
-	/// level-start energy.
+	/// level-start energy; a match that ends stops it until StartPowerBar runs again.
 	/// </summary>
 	void Update()
 	{
 		bool inProgress = GameController.Instance != null && GameController.Instance.gameInProgress;
-		if (inProgress && !_matchWasInProgress)
+		if (inProgress != _matchWasInProgress)
 		{
 			_energy = PowersValues.LevelStartEnergyLevel;
+			_running = _running && inProgress;
 		}
 		_matchWasInProgress = inProgress;
 
@@ -43,10 +46,7 @@ public class PowersInfoBarDisplay : MonoBehaviour
 		{
 			_energy += Time.deltaTime / PowersValues.TimeToRecoverEnergyCel;
 		}
-		if (chargesLabel)
-		{
-			chargesLabel.text = Charges.ToString();
-		}
+		ChargesChanged();
 	}
 
 	/// <summary>
@@ -70,6 +70,7 @@ public class PowersInfoBarDisplay : MonoBehaviour
 	public void RemoveCharges(string power)
 	{
 		_energy -= PowersValues.GetPowerCost(power);
+		ChargesChanged();
 	}
 
 	public void ShowCost(string power)
@@ -95,5 +96,25 @@ public class PowersInfoBarDisplay : MonoBehaviour
 	int Charges
 	{
 		get { return Mathf.FloorToInt(_energy); }
+	}
+
+	/// <summary>
+	/// Shows the whole cells and lets the power buttons take the look of what they can afford.
+	/// </summary>
+	void ChargesChanged()
+	{
+		if (Charges == _shownCharges)
+		{
+			return;
+		}
+		_shownCharges = Charges;
+		if (chargesLabel)
+		{
+			chargesLabel.text = Charges.ToString();
+		}
+		if (IngamePowersFeed.StaticInstance != null)
+		{
+			IngamePowersFeed.StaticInstance.CheckIfEnablePowerup();
+		}
 	}
 }

@@ -275,11 +275,13 @@ public class PowerupInventory : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Does nothing until randomBase is set. It spawns one unit and flies the icon from the input
-	/// position to the base.
+	/// Picks one of the player's bases at random and, when there is one, spawns one unit there and
+	/// flies the icon from the input position to the base.
 	/// </summary>
 	public void HoldReinforce()
 	{
+		List<Base> ownBases = GameController.Instance.normalBases.FindAll(b => b.Team == GameController.Instance.GetPlayerTeam && b.BaseState == Base.State.OnTeam);
+		randomBase = ownBases.Count > 0 ? ownBases[UnityEngine.Random.Range(0, ownBases.Count)] : null;
 		if (randomBase != null)
 		{
             GameController.Instance.CreateUnit(randomBase, randomBase.transform.position, 1);
@@ -409,7 +411,7 @@ public class PowerupInventory : MonoBehaviour
 		}
 
 		//Berserk applies only to Friendly occupied Base
-		if (name.ToLower() == DragAndDropPowerup.PowerupEnum.berserker.ToString() && Physics2D.OverlapPoint(pos, 1) != null)
+		else if (name.ToLower() == DragAndDropPowerup.PowerupEnum.berserker.ToString() && Physics2D.OverlapPoint(pos, 1) != null)
 		{
 			GameObject owner = Physics2D.OverlapPoint(pos, 1).transform.gameObject;
 
@@ -503,7 +505,7 @@ public class PowerupInventory : MonoBehaviour
 		}
 
 		//Cannon applies only to Friendly occupied Base
-		if (name.ToLower() == "cannon" && Physics2D.OverlapPoint(pos, 1) != null)
+		else if (name.ToLower() == "cannon" && Physics2D.OverlapPoint(pos, 1) != null)
 		{
 			GameObject owner = Physics2D.OverlapPoint(pos, 1).transform.gameObject;
 
@@ -574,7 +576,7 @@ public class PowerupInventory : MonoBehaviour
 		}
 
 		//Shield applies only to Friendly occupied Base
-		if (name.ToLower() == "shield" && Physics2D.OverlapPoint(pos, 1) != null)
+		else if (name.ToLower() == "shield" && Physics2D.OverlapPoint(pos, 1) != null)
 		{
 			GameObject owner = Physics2D.OverlapPoint(pos, 1).transform.gameObject;
 
@@ -621,7 +623,7 @@ public class PowerupInventory : MonoBehaviour
 		}
 
 		//Laser applies only to Friendly occupied Base
-		if (name.ToLower() == "laser")
+		else if (name.ToLower() == "laser")
 		{
 			if (Physics2D.OverlapPoint(pos, 1) != null)
 			{

@@ -174,6 +174,23 @@ public class PvpController : Photon.MonoBehaviour {
 		instance = this;
 	}
 
+	/// <summary>
+	/// The saved win and loss counts, level and experience are shown again.
+	/// </summary>
+	void Start()
+	{
+		playerPvpWins = PlayerPrefs.GetInt("playerPvpWins");
+		playerPvpLosses = PlayerPrefs.GetInt("playerPvpLosses");
+		winCount.text = playerPvpWins.ToString();
+		loseCount.text = playerPvpLosses.ToString();
+		if (playerPvpWins + playerPvpLosses > 0)
+		{
+			UpdateWinPercentage();
+		}
+		playerLevel.text = "lvl: " + PlayerPrefs.GetInt("playerLevel");
+		expSlider.value = PlayerPrefs.GetFloat("playerLevelBarValue");
+	}
+
     void Update()
     {
         timer += Time.deltaTime;
@@ -382,6 +399,8 @@ public class PvpController : Photon.MonoBehaviour {
 
     void OnLeftRoom()
     {
+        // Who was ready in the old room is not ready in the next one.
+        SetWaitingForRematch();
         SetReadyForRematch();
         rematchGame = false;
     }
@@ -616,19 +635,36 @@ public class PvpController : Photon.MonoBehaviour {
 
     #region rematch
 
+    public GameObject rematchButton;
+    public UILabel rematchLabel;
+
+    /// <summary>
+    /// A match starts (or the room is left): nobody is ready for the next one yet.
+    /// </summary>
     public void SetWaitingForRematch()
     {
-
+        blueReady = greenReady = redReady = orangeReady = false;
+        readyAmt = 0;
+        rematchButton.SetActive(true);
+        rematchLabel.text = string.Empty;
     }
 
+    /// <summary>
+    /// Everyone left in the room asked for a rematch (or the room was left).
+    /// </summary>
     public void SetReadyForRematch()
     {
-
+        rematchButton.SetActive(true);
+        rematchLabel.text = "Ready for a rematch";
     }
 
+    /// <summary>
+    /// The others left: there is nobody to play a rematch with.
+    /// </summary>
     public void SetNoPlayersForRematch()
     {
-
+        rematchButton.SetActive(false);
+        rematchLabel.text = "No players left for a rematch";
     }
 
     [RPC]

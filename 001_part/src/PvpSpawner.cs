@@ -88,7 +88,7 @@ public class PvpSpawner : MonoBehaviour {
 		else if(PvpController.Instance.Player == 4)
 		{
 			GameController.Instance.SendPlayerMessage(instance.languages[instance.currentLanguage]["PVP_you_are_orange"], "Orange");
-			var orangeColor = new Color32(23, 133, 19, 226);
+			var orangeColor = new Color32(133, 76, 10, 226);
 			selectionCircle.SetColors(orangeColor, orangeColor);
 		}
 	}
@@ -256,7 +256,7 @@ public class PvpSpawner : MonoBehaviour {
 				
 				if((Mathf.Abs(baseTemp.transform.position.x) - Mathf.Abs(newCameraPos.x)) / aspectRatio > baseFurthest)
 				{
-					baseFurthest = Mathf.Abs(baseTemp.transform.position.x) - Mathf.Abs(newCameraPos.x / aspectRatio);
+					baseFurthest = (Mathf.Abs(baseTemp.transform.position.x) - Mathf.Abs(newCameraPos.x)) / aspectRatio;
 				}
 			}
 			

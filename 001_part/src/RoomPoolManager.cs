@@ -67,7 +67,7 @@ public class RoomPoolManager : MonoBehaviour {
 	{
 		// Unity treats a destroyed object as false here, so a destroyed slot leads to a new row
 		// appended at the end, not one placed at num.
-		if(pooledObjects[num])
+		if(num < pooledObjects.Count && pooledObjects[num])
 		{
 			// return it to the calling method
 			return pooledObjects[num];

@@ -32,13 +32,14 @@ public static class ScreenController
 		switch (transition)
 		{
 			case TransitionType.New:
-				// The overlay mode does not apply to New: every shown screen is left.
+				// The overlay mode does not apply to New: every shown screen is left. What an overlay
+				// covered is kept, so a screen reached from the overlay and left again (credits from
+				// the settings) still hands back the screen beneath when the overlay is removed.
 				foreach (GameScreen shown in ShownScreens())
 				{
 					if (shown != screen)
 						shown.DeactivateScreen();
 				}
-				_covered.Clear();
 				screen.ActivateScreen();
 				break;
 
@@ -53,6 +54,9 @@ public static class ScreenController
 				{
 					foreach (GameScreen hidden in beneath)
 						hidden.DeactivateScreen();
+					// An overlay shown again over itself keeps the screens it hid the first time.
+					if (_covered.ContainsKey(screen))
+						beneath.AddRange(_covered[screen]);
 					_covered[screen] = beneath;
 				}
 				screen.ActivateScreen();

@@ -46,5 +46,6 @@ public class SwapPanelButton : MonoBehaviour {
 		}
 
 		ScreenController.ScreenTransition(transitionType,_targetScreen, overlayMode);
+		_targetScreen = _targetScreen == targetScreen1 ? targetScreen0 : targetScreen1;
 	}
 }

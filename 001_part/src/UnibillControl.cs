@@ -83,6 +83,7 @@ public class UnibillControl : MonoBehaviour
 	{ 
 		/* Called when a purchase completes */ 
 		CommandSetUpPurchases.SetUpPurchaseWithID(e.PurchasedItem.Id);
+		LevelSelector.instance.WhenPurchased(e.PurchasedItem.Id);
 		Analytics.gua.sendEventHit(Analytics.gua.clientID, "Pack Purchase",
                                    e.PurchasedItem.name, -1);
 	}

@@ -219,6 +219,12 @@ public class UICamera : MonoBehaviour
 		return true;
 	}
 
+	/// <summary>A drag from `from` that ends on the UI object `to` (where it shows on screen).</summary>
+	public static bool Drag(GameObject from, GameObject to, int steps = 10)
+	{
+		return Tappable(to) && Drag(from, ScreenPointOf(to), steps);
+	}
+
 	static bool Tappable(GameObject go)
 	{
 		if (go == null || !go.activeInHierarchy) return false;

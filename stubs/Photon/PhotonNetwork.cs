@@ -55,7 +55,8 @@ public static class PhotonNetwork
 		public Room room;
 		public readonly List<Room> rooms = new List<Room>();
 		public RoomInfo[] roomList = new RoomInfo[0];
-		public List<Action> pending = new List<Action>();
+		/// <summary>Answers with the frame they were asked in: each runs on a later frame.</summary>
+		public List<KeyValuePair<int, Action>> pending = new List<KeyValuePair<int, Action>>();
 		public PhotonHandler handler;
 		public int lastSceneViewID, lastInstantiationID;
 		public readonly List<GameObject> instantiated = new List<GameObject>();
@@ -471,15 +472,15 @@ public static class PhotonNetwork
 			s.handler = go.AddComponent<PhotonHandler>();
 			UnityEngine.Object.DontDestroyOnLoad(go);
 		}
-		s.pending.Add(answer);
+		s.pending.Add(new KeyValuePair<int, Action>(Time.frameCount, answer));
 	}
 
 	internal static void Dispatch()
 	{
 		State s = S;
-		List<Action> batch = s.pending;
-		s.pending = new List<Action>();
-		foreach (Action answer in batch)
+		List<KeyValuePair<int, Action>> batch = s.pending.FindAll(p => p.Key < Time.frameCount);
+		s.pending.RemoveAll(p => p.Key < Time.frameCount);
+		foreach (Action answer in batch.Select(p => p.Value))
 		{
 			try { answer(); }
 			catch (Exception e) { Debug.LogException(e is TargetInvocationException && e.InnerException != null ? e.InnerException : e); }

@@ -9,6 +9,9 @@ namespace Playblazer
 	{
 		public static class UserProfile
 		{
+			/// <summary>The engine's reset (tests) ends this "process": no handler stays subscribed.</summary>
+			static UserProfile() { UnityEngine.Runtime.Resetting += () => { OnLoginFailed = null; OnLoginSucceeded = OnProfileRetrieved = OnProfileCreated = null; }; }
+
 			public static Action<PBException, string> OnLoginFailed;
 			public static Action<PBUser, string> OnLoginSucceeded;
 			public static Action<PBUser, string> OnProfileRetrieved;
@@ -17,6 +20,8 @@ namespace Playblazer
 
 		public static class PBManager
 		{
+			static PBManager() { UnityEngine.Runtime.Resetting += () => OnNetworkError = OnServerError = null; }
+
 			/// <summary>Never raised: the stand-in server is in this process, so there is no network to fail.</summary>
 			public static Action<PBException, string> OnNetworkError;
 			public static Action<PBException, string> OnServerError;
@@ -24,11 +29,15 @@ namespace Playblazer
 
 		public static class Social
 		{
+			static Social() { UnityEngine.Runtime.Resetting += () => OnFriendListRetrieved = null; }
+
 			public static Action<List<PBFriend>, string> OnFriendListRetrieved;
 		}
 
 		public static class Leaderboards
 		{
+			static Leaderboards() { UnityEngine.Runtime.Resetting += () => { OnUserLBRetrieved = null; OnGlobalLBRetrieved = null; }; }
+
 			/// <summary>The user's own entry, the global board and the board of the user and friends.</summary>
 			public static Action<LBEntry, PBLeaderboard, PBLeaderboard, string> OnUserLBRetrieved;
 			public static Action<PBLeaderboard, string> OnGlobalLBRetrieved;
@@ -36,6 +45,8 @@ namespace Playblazer
 
 		public static class Notifications
 		{
+			static Notifications() { UnityEngine.Runtime.Resetting += () => OnNotificationMsgsReceived = null; }
+
 			public static Action<List<PBNotificationMessage>, string> OnNotificationMsgsReceived;
 		}
 	}

@@ -13,8 +13,14 @@ public class AITests {
 	static string OpenLevel(string level) {
 		Play.Fresh(("FirstSceneTutorialFinished", 1), ("first", 1), ("Level 3", 1), ("Level 4", 1));
 		Runtime.LoadScene("FirstScene");
-		for (int i = 0; i < 20 && !Play.Commands("wait 0.5", "show").Contains("level " + level + ": Unlocked"); i++) { }
-		return Play.Commands("click " + level, "click " + level, "wait 0.2", "show");
+		// The level files are parsed on a worker thread: the loop gives it real time as well.
+		string shown = "";
+		for (int i = 0; i < 100 && !shown.Contains("base Blue"); i++) {
+			System.Threading.Thread.Sleep(50);
+			if (Play.Commands("wait 0.5", "show").Contains("screens: Level Select"))
+				shown = Play.Commands("click " + level, "click " + level, "wait 0.2", "show");
+		}
+		return shown;
 	}
 
 	static Base BaseAt(float x, float y) { return Game.normalBases.First(b => b.transform.position == new Vector3(x, y, 0)); }
@@ -119,5 +125,43 @@ public class AITests {
 		Assert.Equal(8, Game.allCurrentUnits.Where(u => u.Team == "Red" && u.currentState == BasicUnit.State.Moving && u.baseTarget == null).Sum(u => u.Level));
 		player.updateReports(player.pendingTime);
 		Assert.False(player.basePendingOfDefense(north));
+	}
+
+	[Fact]
+	public void ThePowersActForTheCallingTeam() {
+		OpenLevel("Level 3");
+		Base red = BaseAt(6, 0), blue = BaseAt(-6, 0);
+		// Berserkers backing an attack on the player come out of Red's base nearest to it, and go for it.
+		var berserker = new BerserkerAction { NumUses = 1 };
+		berserker.evaluateAttack(new HelpMessage { referredBase = blue }, "Red");
+		Assert.Equal(PowersValues.BerserkUnitsAmount * (int)PowersValues.BerserkDamageToBase, berserker.score);
+		berserker.executeAttack("Red");
+		Assert.Equal(0, berserker.NumUses);
+		Assert.Equal(PowersValues.BerserkUnitsAmount, Game.allCurrentUnits.Count(u => u.Team == "Red" && u.power == BasicUnit.Power.Berserk));
+		Assert.Contains("label Message: Red sent berserkers", Play.Commands("show"));
+		Assert.True(WaitFor(6, () => Game.allCurrentUnits.Where(u => u.power == BasicUnit.Power.Berserk).All(u => u.baseTarget == blue)));
+		// The cannon is weighed for a base's defence as the laser is, and started there.
+		var cannon = new CannonAction { NumUses = 1 };
+		cannon.evaluateDefense(new HelpMessage { referredBase = red }, "Red");
+		Assert.Equal(PowersValues.CannonAmmoSupply * (int)PowersValues.CannonDamageByLevel[red.baseLevel - 1], cannon.score);
+		cannon.executeDefense("Red");
+		Assert.Equal(Base.DefenseType.Cannon, red.defenseType);
+		Assert.Equal(0, cannon.NumUses);
+	}
+
+	[Fact]
+	public void AnAttackTheAIReportsIsBackedOnItsNextTickWithItsBestPower() {
+		OpenLevel("Level 3");
+		Base red = BaseAt(6, 0), blue = BaseAt(-6, 0);
+		AIPlayer player = AI.getAIPlayer("Red");
+		AI.redCannon = 1;
+		AI.redReinforcements = 1;
+		player.init();
+		AI.SendUnitsToCapture(red, blue, 1);
+		Assert.Equal(Base.DefenseType.None, red.defenseType);
+		player.tick();
+		// The cannon (ammo times damage) outscores the reinforcements and fires from Red's own base.
+		Assert.Equal(Base.DefenseType.Cannon, red.defenseType);
+		Assert.Contains("label Message: Red used a cannon", Play.Commands("show"));
 	}
 }

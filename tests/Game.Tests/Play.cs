@@ -8,6 +8,7 @@ public static class Play {
 	/// <summary>A fresh engine with the host's builders; the saved prefs are given as key/value pairs.</summary>
 	public static void Fresh(params (string key, int value)[] prefs) {
 		Runtime.Reset();
+		Unibiller.ResetForTest();
 		Program.Setup(null);
 		PlayerPrefs.DeleteAll();
 		foreach (var p in prefs) PlayerPrefs.SetInt(p.key, p.value);
@@ -16,6 +17,7 @@ public static class Play {
 	/// <summary>A new launch: a fresh engine that keeps the prefs saved so far.</summary>
 	public static void Restart() {
 		Runtime.Reset();
+		Unibiller.ResetForTest();
 		Scenes.Register();
 	}
 

@@ -1,0 +1,150 @@
+// Online PvP (issue 8) through the host's PvP part and commands: into a room with the online button, room size and map,
+// a second player and the match from the downloaded map, damage both ways through RPCs, the results with the counts
+// kept over a restart, rematch, leaving, a failed connection and its retry; then the rules they rest on.
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class PvpTests {
+	/// <summary>The maps' server of these tests listens on a port of their own.</summary>
+	static PvpTests() {
+		var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+		probe.Start();
+		Environment.SetEnvironmentVariable("BASE_URL", "http://localhost:" + ((System.Net.IPEndPoint)probe.LocalEndpoint).Port + "/");
+		probe.Stop();
+	}
+
+	/// <summary>A later launch, signed in on the PvP menu (the "pvp" code shows its button), then the commands.</summary>
+	static string SignedIn(params string[] commands) {
+		Play.Fresh(("FirstSceneTutorialFinished", 1), ("first", 1));
+		Runtime.LoadScene("FirstScene");
+		Play.CatalogueLoaded();
+		Play.Commands("wait 2", "type SecretCode pvp", "click PvP Button", "click Facebook Login", "wait 0.5");
+		return Play.Commands(commands);
+	}
+
+	/// <summary>Frames, with real time for the download between them, until the condition holds.</summary>
+	static void Until(Func<bool> done) {
+		for (int i = 0; i < 3000 && !done(); i++) {
+			System.Threading.Thread.Sleep(1);
+			Runtime.Frame();
+		}
+		Assert.True(done());
+	}
+
+	static GameController Game { get { return GameController.Instance; } }
+
+	static Base BaseOf(string team) { return Game.normalBases.First(b => b.Team == team && b.BaseState == Base.State.OnTeam); }
+
+	/// <summary>Casual: connected and in a room, Bob joins and is ready, the match starts from the downloaded map.</summary>
+	static string Matched() {
+		SignedIn("click Casual", "wait 1");
+		Play.Commands("peer Bob");
+		Until(() => Game.normalBases.Count == 4 && Game.normalBases.All(b => b.name.Contains("Base at")));
+		return Play.Commands("wait 0.5", "show");
+	}
+
+	[Fact]
+	public void TheOnlineButtonMakesARoomWhereSizeMapAndAPeerStartTheMatch() {
+		string shown = SignedIn("click Casual", "wait 1.5", "show");
+		Assert.Contains("screens: Connecting GameScreen", shown);
+		Assert.Contains("label Players Online: 1 user is online in 1 room.", shown);
+		Assert.Contains("label Room Name: Room local-player", shown);
+		Assert.Contains("selected: Blue Ready, 2 Players", shown);
+		shown = Play.Commands("click 3 Players", "show");
+		Assert.Contains("label Map Number: 2", shown);
+		Assert.Equal(3, PhotonNetwork.room.maxPlayers);
+		Assert.Contains("label Map Number: 1", Play.Commands("click 2 Players", "show"));
+
+		// Not ready when Bob joins ready: no match yet; ready again, and it starts.
+		shown = Play.Commands("click Blue Ready", "peer Bob", "show");
+		Assert.Contains("selected: Red Ready, 2 Players", shown);
+		Assert.Contains("label Players In Room: local player\nBob", shown);
+		Play.Commands("click Blue Ready");
+		Until(() => Game.normalBases.Count == 4 && Game.normalBases.All(b => b.name.Contains("Base at")));
+		shown = Play.Commands("wait 0.5", "show");
+		Assert.Contains("screens: Level GameScreen", shown);
+		Assert.Contains("label Message: You are blue", shown);
+		Assert.Contains("base Blue at (-6, 0): level 1/3", shown);
+		Assert.Contains("base Red at (6, 0): level 1/3", shown);
+		Assert.Contains("base Unaligned at (0, -2): level 0/2", shown);
+		Assert.StartsWith("<Level>", PlayerPrefs.GetString("PVP 1"));  // unpacked from the server's .xml.gz
+		Assert.False(PhotonNetwork.room.open);
+		// The camera fits the widest layout: (6 - 0) / aspect 4:3 = 4.5 from the centre.
+		Assert.Equal(24.5f, Game.cameraControlScript.zoomMaxScale, 3);
+	}
+
+	[Fact]
+	public void DamageGoesThroughRpcsAndTheResultsCountWinsAndLossesOverARestart() {
+		Matched();
+		Base blue = BaseOf("Blue");
+		// Our units are spent; Bob's game takes the blue base: its hit reaches us as an RPC.
+		foreach (BasicUnit unit in Game.allCurrentUnits.Where(u => u.Team == "Blue").ToList()) unit.Death();
+		PhotonNetwork.FakePeerRPC("Bob", PhotonView.Get(blue), "LowerHealth", PhotonTargets.AllViaServer, "Red", 30f, blue.transform.position, false);
+		string shown = Play.Commands("wait 2", "show");
+		Assert.Contains("screens: Level GameScreen, PvP Results GameScreen", shown);
+		Assert.Contains("label PvP Result: You lost", shown);
+		Assert.Contains("slider PvP Experience Game Over: 0.10", shown);
+
+		shown = Play.Commands("click Rematch", "show");
+		Assert.Contains("screens: Connecting GameScreen", shown);
+		Assert.Contains("label Red Player: Bob", shown);
+		Assert.DoesNotContain("base ", shown);
+		Play.Commands("peer Bob");
+		Until(() => Game.normalBases.Count == 4 && Game.gameInProgress);
+		Play.Commands("wait 0.5");
+		// Our unit reaches the red base; its damage comes back through the server a frame later.
+		Game.CreateUnit(BaseOf("Blue"), BaseOf("Red").transform.position, 40);
+		shown = Play.Commands("wait 10", "show");
+		Assert.Contains("label PvP Result: You won!", shown);
+		Assert.Equal(1, PlayerPrefs.GetInt("playerPvpWins"));
+
+		Play.Restart();
+		Runtime.LoadScene("FirstScene");
+		Play.CatalogueLoaded();
+		shown = Play.Commands("wait 2", "type SecretCode pvp", "click PvP Button", "show");
+		Assert.Contains("label PvP Wins: 1", shown);
+		Assert.Contains("label PvP Losses: 1", shown);
+		Assert.Contains("label PvP Win Percent: 50%", shown);
+		Assert.Contains("slider PvP Experience: 0.40", shown);
+	}
+
+	[Fact]
+	public void LeavingGoesBackToTheLobbyWhichFindsTheNextRoom() {
+		string shown = SignedIn("click Casual", "wait 1", "click Blue Ready", "peer Bob", "click Leave Room", "wait 1.5", "show");
+		Assert.Contains("screens: Connecting GameScreen", shown);
+		Assert.Contains("label Players In Room: local player\n\n", shown);
+		Assert.NotEqual("local-player", PhotonNetwork.room.name);  // Bob keeps the old room
+		Assert.Contains("label Players Online: 2 users are online in 2 rooms.", shown);
+		shown = Play.Commands("click Leave Room", "click Lobby Back", "wait 1", "show");
+		Assert.Contains("screens: PvP Menu GameScreen", shown);
+		Assert.False(PhotonNetwork.connected);
+	}
+
+	[Fact]
+	public void AFailedConnectionShowsRetryThatConnectsAgain() {
+		string shown = SignedIn("network off", "click Ranked", "wait 1", "show");
+		Assert.Contains("screens: Online Lobby GameScreen", shown);
+		Assert.Contains("label Connection: Connection failed.", shown);
+		Assert.Contains("label Retry Text: Retry", shown);
+		shown = Play.Commands("network on", "click Retry", "wait 1.5", "show");
+		Assert.Contains("label Ranked Matchmaking Text: Looking for a ranked opponent...", shown);
+		Assert.Contains("label Room Name: Room RANKEDlocal-player", shown);
+		Assert.DoesNotContain("Retry", shown);
+	}
+
+	[Fact]
+	public void RoomRowsGrowPastThePoolAndAChallengeOpensAndCloses() {
+		SignedIn();
+		RoomPoolManager pool = UnityEngine.Object.FindObjectOfType<RoomPoolManager>();
+		Assert.NotNull(pool.GetPooledObject(20));  // a 21st room row
+
+		var invite = new Playblazer.PBNotificationMessage { data = new System.Collections.Generic.Dictionary<string, string> {
+			{ "senderFBid", "friend-1" }, { "name", "Mara Lindqvist" }, { "invite", "yes" }, { "room", "FRIENDfriend-1" } } };
+		PlayBlazerWrapper.instance.challengeMenu.OnChallengeNotificationReceived(new System.Collections.Generic.List<Playblazer.PBNotificationMessage> { invite }, null);
+		Assert.Contains("label Challenge Text: Mara Lindqvist challenges you to a duel!", Play.Commands("show"));
+		Assert.Equal("friend-1", ChallengeMenu.instance.GetLatestChallengerID());
+		Assert.DoesNotContain("Challenge Text", Play.Commands("click Reject Challenge", "show"));
+	}
+}
