@@ -164,6 +164,8 @@ public static partial class Scenes {
 		UnityEngine.Object.DestroyImmediate(basePrefab.transform.Find("cannonTip").gameObject, true);
 		Set(basePrefab, "cannonTip", tip);
 		basePrefab.gameObject.AddComponent<CircleCollider2D>().radius = .5f;
+		foreach (var (icon, text) in new[] { ("CannonIcon", "cannon"), ("LaserIcon", "laser"), ("ShieldIconSprite", "shield") })
+			Label(icon + " Label", basePrefab.transform.Find(icon).gameObject, text);
 		controller.bulletPrefab.tag = "Powerup";
 		ParticleSystem spill = basePrefab.destroyedGunSpill.AddComponent<ParticleSystem>();
 		spill.loop = false;

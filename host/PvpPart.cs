@@ -121,9 +121,16 @@ public static partial class Scenes {
 		PVPSplashScreenBehavior splash = Obj("PvP Splash", r, false).AddComponent<PVPSplashScreenBehavior>();
 		splash.bluePlayerLabel = Label("Blue Player", splash.gameObject, "");
 		splash.redPlayerLabel = Label("Red Player", splash.gameObject, "");
-		// A friend's match is set up on the level screen.
+		// A friend's match is set up on the level screen: the two names, the friend's state and the ready button; a
+		// friend who does not come shows the stood-up window.
 		pvp.onlineGameScreen = Obj("Friend Room", g.hud, false);
 		pvp.friendWaitingLabel = Label("Friend Waiting", pvp.onlineGameScreen, "");
+		pvp.bluePlayerName = Label("Blue Name", pvp.onlineGameScreen, "");
+		pvp.redPlayerName = Label("Red Name", pvp.onlineGameScreen, "");
+		InterfaceButton("Friend Ready", pvp.onlineGameScreen).GetComponent<UIButton>().onClick.Add(new EventDelegate(pvp, "ReadyToggle"));
+		pvp.stoodUpWindow = Obj("Stood Up", g.hud, false);
+		pvp.stoodUpOpponentNameLabel = Label("Stood Up Name", pvp.stoodUpWindow, "");
+		pvp.stoodUpMessageLabel = Label("Stood Up Text", pvp.stoodUpWindow, "did not come.");
 
 		// The spawner: the master downloads the map and spawns each base from its colour's prefab.
 		PvpSpawner spawner = startPvp.pvpSpawner = Obj("PvpSpawner").AddComponent<PvpSpawner>();

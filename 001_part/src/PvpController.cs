@@ -399,6 +399,12 @@ public class PvpController : Photon.MonoBehaviour {
 
     void OnLeftRoom()
     {
+        // A match left before its end counts as lost; its map goes.
+        if (GameController.Instance.gameInProgress)
+        {
+            AddPlayerLeave();
+            GameController.Instance.DestroyGameScene();
+        }
         // Who was ready in the old room is not ready in the next one.
         SetWaitingForRematch();
         SetReadyForRematch();

@@ -26,7 +26,7 @@ public class Supersonic
 
 public static class SupersonicEvents
 {
-	/// <summary>Raised when a rewarded video has been watched. Nothing in the game subscribes yet.</summary>
+	/// <summary>Raised when a rewarded video has been watched.</summary>
 	public static event Action<SupersonicPlacement> onRewardedVideoAdRewardedEvent;
 
 	internal static void RaiseRewarded(SupersonicPlacement p) { onRewardedVideoAdRewardedEvent?.Invoke(p); }

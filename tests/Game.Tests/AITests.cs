@@ -1,6 +1,6 @@
-// The AI opponents (issue 4): an AI team left alone takes the neutral bases and then goes for the player, defends a
-// base the player attacks and uses the power its level gives it; then the rules under them: the weakest target
-// with a team's error rate, pending attacks, and help for a base under attack.
+// The AI opponents (issue 4): an AI team left alone takes the neutral bases and then goes for the player, and uses
+// the power its level gives it; then the rules under them: the weakest target with a team's error rate, pending
+// attacks, help for a base under attack, the powers acting for the calling team, and attacks backed with a power.
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -50,21 +50,20 @@ public class AITests {
 	}
 
 	[Fact]
-	public void ABaseThePlayerAttacksCallsForHelpAndItsTeamUsesThePowerTheLevelGivesIt() {
+	public void AnAITeamUsesThePowerItsLevelGivesItAndSaysSo() {
 		OpenLevel("Level 4");
 		XMLParser.Results level = XMLParser.LoadDoc("Level 4");
 		var given = (from team in new[] { "Red", "Green", "Orange" }
 			from power in new[] { "Laser", "Cannon", "Berserker", "Reinforcements" }
 			where level.GetIntData("Level/LevelData/" + team + power) > 0 select (team, power)).First();
+		string expected = LocalizationManager.Local(given.team) + LocalizationManager.Local("AI_used_" + given.power.ToLower());
+		// The player's attack on that team's base gives it a use for the power, in defence if not before in an attack.
 		Base attacked = Game.normalBases.First(b => b.Team == given.team);
-		AIPlayer player = AI.getAIPlayer(given.team);
 		Play.Commands("wait 4");
 		Vector3 start = attacked.transform.position + (BaseAt(-6, -3).transform.position - attacked.transform.position).normalized * 5;
 		Game.UnitsSelected(new[] { NewUnit(BaseAt(-6, -3), 20, start.x, start.y) }.ToList());
 		Game.BaseSelected(attacked);
-		Assert.True(WaitFor(12, () => player.basePendingOfDefense(attacked)));
-		string expected = LocalizationManager.Local(given.team) + LocalizationManager.Local("AI_used_" + given.power.ToLower());
-		Assert.True(WaitFor(3, () => Play.Commands("show").Contains("label Message: " + expected)), expected);
+		Assert.True(WaitFor(15, () => Play.Commands("show").Contains("label Message: " + expected)), expected);
 	}
 
 	[Fact]

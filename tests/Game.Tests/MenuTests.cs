@@ -52,10 +52,11 @@ public class MenuTests {
 		Assert.Contains("screens: Pause GameScreen", Play.Commands("click Close Help", "show"));
 		Assert.Contains("label Credits Text:", Play.Commands("click Credits", "show"));
 		Assert.Contains("screens: Pause GameScreen", Play.Commands("click Close Credits", "show"));
-		shown = Play.Commands("click Resume", "show");
-		Assert.Contains("screens: Level GameScreen", shown);
-		Assert.Equal(2f, Time.timeScale);
-		Assert.Equal(.5f, AudioListener.volume);
+		try {
+			Assert.Contains("screens: Level GameScreen", Play.Commands("click Resume", "show"));
+			Assert.Equal(2f, Time.timeScale);
+			Assert.Equal(.5f, AudioListener.volume);
+		} finally { GameController.SaveTimeScale(1f); }  // the speed is kept for the run: not into the next tests
 
 		// The main menu from the pause screen ends the level; one tap on it starts it again.
 		shown = Play.Commands("click Pause", "click Main Menu", "show");

@@ -18,6 +18,7 @@ public class PowerTests {
 
 	/// <summary>A later launch at the level select with these prefs (Play.Restart when none).</summary>
 	static void Launch(params (string, int)[] prefs) {
+		GameController.SaveTimeScale(1f);                                 // a new launch plays at normal speed
 		if (prefs.Length == 0) Play.Restart();
 		else Play.Fresh(prefs.Concat(new[] { ("FirstSceneTutorialFinished", 1), ("first", 1) }).ToArray());
 		Runtime.LoadScene("FirstScene");

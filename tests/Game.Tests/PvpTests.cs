@@ -99,6 +99,10 @@ public class PvpTests {
 		shown = Play.Commands("wait 10", "show");
 		Assert.Contains("label PvP Result: You won!", shown);
 		Assert.Equal(1, PlayerPrefs.GetInt("playerPvpWins"));
+		PhotonNetwork.LeaveFakePeer("Bob");
+		shown = Play.Commands("wait 0.5", "show");
+		Assert.Contains("label Rematch Status: No players left for a rematch", shown);
+		Assert.Null(GameObject.Find("Rematch"));
 
 		Play.Restart();
 		Runtime.LoadScene("FirstScene");
@@ -117,6 +121,15 @@ public class PvpTests {
 		Assert.Contains("label Players In Room: local player\n\n", shown);
 		Assert.NotEqual("local-player", PhotonNetwork.room.name);  // Bob keeps the old room
 		Assert.Contains("label Players Online: 2 users are online in 2 rooms.", shown);
+
+		// A match left before its end (the pause menu's way out) counts as lost, and its map goes.
+		Play.Commands("peer Ann");
+		Until(() => Game.gameInProgress);
+		PhotonNetwork.LeaveRoom();
+		shown = Play.Commands("wait 1.5", "show");
+		Assert.DoesNotContain("base ", shown);
+		Assert.DoesNotContain("PvP Result", shown);
+		Assert.Equal(1, PlayerPrefs.GetInt("playerPvpLosses"));
 		shown = Play.Commands("click Leave Room", "click Lobby Back", "wait 1", "show");
 		Assert.Contains("screens: PvP Menu GameScreen", shown);
 		Assert.False(PhotonNetwork.connected);
@@ -135,13 +148,27 @@ public class PvpTests {
 	}
 
 	[Fact]
+	public void TheRankedEndShowsTheRankTheNewStarsMake() {
+		SignedIn("click Ranked", "wait 1");
+		ScreenController.ScreenTransition(ScreenController.TransitionType.Overlay, Game.pvpResultsScreen, ScreenController.OverlayMode.Activate);
+		var scores = Playblazer.PBManager.User.profile_scores.scores;
+		scores["xp"] = 4;  // rank 1 with one star: a win adds a star, not a rank
+		PlayBlazerWrapper.instance.UpdateOwnScore(true);
+		Assert.Contains("label End Rank: Rank 1", Play.Commands("show"));
+		scores["xp"] = 165;  // rank 55 with no star: a loss goes down to rank 54
+		PlayBlazerWrapper.instance.UpdateOwnScore(false);
+		Assert.Contains("label End Rank: Rank 54", Play.Commands("wait 2.5", "show"));
+	}
+
+	[Fact]
 	public void RoomRowsGrowPastThePoolAndAChallengeOpensAndCloses() {
 		SignedIn();
 		RoomPoolManager pool = UnityEngine.Object.FindObjectOfType<RoomPoolManager>();
 		Assert.NotNull(pool.GetPooledObject(20));  // a 21st room row
 
 		var invite = new Playblazer.PBNotificationMessage { data = new System.Collections.Generic.Dictionary<string, string> {
-			{ "senderFBid", "friend-1" }, { "name", "Mara Lindqvist" }, { "invite", "yes" }, { "room", "FRIENDfriend-1" } } };
+			{ "senderFBid", "friend-1" }, { "name", "Mara Lindqvist" }, { "invite", "yes" }, { "room", "FRIENDfriend-1" } },
+			sender = new Playblazer.PBUser("fb", "friend-1") };
 		PlayBlazerWrapper.instance.challengeMenu.OnChallengeNotificationReceived(new System.Collections.Generic.List<Playblazer.PBNotificationMessage> { invite }, null);
 		Assert.Contains("label Challenge Text: Mara Lindqvist challenges you to a duel!", Play.Commands("show"));
 		Assert.Equal("friend-1", ChallengeMenu.instance.GetLatestChallengerID());
