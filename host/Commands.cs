@@ -32,6 +32,7 @@ public class Commands {
 			case "dragobj": Release(); DragObject(rest); Runtime.Run(0.1f); return true;
 			case "type": Release(); Type(words[1], rest.Substring(words[1].Length).Trim()); return true;
 			case "peer": Release(); if (!Scenes.Peer(rest)) output.WriteLine("no room to join"); Runtime.Run(0.1f); return true;
+			case "friend": Release(); foreach (string said in Scenes.Friend(rest)) output.WriteLine(said); Runtime.Run(0.1f); return true;
 			case "network": PhotonNetwork.SimulateConnectFailure = rest == "off"; return true;
 			case "key": Release(); Key((KeyCode)Enum.Parse(typeof(KeyCode), rest, true)); return true;
 			case "slide": Release(); Slide(string.Join(" ", words, 1, words.Length - 2), Number(words[words.Length - 1])); return true;
@@ -51,7 +52,8 @@ public class Commands {
 
 	/// <summary>The active object of that name (the last made, as it is the one on top).</summary>
 	static GameObject Active(string name) {
-		return Runtime.SceneObjects.LastOrDefault(go => go.name == name && go.activeInHierarchy);
+		return Runtime.SceneObjects.LastOrDefault(go => go.name == name && go.activeInHierarchy) ?? Runtime.SceneObjects.FirstOrDefault(go => name.Length > 0
+			&& go.activeInHierarchy && go.GetComponent<UIButton>() != null && go.GetComponentsInChildren<UILabel>().Any(l => l.enabled && l.text.StartsWith(name)));
 	}
 
 	/// <summary>"NAME X Y" drags the UI object NAME to a world point; "NAME to TARGET" onto the UI object TARGET.</summary>
@@ -142,6 +144,8 @@ public class Commands {
 			if (Scenes.OnShownScreen(slider)) output.WriteLine(string.Format(CultureInfo.InvariantCulture, "slider {0}: {1:0.00}", slider.name, slider.value));
 		string selected = string.Join(", ", UnityEngine.Object.FindObjectsOfType<UISprite>().Where(s => s.name == "Selected" && s.enabled && Scenes.OnShownScreen(s)).Select(s => s.transform.parent.name));
 		if (selected.Length > 0) output.WriteLine("selected: " + selected);
+		foreach (var stars in UnityEngine.Object.FindObjectsOfType<UISprite>().Where(s => s.name.StartsWith("star", StringComparison.OrdinalIgnoreCase) && s.enabled && Scenes.OnShownScreen(s)).GroupBy(s => s.transform.parent))
+			output.WriteLine("stars " + stars.Key.name + ": " + stars.Count(s => s.alpha >= 0.5f) + "/" + stars.Count());
 		foreach (OpenLevelButton level in UnityEngine.Object.FindObjectsOfType<OpenLevelButton>())
 			if (Scenes.OnShownScreen(level)) output.WriteLine("level " + level.name + ": " + level.buttonState);
 		foreach (UnityEngine.UI.Text text in UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>())

@@ -112,7 +112,8 @@ public static partial class Scenes {
 		Set(pvp, "mapSelectManager", maps);
 		GameObject start = InterfaceButton("Start Match", r);
 		pvp.startButtonRb = start.GetComponent<BoxCollider>();
-		StartPvp startPvp = pvp.startPVP = start.AddComponent<StartPvp>();
+		// Its Awake waits for the room's screen; a friend's challenge accepted on the menu needs it before.
+		StartPvp startPvp = StartPvp.instance = pvp.startPVP = start.AddComponent<StartPvp>();
 		Chat chat = lobby.chat = Obj("Chat", r).AddComponent<Chat>();
 		chat.gameObject.AddComponent<PhotonView>();
 		chat.playerListLabel = Label("Players In Room", chat.gameObject, "");

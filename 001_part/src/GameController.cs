@@ -591,8 +591,8 @@ public class GameController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// An online match is over: the win or loss is counted with its experience and the results
-	/// show over the map.
+	/// An online match is over: the win or loss is counted with its experience (a ranked one also
+	/// moves the Playblazer score) and the results show over the map.
 	/// </summary>
 	void PvpMatchEnded(bool won)
 	{
@@ -604,6 +604,10 @@ public class GameController : MonoBehaviour
 		else
 		{
 			PvpController.Instance.AddPlayerLoss();
+		}
+		if (PvpController.Instance.GetCurrentMatchMode == PvpController.MatchType.MATCH_RANKED)
+		{
+			PlayBlazerWrapper.instance.UpdateOwnScore(won);
 		}
 		pvpResultLabel.text = won ? "You won!" : "You lost";
 		ScreenController.ScreenTransition(ScreenController.TransitionType.Overlay, pvpResultsScreen, ScreenController.OverlayMode.Activate);

@@ -236,7 +236,7 @@ public class OnlineLobby : Photon.MonoBehaviour
     // updates photon player's name based on playblazer
     public void SetPlayerName()
     {
-		PhotonNetwork.playerName = Playblazer.PBManager.User.attribs["first_name"] + " " + Playblazer.PBManager.User.attribs["last_name"]; 
+		PhotonNetwork.playerName = PlayBlazerWrapper.instance.user.attribs["first_name"] + " " + PlayBlazerWrapper.instance.user.attribs["last_name"]; 
         PlayerPrefs.SetString("PlayerName", PhotonNetwork.playerName);
     }
 

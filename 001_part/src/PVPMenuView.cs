@@ -49,7 +49,7 @@ public class PVPMenuView : MonoBehaviour
             {
                 GameObject friendEntry = Instantiate(friendEntryPrefab) as GameObject;
                 friendEntry.transform.SetParent(friendsList.transform, false);
-                string remarks = f.user.attribs["last_name"] + " " + f.user.attribs["first_name"] + " (score " + f.user.profile_scores.scores["xp"] + ")";
+                string remarks = f.user.attribs["first_name"] + " " + f.user.attribs["last_name"] + " (score " + f.user.profile_scores.scores["xp"] + ")";
                 friendEntry.GetComponent<PVPFriendEntry>().SetView(remarks,scrollview,f);
             }
         }

@@ -160,6 +160,7 @@ public class PlayBlazerWrapper : MonoBehaviour
     {
         Debug.Log("Login to Playblazer successful..");
         Debug.Log("user login mode was " + u.mode);
+        user = u;
         PBManager.StartNotificationLoop(PBManager.User);
         if (u.mode == "fb")
         {

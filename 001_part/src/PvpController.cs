@@ -975,7 +975,7 @@ public class PvpController : Photon.MonoBehaviour {
 
         }
 
-        this.casualUserDescription.text = PlayBlazerWrapper.instance.user.attribs["last_name"] + " " + PlayBlazerWrapper.instance.user.attribs["first_name"];
+        this.casualUserDescription.text = PlayBlazerWrapper.instance.user.attribs["first_name"] + " " + PlayBlazerWrapper.instance.user.attribs["last_name"];
     }
 
     #region StoodUp

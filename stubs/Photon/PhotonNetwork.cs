@@ -412,6 +412,17 @@ public static class PhotonNetwork
 		return peer;
 	}
 
+	/// <summary>Stand-in call (the host's `friend NAME challenge`): a simulated remote player makes a room of that name on the server, as its master, without this client; false if the name is taken.</summary>
+	public static bool FakePeerCreateRoom(string peerName, string roomName)
+	{
+		State s = S;
+		if (s.rooms.Any(r => r.name == roomName)) return false;
+		Room room = new Room(roomName);
+		room.players.Add(new PhotonPlayer(++room.lastActorID, false, peerName));
+		s.rooms.Add(room);
+		return true;
+	}
+
 	/// <summary>Stand-in call: the simulated player of that name leaves; OnMasterClientSwitched (if it was master) and OnPhotonPlayerDisconnected follow.</summary>
 	public static bool LeaveFakePeer(string name)
 	{

@@ -112,9 +112,7 @@ namespace Playblazer
 				PBUser user = s.loopUser;
 				PBProfile p = user == null ? null : Find(user.mode, user.id);
 				if (p == null || p.inbox.Count == 0) continue;
-				DateTime now = DateTime.UtcNow;
-				List<PBNotificationMessage> msgs = p.inbox.Where(e => e.Value > now).Select(e => e.Key).ToList();
-				p.inbox.Clear();
+				List<PBNotificationMessage> msgs = Deliver(p);
 				if (msgs.Count > 0 && Events.Notifications.OnNotificationMsgsReceived != null)
 				{
 					try { Events.Notifications.OnNotificationMsgsReceived(msgs, null); }
@@ -122,6 +120,15 @@ namespace Playblazer
 				}
 			}
 			s.looping = false;
+		}
+
+		/// <summary>Empties the inbox: the messages still alive.</summary>
+		static List<PBNotificationMessage> Deliver(PBProfile p)
+		{
+			DateTime now = DateTime.UtcNow;
+			List<PBNotificationMessage> msgs = p.inbox.Where(e => e.Value > now).Select(e => e.Key).ToList();
+			p.inbox.Clear();
+			return msgs;
 		}
 
 		public static void FetchGlobalLeaderboards(LBType type, int offset, int count)
@@ -140,7 +147,11 @@ namespace Playblazer
 		/// </summary>
 		public static void PostNotification(PBUser to, string message, Dictionary<string, string> data, PBMsgType? type, string title, int ttl, bool push, string TAG)
 		{
-			PBUser sender = User;
+			Post(User, to, message, data, type, ttl, TAG);
+		}
+
+		static void Post(PBUser sender, PBUser to, string message, Dictionary<string, string> data, PBMsgType? type, int ttl, string TAG)
+		{
 			Dictionary<string, string> copy = data == null ? new Dictionary<string, string>() : new Dictionary<string, string>(data);
 			Later(() =>
 			{
@@ -150,6 +161,31 @@ namespace Playblazer
 				PBNotificationMessage msg = new PBNotificationMessage { type = type ?? PBMsgType.USER_MESSAGE, message = message, data = copy, sender = sender };
 				recipient.inbox.Add(new KeyValuePair<PBNotificationMessage, DateTime>(msg, ttl > 0 ? DateTime.UtcNow.AddSeconds(ttl) : DateTime.MaxValue));
 			});
+		}
+
+		/// <summary>
+		/// Stand-in calls (the host's `friend NAME`): another stored user, found by id or by "first last" name, uses
+		/// the game on a simulated device of their own: FakeFriend signs them in (online; null for nobody of that
+		/// name), FakeFriendNotifications is one poll of their notification loop, FakeFriendPost posts as them.
+		/// </summary>
+		public static PBUser FakeFriend(string idOrName)
+		{
+			PBProfile p = S.profiles.Find(o => o.id == idOrName || o.attribs["first_name"] + " " + o.attribs["last_name"] == idOrName);
+			if (p == null) return null;
+			p.login_status = "online";
+			PBUser u = new PBUser(p.mode, p.id);
+			u.Load(p);
+			return u;
+		}
+
+		public static List<PBNotificationMessage> FakeFriendNotifications(PBUser friend)
+		{
+			return Deliver(Find(friend.mode, friend.id));
+		}
+
+		public static void FakeFriendPost(PBUser friend, PBUser to, string message, Dictionary<string, string> data)
+		{
+			Post(friend, to, message, data, null, -1, null);
 		}
 
 		static PBManager Host()

@@ -1,0 +1,81 @@
+// Facebook and Playblazer in the game (issue 9) through the host's PvP menu and commands: the login with the profile
+// made on a first start, rank, stars and friends; a challenge sent to a friend's notification loop; a friend's
+// challenge rejected and accepted; the ranked score after a match.
+using System.Linq;
+using Playblazer;
+using UnityEngine;
+using Xunit;
+
+public class SocialTests {
+	/// <summary>The maps' server listens where the PvP tests put it.</summary>
+	static SocialTests() { System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(PvpTests).TypeHandle); }
+
+	/// <summary>A later launch, on the PvP menu after the Facebook login (the "pvp" code shows its button), then the commands.</summary>
+	static string SignedIn(params string[] commands) {
+		Play.Fresh(("FirstSceneTutorialFinished", 1), ("first", 1));
+		Runtime.LoadScene("FirstScene");
+		Play.CatalogueLoaded();
+		Play.Commands("wait 2", "type SecretCode pvp", "click PvP Button", "click Facebook Login", "wait 0.5");
+		return Play.Commands(commands);
+	}
+
+	[Fact]
+	public void TheFirstLoginMakesTheProfileAndTheMenuShowsRankStarsAndFriends() {
+		string shown = SignedIn("show");
+		Assert.Contains("screens: PvP Menu GameScreen", shown);
+		Assert.Contains("label Rank: Rank 0", shown);
+		Assert.Contains("label User Name: local player", shown);
+		Assert.Contains("stars PvP Menu: 0/3", shown);
+		// First name first, as everywhere else; xp 22 is rank 7 with one star.
+		Assert.Contains("label friendName: Tomas Okafor (score 22)\nlabel friendRank: Rank 7", shown);
+		Assert.Equal(3, shown.Split('\n').Count(l => l == "stars Friend Entry(Clone): 1/3"));
+		// The user made on the first login is the wrapper's user too: the room's player name comes from it.
+		Assert.Same(PBManager.User, PlayBlazerWrapper.instance.user);
+		Play.Commands("click Casual", "wait 1");
+		Assert.Equal("local player", PhotonNetwork.playerName);
+	}
+
+	[Fact]
+	public void AChallengeReachesTheFriendsLoopAndTheFriendWhoComesIsNotAStandIn() {
+		string shown = SignedIn("click Mara Lindqvist", "wait 1", "friend Mara Lindqvist", "show");
+		Assert.Contains("friend Mara Lindqvist received: I'm challenging you to a duel! (room FRIENDlocal-player, senderFBid local-player, name local player, invite yes)", shown);
+		Assert.Contains("label Red Name: Mara Lindqvist", shown);
+		Assert.Equal("FRIENDlocal-player", PhotonNetwork.room.name);
+		Assert.Contains("received nothing", Play.Commands("friend Mara Lindqvist"));  // delivered once
+		// Online when the 4 s check comes: no stood-up window; she joins the room.
+		Assert.DoesNotContain("Stood Up", Play.Commands("wait 4.5", "peer Mara Lindqvist", "show"));
+		Assert.Equal(2, PhotonNetwork.playerList.Length);
+	}
+
+	[Fact]
+	public void AFriendsChallengeRejectedTellsThemAndAcceptedJoinsTheirRoom() {
+		string shown = SignedIn("friend Tomas Okafor challenge", "wait 2.5", "show");
+		Assert.Contains("label Challenge Text: Tomas Okafor challenges you to a duel!", shown);
+		Assert.Contains("friend Tomas Okafor received: Not now (senderFBid local-player, name local player, invite no)",
+			Play.Commands("click Reject Challenge", "wait 0.5", "friend Tomas Okafor"));
+		Assert.Null(PhotonNetwork.room);
+
+		shown = Play.Commands("friend Tomas Okafor challenge", "wait 2.5", "click Accept Challenge", "wait 1", "show");
+		Assert.Contains("screens: Level GameScreen", shown);
+		Assert.Contains("label Blue Name: Tomas Okafor\nlabel Red Name: local player", shown);
+		Assert.Equal("FRIENDfriend-2", PhotonNetwork.room.name);
+		Assert.False(PhotonNetwork.isMasterClient);
+	}
+
+	[Fact]
+	public void ARankedWinRaisesTheStoredScore() {
+		SignedIn("click Ranked", "wait 1", "peer Bob");
+		GameController game = GameController.Instance;
+		for (int i = 0; i < 3000 && !(game.gameInProgress && game.normalBases.Count == 4); i++) { System.Threading.Thread.Sleep(1); Runtime.Frame(); }
+		Play.Commands("wait 0.5");
+		Base Of(string team) => game.normalBases.First(b => b.Team == team && b.BaseState == Base.State.OnTeam);
+		game.CreateUnit(Of("Blue"), Of("Red").transform.position, 40);
+		string shown = Play.Commands("wait 10", "show");
+		Assert.Contains("label PvP Result: You won!", shown);
+		Assert.Contains("label End Rank: Rank 0", shown);
+		PBUser stored = new PBUser("fb", "local-player");
+		stored.RefreshProfile();
+		Play.Commands("wait 0.1");
+		Assert.Equal(1, stored.profile_scores.scores["xp"]);
+	}
+}
