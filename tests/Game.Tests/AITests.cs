@@ -4,33 +4,13 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 public class AITests {
-	static GameController Game { get { return GameController.Instance; } }
 	static EnemyAIControl AI { get { return EnemyAIControl.Instance; } }
 
-	/// <summary>A later launch that opens a level from the level select once the catalogue is loaded.</summary>
-	static string OpenLevel(string level) {
-		Play.Fresh(("FirstSceneTutorialFinished", 1), ("first", 1), ("Level 3", 1), ("Level 4", 1));
-		Runtime.LoadScene("FirstScene");
-		// The level files are parsed on a worker thread: the loop gives it real time as well.
-		string shown = "";
-		for (int i = 0; i < 100 && !shown.Contains("base Blue"); i++) {
-			System.Threading.Thread.Sleep(50);
-			if (Play.Commands("wait 0.5", "show").Contains("screens: Level Select"))
-				shown = Play.Commands("click " + level, "click " + level, "wait 0.2", "show");
-		}
-		return shown;
-	}
-
-	static Base BaseAt(float x, float y) { return Game.normalBases.First(b => b.transform.position == new Vector3(x, y, 0)); }
-
-	static BasicUnit NewUnit(Base home, int level, float x, float y) {
-		Game.CreateUnit(home, home.transform.position, level);
-		BasicUnit unit = Game.allCurrentUnits.Last();
-		unit.transform.position = new Vector3(x, y, 0);
-		return unit;
-	}
+	/// <summary>A later launch with Levels 3 and 4 open, that opens this level.</summary>
+	static string OpenLevel(string level) { return Play.OpenLevel(level, ("Level 3", 1), ("Level 4", 1)); }
 
 	/// <summary>Runs half seconds until the test holds (at most the given seconds); true if it did.</summary>
 	static bool WaitFor(float seconds, System.Func<bool> test) {

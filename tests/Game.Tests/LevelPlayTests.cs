@@ -4,27 +4,9 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 public class LevelPlayTests {
-	/// <summary>A later launch that opens a level from the level select (two taps: the bubble, then the start).</summary>
-	static string OpenLevel(string level, params (string, int)[] prefs) {
-		Play.Fresh(prefs.Concat(new[] { ("FirstSceneTutorialFinished", 1), ("first", 1) }).ToArray());
-		Runtime.LoadScene("FirstScene");
-		Play.CatalogueLoaded();
-		return Play.Commands("wait 2", "click " + level, "click " + level, "wait 1", "show");
-	}
-
-	static GameController Game { get { return GameController.Instance; } }
-
-	static Base BaseAt(float x, float y) { return Game.normalBases.First(b => b.transform.position == new Vector3(x, y, 0)); }
-
-	static BasicUnit NewUnit(Base home, int level, float x, float y) {
-		Game.CreateUnit(home, home.transform.position, level);
-		BasicUnit unit = Game.allCurrentUnits.Last();
-		unit.transform.position = new Vector3(x, y, 0);
-		return unit;
-	}
-
 	[Fact]
 	public void FirstRunEndsInTheTutorialLevelAndLaterRunsInTheLevelSelect() {
 		Play.Fresh();

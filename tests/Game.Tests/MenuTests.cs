@@ -5,20 +5,9 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 public class MenuTests {
-	/// <summary>A later launch on the level select.</summary>
-	static string LevelSelect(params (string, int)[] prefs) {
-		Play.Fresh(prefs.Concat(new[] { ("FirstSceneTutorialFinished", 1), ("first", 1) }).ToArray());
-		return Relaunch();
-	}
-
-	static string Relaunch() {
-		Runtime.LoadScene("FirstScene");
-		Play.CatalogueLoaded();
-		return Play.Commands("wait 2", "show");
-	}
-
 	static string Sounds(string shown) { return shown.Split('\n').Single(l => l.StartsWith("sounds:")); }
 
 	[Fact]
@@ -87,7 +76,7 @@ public class MenuTests {
 		Play.Restart();
 		UnityEngine.Screen.width = 800;  // a small screen: the SD atlas and backgrounds
 		try {
-			Relaunch();
+			Launch();
 			Assert.Contains("selected: Icon_Star, Background_Night", Play.Commands("click Settings", "click Theme", "show"));
 			Assert.True(ResolutionSwitchController.Instance.isSD);
 			Assert.Equal("Background_Night_SD", LookAndFeelController.Instance.levelSelectBG.mainTexture.name);
@@ -143,7 +132,7 @@ public class MenuTests {
 			Assert.Contains(Debug.Lines, l => l.Contains("Level saved as Level 7.xml"));
 			Assert.Contains("<BOOL NeedsPaywall=\"False\" />", File.ReadAllText(Path.Combine(copy, "XML", "Level 7.xml")));
 			Play.Restart();
-			Assert.Contains("level Level 7: Unlocked", Relaunch());
+			Assert.Contains("level Level 7: Unlocked", Launch());
 			string shown = Play.Commands("click Level 7", "click Level 7", "wait 1", "show");
 			Assert.Contains("base Orange at (6, 2): level 1/2", shown);
 			Assert.Contains("base Blue at (-6, -2): level 1/3", shown);

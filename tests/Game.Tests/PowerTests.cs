@@ -5,10 +5,9 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 public class PowerTests {
-	static GameController Game { get { return GameController.Instance; } }
-
 	/// <summary>A later launch at the level select with Levels 1 to 4 beaten and the given loadout slots (the powers'
 	/// places: 0 reinforcements, 1 shield, 2 berserker, 3 laser, 4 cannon), then the level opened with two taps.</summary>
 	static string Open(string level, params (string, int)[] slots) {
@@ -18,12 +17,8 @@ public class PowerTests {
 
 	/// <summary>A later launch at the level select with these prefs (Play.Restart when none).</summary>
 	static void Launch(params (string, int)[] prefs) {
-		GameController.SaveTimeScale(1f);                                 // a new launch plays at normal speed
-		if (prefs.Length == 0) Play.Restart();
-		else Play.Fresh(prefs.Concat(new[] { ("FirstSceneTutorialFinished", 1), ("first", 1) }).ToArray());
-		Runtime.LoadScene("FirstScene");
-		Play.CatalogueLoaded();
-		Play.Commands("wait 2");
+		if (prefs.Length > 0) LevelSelect(prefs);
+		else { Restart(); Play.Launch(); }
 	}
 
 	static Base Blue { get { return Game.normalBases.First(b => b.Team == "Blue"); } }

@@ -5,25 +5,9 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 public class PvpTests {
-	/// <summary>The maps' server of these tests listens on a port of their own.</summary>
-	static PvpTests() {
-		var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-		probe.Start();
-		Environment.SetEnvironmentVariable("BASE_URL", "http://localhost:" + ((System.Net.IPEndPoint)probe.LocalEndpoint).Port + "/");
-		probe.Stop();
-	}
-
-	/// <summary>A later launch, signed in on the PvP menu (the "pvp" code shows its button), then the commands.</summary>
-	static string SignedIn(params string[] commands) {
-		Play.Fresh(("FirstSceneTutorialFinished", 1), ("first", 1));
-		Runtime.LoadScene("FirstScene");
-		Play.CatalogueLoaded();
-		Play.Commands("wait 2", "type SecretCode pvp", "click PvP Button", "click Facebook Login", "wait 0.5");
-		return Play.Commands(commands);
-	}
-
 	/// <summary>Frames, with real time for the download between them, until the condition holds.</summary>
 	static void Until(Func<bool> done) {
 		for (int i = 0; i < 3000 && !done(); i++) {
@@ -32,8 +16,6 @@ public class PvpTests {
 		}
 		Assert.True(done());
 	}
-
-	static GameController Game { get { return GameController.Instance; } }
 
 	static Base BaseOf(string team) { return Game.normalBases.First(b => b.Team == team && b.BaseState == Base.State.OnTeam); }
 

@@ -5,20 +5,9 @@ using System.Linq;
 using Playblazer;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 public class SocialTests {
-	/// <summary>The maps' server listens where the PvP tests put it.</summary>
-	static SocialTests() { System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(PvpTests).TypeHandle); }
-
-	/// <summary>A later launch, on the PvP menu after the Facebook login (the "pvp" code shows its button), then the commands.</summary>
-	static string SignedIn(params string[] commands) {
-		Play.Fresh(("FirstSceneTutorialFinished", 1), ("first", 1));
-		Runtime.LoadScene("FirstScene");
-		Play.CatalogueLoaded();
-		Play.Commands("wait 2", "type SecretCode pvp", "click PvP Button", "click Facebook Login", "wait 0.5");
-		return Play.Commands(commands);
-	}
-
 	[Fact]
 	public void TheFirstLoginMakesTheProfileAndTheMenuShowsRankStarsAndFriends() {
 		string shown = SignedIn("show");

@@ -5,20 +5,15 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 public class StoreTests {
 	/// <summary>A launch on the level select: a first one with these prefs, or a new process keeping the saved ones.</summary>
 	static string Launch(bool fresh, params (string, int)[] prefs) {
-		if (fresh) Play.Fresh(prefs.Concat(new[] { ("FirstSceneTutorialFinished", 1), ("first", 1) }).ToArray());
-		else Play.Restart();
-		NewProcess.Start();
-		Runtime.LoadScene("FirstScene");
-		Play.CatalogueLoaded();
-		return Play.Commands("wait 2", "show");
+		if (fresh) return LevelSelect(prefs);
+		Restart();
+		return Play.Launch();
 	}
-
-	/// <summary>The session's paywall flag as a new process has it.</summary>
-	class NewProcess : GameSettings { public static void Start() { HasPaywall = true; } }
 
 	[Fact]
 	public void ABuyFailsUnpaidAndACompletedOneUnlocksThePackAndKeepsNoAdsAfterARestart() {
