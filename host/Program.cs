@@ -15,7 +15,7 @@ public static class Program {
 		Runtime.Run(0.5f);
 		var commands = new Commands(Console.Out);
 		string line;
-		Console.Out.WriteLine("ready: type show, click NAME, gui TEXT, tap X Y, drag X1 Y1 X2 Y2, hold X Y SECONDS, dragobj NAME X Y, type NAME TEXT, peer NAME, key KEY, wait SECONDS, quit");
+		Console.Out.WriteLine("ready: one command a line (README): show, click NAME, gui TEXT, tap X Y, drag X1 Y1 X2 Y2, hold, dragobj, type, slide, peer, friend, network, key, wait SECONDS, quit");
 		while ((line = Console.In.ReadLine()) != null) {
 			if (!commands.Execute(line)) break;
 		}
