@@ -31,7 +31,7 @@ public class OnlineLobby : Photon.MonoBehaviour
         }
         if (PlayerPrefs.HasKey("PlayerName"))
         {
-            PhotonNetwork.playerName = PlayerPrefs.GetString("PlayerName");
+            PhotonNetwork.playerName = Playblazer.PBManager.User.attribs["first_name"] + " " + Playblazer.PBManager.User.attribs["last_name"];
             playerName.value = PhotonNetwork.playerName;
         }
         if (string.IsNullOrEmpty(PhotonNetwork.playerName))
@@ -56,7 +56,7 @@ public class OnlineLobby : Photon.MonoBehaviour
         }
         if (PlayerPrefs.HasKey("PlayerName"))
         {         
-            PhotonNetwork.playerName = PlayerPrefs.GetString("PlayerName");
+            PhotonNetwork.playerName = Playblazer.PBManager.User.attribs["first_name"] + " " + Playblazer.PBManager.User.attribs["last_name"];
             playerName.value = PhotonNetwork.playerName;
         }
     }
