@@ -1,4 +1,4 @@
-// Stand-in for NGUI's BetterList<T> (NGUI is not available here): a growable array with a public size.
+// Stand-in for NGUI's BetterList<T> (NGUI is not available here): an array with a public size.
 public class BetterList<T>
 {
 	public T[] buffer = new T[0];
@@ -8,11 +8,5 @@ public class BetterList<T>
 	{
 		get { if (i < 0 || i >= size) throw new System.IndexOutOfRangeException(); return buffer[i]; }
 		set { if (i < 0 || i >= size) throw new System.IndexOutOfRangeException(); buffer[i] = value; }
-	}
-
-	public void Add(T item)
-	{
-		if (size == buffer.Length) System.Array.Resize(ref buffer, size == 0 ? 8 : size * 2);
-		buffer[size++] = item;
 	}
 }

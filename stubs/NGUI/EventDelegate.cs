@@ -50,11 +50,4 @@ public class EventDelegate
 	{
 		if (list != null) list.Add(new EventDelegate(callback));
 	}
-
-	public static void Set(List<EventDelegate> list, Callback callback)
-	{
-		if (list == null) return;
-		list.Clear();
-		list.Add(new EventDelegate(callback));
-	}
 }

@@ -1,10 +1,8 @@
-// Stand-in for NGUI's UIAtlas (NGUI is not available here): the list of named sprites, forwarding to its replacement atlas when one is set.
-using System.Collections.Generic;
+// Stand-in for NGUI's UIAtlas (NGUI is not available here): scenes here are built without art, so an atlas holds no sprites; it can point at a replacement atlas.
 using UnityEngine;
 
 public class UIAtlas : MonoBehaviour
 {
-	public List<UISpriteData> spriteList = new List<UISpriteData>();
 	UIAtlas mReplacement; // set at run time (ResolutionSwitchController), not by the scene
 
 	public UIAtlas replacement
@@ -13,18 +11,9 @@ public class UIAtlas : MonoBehaviour
 		set { mReplacement = (value == this) ? null : value; }
 	}
 
-	public BetterList<string> GetListOfSprites()
-	{
-		if (mReplacement != null) return mReplacement.GetListOfSprites();
-		BetterList<string> names = new BetterList<string>();
-		foreach (UISpriteData s in spriteList) if (s != null) names.Add(s.name);
-		return names;
-	}
+	/// <summary>The names of the atlas's sprites: none.</summary>
+	public BetterList<string> GetListOfSprites() { return new BetterList<string>(); }
 
-	public UISpriteData GetSprite(string name)
-	{
-		if (mReplacement != null) return mReplacement.GetSprite(name);
-		foreach (UISpriteData s in spriteList) if (s != null && s.name == name) return s;
-		return null;
-	}
+	/// <summary>The sprite of that name: none.</summary>
+	public UISpriteData GetSprite(string name) { return null; }
 }

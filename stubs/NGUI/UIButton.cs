@@ -38,14 +38,7 @@ public class UIButton : MonoBehaviour
 	/// </summary>
 	public bool isEnabled
 	{
-		get
-		{
-			if (!enabled) return false;
-			Collider c = GetComponent<Collider>();
-			Collider2D c2 = GetComponent<Collider2D>();
-			if (c == null && c2 == null) return true;
-			return (c != null && c.enabled) || (c2 != null && c2.enabled);
-		}
+		get { return enabled && UICamera.CollidersEnabled(gameObject); }
 		set
 		{
 			if (isEnabled == value) return;

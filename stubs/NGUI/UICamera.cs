@@ -117,9 +117,9 @@ public class UICamera : MonoBehaviour
 				if (depth > bestDepth || (depth == bestDepth && dist < bestDist)) { best = go; bestDepth = depth; bestDist = dist; }
 			};
 
-			foreach (Collider c in UnityEngine.Object.FindObjectsOfType<Collider>())
+			foreach (Collider c in UnityEngine.Object.FindObjectsOfType<Collider>()) // on active objects only
 			{
-				if (!c.enabled || !c.gameObject.activeInHierarchy || c.gameObject.layer == 2) continue; // 2: Ignore Raycast
+				if (!c.enabled || c.gameObject.layer == 2) continue; // 2: Ignore Raycast
 				Vector3 center, half;
 				c.WorldBox(out center, out half);
 				Vector3 w = cam.ScreenToWorldPoint(new Vector3(pos.x, pos.y, center.z - cam.transform.position.z));
@@ -127,8 +127,8 @@ public class UICamera : MonoBehaviour
 			}
 
 			Vector3 p2 = cam.ScreenToWorldPoint(new Vector3(pos.x, pos.y, -cam.transform.position.z));
-			foreach (Collider2D c2 in Physics2D.OverlapCircleAll(p2, 0f)) // every 2D collider on the point
-				if (c2 != null && c2.enabled && c2.gameObject.activeInHierarchy) consider(c2.gameObject, c2.transform.position.z);
+			foreach (Collider2D c2 in Physics2D.OverlapCircleAll(p2, 0f)) // every enabled 2D collider on the point, on active objects
+				consider(c2.gameObject, c2.transform.position.z);
 
 			if (best != null) return best;
 		}
@@ -225,9 +225,11 @@ public class UICamera : MonoBehaviour
 		return Tappable(to) && Drag(from, ScreenPointOf(to), steps);
 	}
 
-	static bool Tappable(GameObject go)
+	static bool Tappable(GameObject go) { return go != null && go.activeInHierarchy && CollidersEnabled(go); }
+
+	/// <summary>An enabled collider (3D or 2D) on go, or none at all (scenes here are built without art).</summary>
+	internal static bool CollidersEnabled(GameObject go)
 	{
-		if (go == null || !go.activeInHierarchy) return false;
 		Collider c = go.GetComponent<Collider>();
 		Collider2D c2 = go.GetComponent<Collider2D>();
 		return (c == null && c2 == null) || (c != null && c.enabled) || (c2 != null && c2.enabled);

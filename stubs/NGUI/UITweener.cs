@@ -1,14 +1,10 @@
-// Stand-in for NGUI's UITweener (NGUI is not available here): while enabled, moves a factor 0..1 over `duration` (Once, Loop or PingPong) and applies from->to through the subclass; Once runs onFinished at the end.
+// Stand-in for NGUI's UITweener (NGUI is not available here): while enabled, moves a factor 0..1 once over `duration` in unscaled time and applies from->to through the subclass, then runs onFinished.
 using System.Collections.Generic;
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
-	public enum Style { Once, Loop, PingPong }
-
-	public Style style = Style.Once;
 	public float duration = 1f;
-	public bool ignoreTimeScale = true;
 	public List<EventDelegate> onFinished = new List<EventDelegate>();
 
 	bool mStarted;
@@ -34,23 +30,13 @@ public abstract class UITweener : MonoBehaviour
 
 	void Update()
 	{
-		float delta = ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
+		float delta = Time.unscaledDeltaTime;
 		if (!mStarted || mLastFrame == Time.frameCount) delta = 0f; // a fresh start, or a second call this frame (Start, Play)
 		mStarted = true;
 		mLastFrame = Time.frameCount;
 		mFactor += amountPerDelta * delta;
 
-		if (style == Style.Loop)
-		{
-			if (mFactor > 1f) mFactor -= Mathf.Floor(mFactor);
-		}
-		else if (style == Style.PingPong)
-		{
-			if (mFactor > 1f) { mFactor = 1f - (mFactor - Mathf.Floor(mFactor)); mAmountPerDelta = -mAmountPerDelta; }
-			else if (mFactor < 0f) { mFactor = -mFactor; mFactor -= Mathf.Floor(mFactor); mAmountPerDelta = -mAmountPerDelta; }
-		}
-
-		if (style == Style.Once && (duration == 0f || mFactor > 1f || mFactor < 0f))
+		if (duration == 0f || mFactor > 1f || mFactor < 0f)
 		{
 			mFactor = Mathf.Clamp01(mFactor);
 			OnUpdate(mFactor, true);

@@ -15,9 +15,6 @@ public class UIWidget : MonoBehaviour
 	public int height { get { return mHeight; } set { mHeight = Mathf.Max(value, 2); } }
 	public int depth { get { return mDepth; } set { mDepth = value; } }
 
-	/// <summary>What the last UpdateVisibility call decided (true until then).</summary>
-	public bool isVisible { get { return mIsVisible; } }
-
 	public void SetDimensions(int w, int h) { width = w; height = h; }
 
 	/// <summary>NGUI rebuilds the draw call here; there is nothing to rebuild, the state is already kept.</summary>

@@ -32,7 +32,6 @@ namespace UnityEngine
 
 		/// <summary>Destroys the scene objects (but DontDestroyOnLoad ones) and builds the level at the next frame's start.</summary>
 		public static void LoadLevel(string name) { Runtime.QueueLoad(name, false, null); }
-		public static void LoadLevelAdditive(string name) { Runtime.QueueLoad(name, true, null); }
 		public static AsyncOperation LoadLevelAdditiveAsync(string name)
 		{
 			var op = new AsyncOperation();

@@ -14,20 +14,17 @@ namespace UnityEngine
 		readonly Transform _transform;
 
 		public GameObject() : this("New Game Object") { }
-		public GameObject(string name) : this(name, Type.EmptyTypes) { }
-		public GameObject(string name, params Type[] components)
+		public GameObject(string name)
 		{
 			this.name = name;
 			_transform = new Transform();
 			Runtime.AttachNew(this, _transform);
-			foreach (Type t in components) AddComponent(t);
 		}
 
 		public Transform transform { get { return _transform; } }
 		public GameObject gameObject { get { return this; } }
 		public string tag { get; set; } = "Untagged";
 		public int layer { get; set; }
-		public bool CompareTag(string tag) { return this.tag == tag; }
 
 		public bool activeSelf { get { return activeSelfFlag; } }
 		public bool activeInHierarchy
@@ -39,8 +36,6 @@ namespace UnityEngine
 				return true;
 			}
 		}
-		/// <summary>Unity 4's old name: reads activeInHierarchy, writes SetActive.</summary>
-		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 
 		public void SetActive(bool value)
 		{
@@ -104,13 +99,6 @@ namespace UnityEngine
 			return null;
 		}
 		public T GetComponentInParent<T>() { return (T)(object)GetComponentInParent(typeof(T)); }
-		public T[] GetComponentsInParent<T>(bool includeInactive = false)
-		{
-			var list = new List<Component>();
-			for (Transform t = _transform; t != null; t = t._parent)
-				if (includeInactive || t.go.activeInHierarchy) list.AddRange(t.go.GetComponents(typeof(T)));
-			return Cast<T>(list.ToArray());
-		}
 
 		static T[] Cast<T>(Component[] all)
 		{
@@ -128,20 +116,12 @@ namespace UnityEngine
 		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 
 		/// <summary>Calls methodName on every MonoBehaviour of this (active) object, disabled ones too.</summary>
-		public void SendMessage(string methodName) { Runtime.Send(this, methodName, Runtime.NoValue, SendMessageOptions.RequireReceiver, 0); }
-		public void SendMessage(string methodName, object value) { Runtime.Send(this, methodName, value, SendMessageOptions.RequireReceiver, 0); }
-		public void SendMessage(string methodName, SendMessageOptions options) { Runtime.Send(this, methodName, Runtime.NoValue, options, 0); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { Runtime.Send(this, methodName, value, options, 0); }
+		public void SendMessage(string methodName) { Runtime.Send(this, methodName, Runtime.NoValue, SendMessageOptions.RequireReceiver, false); }
+		public void SendMessage(string methodName, object value) { Runtime.Send(this, methodName, value, SendMessageOptions.RequireReceiver, false); }
+		public void SendMessage(string methodName, SendMessageOptions options) { Runtime.Send(this, methodName, Runtime.NoValue, options, false); }
+		public void SendMessage(string methodName, object value, SendMessageOptions options) { Runtime.Send(this, methodName, value, options, false); }
 		/// <summary>SendMessage to this object and every active child below it.</summary>
-		public void BroadcastMessage(string methodName) { Runtime.Send(this, methodName, Runtime.NoValue, SendMessageOptions.RequireReceiver, 1); }
-		public void BroadcastMessage(string methodName, object parameter) { Runtime.Send(this, methodName, parameter, SendMessageOptions.RequireReceiver, 1); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { Runtime.Send(this, methodName, Runtime.NoValue, options, 1); }
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { Runtime.Send(this, methodName, parameter, options, 1); }
-		/// <summary>SendMessage to this object and each of its parents.</summary>
-		public void SendMessageUpwards(string methodName) { Runtime.Send(this, methodName, Runtime.NoValue, SendMessageOptions.RequireReceiver, -1); }
-		public void SendMessageUpwards(string methodName, object value) { Runtime.Send(this, methodName, value, SendMessageOptions.RequireReceiver, -1); }
-		public void SendMessageUpwards(string methodName, SendMessageOptions options) { Runtime.Send(this, methodName, Runtime.NoValue, options, -1); }
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) { Runtime.Send(this, methodName, value, options, -1); }
+		public void BroadcastMessage(string methodName, SendMessageOptions options) { Runtime.Send(this, methodName, Runtime.NoValue, options, true); }
 
 		/// <summary>The first active scene object with that name; a name with '/' is a path from a root.</summary>
 		public static GameObject Find(string name)
@@ -163,7 +143,6 @@ namespace UnityEngine
 				if (go.name == name && go.activeInHierarchy) return go;
 			return null;
 		}
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
 		public static GameObject FindGameObjectWithTag(string tag)
 		{
 			foreach (GameObject go in Runtime.LiveScene())

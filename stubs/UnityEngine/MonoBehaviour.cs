@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.MonoBehaviour (the engine is not available here): the game's scripts, with coroutines, Invoke and print; Runtime drives their messages.
+// Stand-in for Unity's UnityEngine.MonoBehaviour (the engine is not available here): the game's scripts, with coroutines and Invoke; Runtime drives their messages.
 using System.Collections;
 
 namespace UnityEngine
@@ -12,18 +12,10 @@ namespace UnityEngine
 		/// <summary>Stops the coroutines of this behaviour started with StartCoroutine(methodName).</summary>
 		public void StopCoroutine(string methodName) { Runtime.StopCoroutines(this, methodName, null); }
 		public void StopCoroutine(IEnumerator routine) { Runtime.StopCoroutines(this, null, routine); }
-		public void StopCoroutine(Coroutine routine) { if (routine != null && routine.owner == this) routine.done = true; }
 		public void StopAllCoroutines() { Runtime.StopCoroutines(this, null, null); }
 
 		/// <summary>Calls methodName after time seconds of game time.</summary>
-		public void Invoke(string methodName, float time) { Runtime.AddInvoke(this, methodName, time, -1f); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { Runtime.AddInvoke(this, methodName, time, repeatRate); }
-		public void CancelInvoke() { Runtime.CancelInvokes(this, null); }
-		public void CancelInvoke(string methodName) { Runtime.CancelInvokes(this, methodName); }
-		public bool IsInvoking() { return Runtime.IsInvoking(this, null); }
-		public bool IsInvoking(string methodName) { return Runtime.IsInvoking(this, methodName); }
-
-		public static void print(object message) { Debug.Log(message); }
+		public void Invoke(string methodName, float time) { Runtime.AddInvoke(this, methodName, time); }
 	}
 
 	public class YieldInstruction { }

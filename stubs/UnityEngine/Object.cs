@@ -58,7 +58,6 @@ namespace UnityEngine
 		/// <summary>Destroys obj at the end of the frame, or once t more seconds of game time have passed.</summary>
 		public static void Destroy(Object obj, float t) { Runtime.ScheduleDestroy(obj, t); }
 		public static void Destroy(Object obj) { Runtime.ScheduleDestroy(obj, 0f); }
-		public static void DestroyImmediate(Object obj) { Runtime.DestroyNow(obj, false); }
 		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { Runtime.DestroyNow(obj, allowDestroyingAssets); }
 
 		/// <summary>Keeps the object's root through Application.LoadLevel.</summary>

@@ -210,11 +210,15 @@ namespace UnityEngine
 		{
 			if (c.destroyed || c.pendingBuild) return;
 			if (!c.awoken) { c.awoken = true; Message(c, c.info.Awake, null); }
-			if (!c.destroyed && !c.onEnabled && IsEnabled(c) && c.go.activeInHierarchy)
-			{
-				c.onEnabled = true;
-				Message(c, c.info.OnEnable, null);
-			}
+			Enable(c);
+		}
+
+		/// <summary>OnEnable for an awoken component, not yet enabled, that is enabled on an active object.</summary>
+		static void Enable(Component c)
+		{
+			if (c.destroyed || !c.awoken || c.onEnabled || !IsEnabled(c) || !c.go.activeInHierarchy) return;
+			c.onEnabled = true;
+			Message(c, c.info.OnEnable, null);
 		}
 
 		static void Sleep(Component c)
@@ -283,7 +287,7 @@ namespace UnityEngine
 		{
 			if (c.awoken) { c.awoken = false; Message(c, c.info.OnDestroy, null); }
 			var mb = c as MonoBehaviour;
-			if (mb != null) { StopCoroutines(mb, null, null); CancelInvokes(mb, null); }
+			if (mb != null) StopCoroutines(mb, null, null);
 		}
 
 		/// <summary>OnDisable for the whole tree, then OnDestroy; then it is gone.</summary>
@@ -379,8 +383,7 @@ namespace UnityEngine
 			foreach (Component c in all) c.pendingBuild = false;
 			foreach (Component c in all)
 				if (!c.destroyed && !c.awoken && c.go.activeInHierarchy) { c.awoken = true; Message(c, c.info.Awake, null); }
-			foreach (Component c in all)
-				if (!c.destroyed && c.awoken && !c.onEnabled && IsEnabled(c) && c.go.activeInHierarchy) { c.onEnabled = true; Message(c, c.info.OnEnable, null); }
+			foreach (Component c in all) Enable(c);
 		}
 
 		// ---- Instantiate
@@ -530,13 +533,12 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>direction 0: go only; 1: go and its active children (BroadcastMessage); -1: go and its parents (SendMessageUpwards).</summary>
-		internal static void Send(GameObject go, string methodName, object value, SendMessageOptions options, int direction)
+		/// <summary>To go only, or with broadcast to go and its active children (BroadcastMessage).</summary>
+		internal static void Send(GameObject go, string methodName, object value, SendMessageOptions options, bool broadcast)
 		{
 			if (go == null) return;
 			var targets = new List<GameObject>();
-			if (direction > 0) Collect(go, targets, false);
-			else if (direction < 0) for (Transform t = go.transform; t != null; t = t._parent) targets.Add(t.go);
+			if (broadcast) Collect(go, targets, false);
 			else targets.Add(go);
 			bool received = false;
 			foreach (GameObject g in targets)
@@ -680,44 +682,28 @@ namespace UnityEngine
 			internal MonoBehaviour owner;
 			internal string methodName;
 			internal double due;
-			internal float rate;
 			internal bool cancelled;
 		}
 
-		internal static void AddInvoke(MonoBehaviour mb, string methodName, float time, float rate)
+		internal static void AddInvoke(MonoBehaviour mb, string methodName, float time)
 		{
-			invokes.Add(new Invocation { owner = mb, methodName = methodName, due = Time.frameTime + time, rate = rate });
+			invokes.Add(new Invocation { owner = mb, methodName = methodName, due = Time.frameTime + time });
 		}
 
-		internal static void CancelInvokes(MonoBehaviour mb, string methodName)
-		{
-			foreach (Invocation inv in invokes)
-				if (inv.owner == mb && (methodName == null || inv.methodName == methodName)) inv.cancelled = true;
-		}
-
-		internal static bool IsInvoking(MonoBehaviour mb, string methodName)
-		{
-			foreach (Invocation inv in invokes)
-				if (!inv.cancelled && inv.owner == mb && (methodName == null || inv.methodName == methodName)) return true;
-			return false;
-		}
-
-		/// <summary>Due Invokes, once a frame each, on disabled and inactive behaviours too (as Unity).</summary>
+		/// <summary>Due Invokes, once each, on disabled and inactive behaviours too (as Unity); none on a destroyed one.</summary>
 		static void RunInvokes()
 		{
 			for (int i = 0, n = invokes.Count; i < n; i++)
 			{
 				Invocation inv = invokes[i];
 				if (inv.cancelled || inv.due > Time.frameTime + 1e-6) continue;
-				if (inv.owner.destroyed) { inv.cancelled = true; continue; }
-				if (inv.rate < 0f) inv.cancelled = true;
-				else inv.due = inv.rate > 0f ? inv.due + inv.rate : Time.frameTime + 1e-5;
+				inv.cancelled = true;
+				if (inv.owner.destroyed) continue;
 				object[] args;
 				MethodInfo m = Pick(inv.owner.GetType(), inv.methodName, NoValueMarker, out args);
 				if (m == null)
 				{
 					Debug.LogError("Trying to Invoke method: " + inv.owner.GetType().Name + "." + inv.methodName + " couldn't be called.");
-					inv.cancelled = true;
 					continue;
 				}
 				Message(inv.owner, m, null);

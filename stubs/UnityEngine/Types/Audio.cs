@@ -24,7 +24,6 @@ namespace UnityEngine
 		public AudioSource Source;
 		public AudioClip Clip;
 		public float Volume;
-		public bool OneShot;
 	}
 
 	public class AudioSource : Behaviour
@@ -48,7 +47,7 @@ namespace UnityEngine
 
 		public void PlayDelayed(float delay) { Begin(Mathf.Max(delay, 0f)); }
 
-		public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { Record(clip, volume * volumeScale, true); }
+		public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { Record(clip, volume * volumeScale); }
 
 		public void Stop() { scheduled = false; }
 
@@ -56,14 +55,14 @@ namespace UnityEngine
 		{
 			scheduled = true;
 			startedAt = Time.time + delay;
-			Record(clip, volume, false);
+			Record(clip, volume);
 		}
 
-		void Record(AudioClip c, float v, bool oneShot)
+		void Record(AudioClip c, float v)
 		{
 			if (c == null) return;
 			if (Played.Count >= 1000) Played.RemoveAt(0);
-			Played.Add(new PlayedSound { Source = this, Clip = c, Volume = v * AudioListener.volume, OneShot = oneShot });
+			Played.Add(new PlayedSound { Source = this, Clip = c, Volume = v * AudioListener.volume });
 		}
 	}
 

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Input, KeyCode, Touch and TouchPhase (engine not available here): the host feeds mouse, keys and axes; edges are derived per frame.
+// Stand-in for Unity's UnityEngine.Input, KeyCode, Touch and TouchPhase (engine not available here): the host feeds mouse and keys; edges are derived per frame.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -24,11 +24,9 @@ namespace UnityEngine
 		static Input() { Runtime.Resetting += ResetState; }
 
 		static Vector3 liveMouse;
-		static readonly bool[] liveButtons = new bool[3], frameButtons = new bool[3], downEvents = new bool[3], upEvents = new bool[3],
-			downNow = new bool[3], upNow = new bool[3];
+		static bool liveButton, frameButton, downEvent, upEvent, downNow, upNow; // the left button, the only one fed
 		static readonly HashSet<KeyCode> liveKeys = new HashSet<KeyCode>(), keysNow = new HashSet<KeyCode>(),
 			keyDownEvents = new HashSet<KeyCode>(), keysDownNow = new HashSet<KeyCode>();
-		static readonly Dictionary<string, float> liveAxes = new Dictionary<string, float>(), axesNow = new Dictionary<string, float>();
 
 		/// <summary>Pointer position in screen pixels (origin bottom left), as of the current frame.</summary>
 		public static Vector3 mousePosition { get; private set; }
@@ -40,19 +38,14 @@ namespace UnityEngine
 			throw new System.ArgumentException("Index out of bounds.");
 		}
 
-		public static bool GetMouseButton(int button) { return Valid(button) && frameButtons[button]; }
-		public static bool GetMouseButtonDown(int button) { return Valid(button) && downNow[button]; }
-		public static bool GetMouseButtonUp(int button) { return Valid(button) && upNow[button]; }
+		public static bool GetMouseButton(int button) { return button == 0 && frameButton; }
+		public static bool GetMouseButtonDown(int button) { return button == 0 && downNow; }
+		public static bool GetMouseButtonUp(int button) { return button == 0 && upNow; }
 		public static bool GetKey(KeyCode key) { return keysNow.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return keysDownNow.Contains(key); }
 
-		public static float GetAxis(string axisName)
-		{
-			float v;
-			return axesNow.TryGetValue(axisName, out v) ? v : 0f;
-		}
-
-		static bool Valid(int button) { return button >= 0 && button < 3; }
+		/// <summary>No axis is fed here: every axis reads 0.</summary>
+		public static float GetAxis(string axisName) { return 0f; }
 
 		// ---- feed API (host / engine-core) ----
 
@@ -60,14 +53,9 @@ namespace UnityEngine
 		public static void SetMouse(Vector3 screenPos, bool leftDown)
 		{
 			liveMouse = screenPos;
-			SetButton(0, leftDown);
-		}
-
-		static void SetButton(int b, bool down)
-		{
-			if (down && !liveButtons[b]) downEvents[b] = true;
-			if (!down && liveButtons[b]) upEvents[b] = true;
-			liveButtons[b] = down;
+			if (leftDown && !liveButton) downEvent = true;
+			if (!leftDown && liveButton) upEvent = true;
+			liveButton = leftDown;
 		}
 
 		public static void SetKey(KeyCode key, bool down)
@@ -77,34 +65,25 @@ namespace UnityEngine
 			if (!down && held) liveKeys.Remove(key);
 		}
 
-		/// <summary>Value of a named axis (e.g. "Mouse ScrollWheel") for the frames that follow until set again.</summary>
-		public static void SetAxis(string axisName, float value) { liveAxes[axisName] = value; }
-
 		/// <summary>Called by the frame loop at each frame start: takes the fed state and the edges since the last frame.</summary>
 		internal static void BeginFrame()
 		{
 			mousePosition = liveMouse;
-			for (int b = 0; b < 3; b++)
-			{
-				downNow[b] = downEvents[b];
-				upNow[b] = upEvents[b];
-				frameButtons[b] = liveButtons[b];
-				downEvents[b] = upEvents[b] = false;
-			}
+			downNow = downEvent;
+			upNow = upEvent;
+			frameButton = liveButton;
+			downEvent = upEvent = false;
 			keysNow.Clear(); keysNow.UnionWith(liveKeys);
 			keysDownNow.Clear(); keysDownNow.UnionWith(keyDownEvents); keysNow.UnionWith(keyDownEvents);
 			keyDownEvents.Clear();
-			axesNow.Clear();
-			foreach (var kv in liveAxes) axesNow[kv.Key] = kv.Value;
 		}
 
 		// Back to no input (Runtime.Reset).
 		static void ResetState()
 		{
 			liveMouse = mousePosition = Vector3.zero;
-			foreach (var a in new[] { liveButtons, frameButtons, downEvents, upEvents, downNow, upNow }) System.Array.Clear(a, 0, a.Length);
+			liveButton = frameButton = downEvent = upEvent = downNow = upNow = false;
 			foreach (var s in new[] { liveKeys, keysNow, keyDownEvents, keysDownNow }) s.Clear();
-			liveAxes.Clear(); axesNow.Clear();
 		}
 	}
 }

@@ -13,7 +13,7 @@ namespace UnityEngine
 		public Color startColor { get; set; } = Color.white;
 
 		/// <summary>The system's ParticleSystemRenderer, which Unity always adds along with the system.</summary>
-		public new Renderer renderer
+		public Renderer renderer
 		{
 			get { Renderer r = GetComponent<Renderer>(); return r != null ? r : gameObject.AddComponent<ParticleSystemRenderer>(); }
 		}

@@ -1,4 +1,4 @@
-// Stand-in for Unity's 2D physics (UnityEngine.Physics2D, Collider2D, CircleCollider2D, BoxCollider2D, Rigidbody2D, Collision2D, RaycastHit2D; engine not available here): bodies move by velocity, overlaps raise the trigger and collision messages, and the queries test the colliders' shapes.
+// Stand-in for Unity's 2D physics (UnityEngine.Physics2D, Collider2D, CircleCollider2D, Rigidbody2D, Collision2D, RaycastHit2D; engine not available here): bodies move by velocity, overlaps raise the trigger and collision messages, and the queries test the colliders' circles.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -7,28 +7,16 @@ namespace UnityEngine
 	public abstract class Collider2D : Behaviour
 	{
 		public bool isTrigger { get; set; }
-		public Vector2 offset { get; set; }
 
 		/// <summary>The Rigidbody2D on this object or its nearest parent, as Unity attaches it.</summary>
 		internal Rigidbody2D body { get { return GetComponentInParent<Rigidbody2D>(); } }
-
-		internal Vector2 WorldCenter { get { return transform.TransformPoint(offset); } }
-		internal Vector2 ScaleXY { get { Vector3 s = transform.lossyScale; return new Vector2(Mathf.Abs(s.x), Mathf.Abs(s.y)); } }
-		/// <summary>Half extents of the axis-aligned box around the shape.</summary>
-		internal abstract Vector2 HalfExtents { get; }
 	}
 
 	public class CircleCollider2D : Collider2D
 	{
 		public float radius { get; set; } = 0.5f;
-		internal float WorldRadius { get { Vector2 s = ScaleXY; return radius * Mathf.Max(s.x, s.y); } }
-		internal override Vector2 HalfExtents { get { float r = WorldRadius; return new Vector2(r, r); } }
-	}
-
-	public class BoxCollider2D : Collider2D
-	{
-		public Vector2 size { get; set; } = Vector2.one;
-		internal override Vector2 HalfExtents { get { Vector2 s = ScaleXY; return new Vector2(size.x * s.x * 0.5f, size.y * s.y * 0.5f); } }
+		/// <summary>The radius scaled by the larger of the transform's x and y scales.</summary>
+		internal float WorldRadius { get { Vector3 s = transform.lossyScale; return radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Abs(s.y)); } }
 	}
 
 	public class Rigidbody2D : Component
@@ -74,14 +62,13 @@ namespace UnityEngine
 			public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(a) ^ System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(b); }
 		}
 
-		// A collider as it stands in this step.
+		// A collider's circle as it stands in this step.
 		class Shape
 		{
 			public Collider2D c;
 			public Rigidbody2D body;
-			public Vector2 center, half;
+			public Vector2 center;
 			public float radius;
-			public bool circle;
 		}
 
 		static readonly Dictionary<Collider2D, HashSet<Collider2D>> ignored = new Dictionary<Collider2D, HashSet<Collider2D>>(ReferenceEqualityComparer.Instance);
@@ -108,13 +95,13 @@ namespace UnityEngine
 
 		public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = DefaultRaycastLayers)
 		{
-			var probe = new Shape { center = point, radius = radius, half = new Vector2(radius, radius), circle = true };
+			var probe = new Shape { center = point, radius = radius };
 			return Shapes(layerMask).Where(s => Overlap(probe, s)).Select(s => s.c).ToArray();
 		}
 
 		public static Collider2D OverlapPoint(Vector2 point, int layerMask = DefaultRaycastLayers)
 		{
-			var probe = new Shape { center = point, circle = true };
+			var probe = new Shape { center = point };
 			return Shapes(layerMask).Where(s => Overlap(probe, s)).Select(s => s.c).FirstOrDefault();
 		}
 
@@ -150,14 +137,14 @@ namespace UnityEngine
 				ignored.Remove(gone);
 			}
 
-			// Sweep along x over the boxes around the shapes.
-			shapes.Sort((p, q) => (p.center.x - p.half.x).CompareTo(q.center.x - q.half.x));
+			// Sweep along x over the circles' extents.
+			shapes.Sort((p, q) => (p.center.x - p.radius).CompareTo(q.center.x - q.radius));
 			var now = new Dictionary<Pair, bool>();
 			for (int i = 0; i < shapes.Count; i++)
 			{
 				Shape a = shapes[i];
-				float maxX = a.center.x + a.half.x;
-				for (int j = i + 1; j < shapes.Count && shapes[j].center.x - shapes[j].half.x <= maxX; j++)
+				float maxX = a.center.x + a.radius;
+				for (int j = i + 1; j < shapes.Count && shapes[j].center.x - shapes[j].radius <= maxX; j++)
 				{
 					Shape b = shapes[j];
 					if (a.body == null && b.body == null || a.body != null && ReferenceEquals(a.body, b.body) || ReferenceEquals(a.c.gameObject, b.c.gameObject)) continue;
@@ -177,7 +164,7 @@ namespace UnityEngine
 				else if (StayReceivers) Send(kv.Key, kv.Value, "Stay");
 			}
 			foreach (var kv in previous)
-				if (!now.ContainsKey(kv.Key) && kv.Key.a != null && kv.Key.b != null) Send(kv.Key, kv.Value, "Exit");
+				if (!now.ContainsKey(kv.Key)) Send(kv.Key, kv.Value, "Exit");
 		}
 
 		static void Send(Pair p, bool trigger, string phase)
@@ -208,53 +195,31 @@ namespace UnityEngine
 			}
 		}
 
-		// Enabled colliders on active objects in the scene, on a layer of the mask.
+		// Enabled colliders on active objects in the scene, on a layer of the mask (every 2D collider here is a circle).
 		static IEnumerable<Shape> Shapes(int layerMask)
 		{
-			foreach (Collider2D c in Object.FindObjectsOfType(typeof(Collider2D)).Cast<Collider2D>())
+			foreach (CircleCollider2D c in Object.FindObjectsOfType(typeof(CircleCollider2D)).Cast<CircleCollider2D>())
 			{
 				if (!c.enabled || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
-				var circle = c as CircleCollider2D;
-				var s = new Shape { c = c, body = c.body, center = c.WorldCenter, half = c.HalfExtents, circle = circle != null };
-				if (circle != null) s.radius = s.half.x;
-				yield return s;
+				yield return new Shape { c = c, body = c.body, center = c.transform.position, radius = c.WorldRadius };
 			}
 		}
 
 		static bool Overlap(Shape a, Shape b)
 		{
-			if (a.circle && b.circle) return (a.center - b.center).sqrMagnitude <= (a.radius + b.radius) * (a.radius + b.radius);
-			if (!a.circle && !b.circle) return Mathf.Abs(a.center.x - b.center.x) <= a.half.x + b.half.x && Mathf.Abs(a.center.y - b.center.y) <= a.half.y + b.half.y;
-			Shape c = a.circle ? a : b, box = a.circle ? b : a;
-			Vector2 nearest = new Vector2(Mathf.Clamp(c.center.x, box.center.x - box.half.x, box.center.x + box.half.x), Mathf.Clamp(c.center.y, box.center.y - box.half.y, box.center.y + box.half.y));
-			return (c.center - nearest).sqrMagnitude <= c.radius * c.radius;
+			return (a.center - b.center).sqrMagnitude <= (a.radius + b.radius) * (a.radius + b.radius);
 		}
 
-		// Distance along a unit direction to the shape's edge; a ray starting inside hits at once.
+		// Distance along a unit direction to the circle's edge; a ray starting inside hits at once.
 		static bool Ray(Vector2 o, Vector2 d, Shape s, out float t)
 		{
 			t = 0f;
-			if (s.circle)
-			{
-				Vector2 m = o - s.center;
-				float c = m.sqrMagnitude - s.radius * s.radius;
-				if (c <= 0f) return true;
-				float bq = Vector2.Dot(m, d), disc = bq * bq - c;
-				if (bq > 0f || disc < 0f) return false;
-				t = -bq - Mathf.Sqrt(disc);
-				return true;
-			}
-			float tMin = 0f, tMax = float.PositiveInfinity;
-			float[] os = { o.x, o.y }, ds = { d.x, d.y }, cs = { s.center.x, s.center.y }, hs = { s.half.x, s.half.y };
-			for (int axis = 0; axis < 2; axis++)
-			{
-				if (Mathf.Abs(ds[axis]) < 1e-9f) { if (os[axis] < cs[axis] - hs[axis] || os[axis] > cs[axis] + hs[axis]) return false; continue; }
-				float t1 = (cs[axis] - hs[axis] - os[axis]) / ds[axis], t2 = (cs[axis] + hs[axis] - os[axis]) / ds[axis];
-				tMin = Mathf.Max(tMin, Mathf.Min(t1, t2));
-				tMax = Mathf.Min(tMax, Mathf.Max(t1, t2));
-				if (tMin > tMax) return false;
-			}
-			t = tMin;
+			Vector2 m = o - s.center;
+			float c = m.sqrMagnitude - s.radius * s.radius;
+			if (c <= 0f) return true;
+			float bq = Vector2.Dot(m, d), disc = bq * bq - c;
+			if (bq > 0f || disc < 0f) return false;
+			t = -bq - Mathf.Sqrt(disc);
 			return true;
 		}
 	}

@@ -8,14 +8,13 @@ namespace UnityEngine
 	public class WWW : System.IDisposable, IEnumerator
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = System.TimeSpan.FromSeconds(30) };
-		readonly Task task;
 		volatile bool done;
 		byte[] data = new byte[0];
 		string failure;
 
 		public WWW(string url)
 		{
-			task = Task.Run(async () =>
+			Task.Run(async () =>
 			{
 				try
 				{
