@@ -185,10 +185,7 @@ public static class AudioPlayback
 	/// </summary>
 	public static void LoadSettings()
 	{
-		if (PlayerPrefs.HasKey(PlayerPrefsKeys.VOLUME_LEVEL))
-		{
-			AudioListener.volume = PlayerPrefs.GetFloat(PlayerPrefsKeys.VOLUME_LEVEL, AudioListener.volume);
-		}
+		AudioListener.volume = PlayerPrefs.GetFloat(PlayerPrefsKeys.VOLUME_LEVEL, AudioListener.volume);
 	}
 
 	/// <summary>

@@ -228,10 +228,8 @@ public class BasicUnit : MonoBehaviour
 	/// </summary>
 	public void MergeToBase(Vector3 basePosition, Base target)
 	{
-		enemyUnitTarget = null;
-		baseTarget = target;
+		CaptureBase(target);
 		moveTarget = basePosition;
-		currentState = State.Moving;
 	}
 
 	/// <summary>

@@ -24,11 +24,8 @@ public class DeployablePowerup : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The power's target: the base hit (or null), where it was dropped, and its display prefab
-	/// (or null).
+	/// The power's display prefab (or null).
 	/// </summary>
-	protected Base target;
-	protected Vector3 position;
 	protected GameObject effect;
 	/// <summary>
 	/// Seconds since it was deployed.
@@ -41,8 +38,6 @@ public class DeployablePowerup : MonoBehaviour
 	/// </summary>
 	public virtual void Deploy(Base target, Vector3 position, GameObject effect)
 	{
-		this.target = target;
-		this.position = position;
 		this.effect = effect;
 		elapsed = 0f;
 		PowerupInventory.activeEffects.Add(this);

@@ -16,12 +16,8 @@ public class FramesPerSecond : MonoBehaviour
 	/// </summary>
 	public bool outputLabelVisible
 	{
-		get { return outputLabel != null && outputLabel.enabled; }
-		set
-		{
-			if (outputLabel != null)
-				outputLabel.enabled = value;
-		}
+		get { return outputLabel.enabled; }
+		set { outputLabel.enabled = value; }
 	}
 
 	void Update()
@@ -31,8 +27,7 @@ public class FramesPerSecond : MonoBehaviour
 		float elapsed = now - _intervalStart;
 		if (elapsed >= updateInterval)
 		{
-			if (outputLabel != null)
-				outputLabel.text = (_frames / elapsed).ToString("F1") + " FPS";
+			outputLabel.text = (_frames / elapsed).ToString("F1") + " FPS";
 			_frames = 0;
 			_intervalStart = now;
 		}

@@ -484,7 +484,6 @@ public class GameController : MonoBehaviour
 		GameCameraSwitch(true);
 
 		LevelSelector.LevelStartTime = Time.time;
-		sentLostMessage = false;
 		PauseGameplay(false);
 		gameInProgress = true;
 		powersInfoBarDisplay.StartPowerBar();
@@ -616,7 +615,6 @@ public class GameController : MonoBehaviour
 	void PlayerLost()
 	{
 		EndMatch();
-		sentLostMessage = true;
 		LevelSelector.LostLevel();
 		EndLevelPanelDisplay.StaticInstance.DisplayLostLevelPanel(currentLevel.levelFileName, PlayTime());
 		AudioPlayback.PlaySoundEffect(LookAndFeelController.LostBaseMusic);

@@ -8,7 +8,7 @@ using UnityEngine;
 public class PowerUpShieldHandler : MonoBehaviour
 {
 	/// <summary>
-	/// The base under the shield; when not set, the base this object sits under.
+	/// The base under the shield.
 	/// </summary>
 	public Base motherBase;
 
@@ -16,14 +16,6 @@ public class PowerUpShieldHandler : MonoBehaviour
 	/// Damage taken since the shield went up.
 	/// </summary>
 	float damageTaken;
-
-	void Awake()
-	{
-		if (motherBase == null)
-		{
-			motherBase = GetComponentInParent<Base>();
-		}
-	}
 
 	/// <summary>
 	/// A shield raised again starts whole.

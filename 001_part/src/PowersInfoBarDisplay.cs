@@ -34,7 +34,7 @@ public class PowersInfoBarDisplay : MonoBehaviour
 	/// </summary>
 	void Update()
 	{
-		bool inProgress = GameController.Instance != null && GameController.Instance.gameInProgress;
+		bool inProgress = GameController.Instance.gameInProgress;
 		if (inProgress != _matchWasInProgress)
 		{
 			_energy = PowersValues.LevelStartEnergyLevel;
@@ -75,19 +75,13 @@ public class PowersInfoBarDisplay : MonoBehaviour
 
 	public void ShowCost(string power)
 	{
-		if (costLabel)
-		{
-			costLabel.text = PowersValues.GetPowerCost(power).ToString();
-			costLabel.gameObject.SetActive(true);
-		}
+		costLabel.text = PowersValues.GetPowerCost(power).ToString();
+		costLabel.gameObject.SetActive(true);
 	}
 
 	public void HideCost()
 	{
-		if (costLabel)
-		{
-			costLabel.gameObject.SetActive(false);
-		}
+		costLabel.gameObject.SetActive(false);
 	}
 
 	/// <summary>
@@ -108,13 +102,7 @@ public class PowersInfoBarDisplay : MonoBehaviour
 			return;
 		}
 		_shownCharges = Charges;
-		if (chargesLabel)
-		{
-			chargesLabel.text = Charges.ToString();
-		}
-		if (IngamePowersFeed.StaticInstance != null)
-		{
-			IngamePowersFeed.StaticInstance.CheckIfEnablePowerup();
-		}
+		chargesLabel.text = Charges.ToString();
+		IngamePowersFeed.StaticInstance.CheckIfEnablePowerup();
 	}
 }

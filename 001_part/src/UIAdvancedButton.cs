@@ -42,18 +42,9 @@ public class UIAdvancedButton : MonoBehaviour
 	public void SetBubbleInfo(string levelNumber, string setName, OpenLevelButton button, bool changeBoardExists)
 	{
 		buttonSelect = button;
-		if (levelNumberLabel)
-		{
-			levelNumberLabel.text = levelNumber;
-		}
-		if (setNameLabel)
-		{
-			setNameLabel.text = setName;
-		}
-		if (changeBoard)
-		{
-			changeBoard.SetActive(changeBoardExists);
-		}
+		levelNumberLabel.text = levelNumber;
+		setNameLabel.text = setName;
+		changeBoard.SetActive(changeBoardExists);
 	}
 
 	/// <summary>
