@@ -105,14 +105,10 @@ public static partial class Scenes {
 
 		// The singletons the level and its bases ask for.
 		Leave<DragAndDropPowerup>(Obj("PowerupInventory").AddComponent<PowerupInventory>());
-		IconBackgroundPicker icons = Obj("IconBackgroundPicker").AddComponent<IconBackgroundPicker>();
-		foreach (string option in new[] { "defaultIcon", "defaultBG" }) {
-			GameObject choice = Obj(option == "defaultIcon" ? "Icon_None" : "Background_Default", icons.gameObject);
-			Obj("Selected", choice).AddComponent<UISprite>();
-			Set(icons, option, choice);
-		}
+		Obj("IconBackgroundPicker").AddComponent<IconBackgroundPicker>();
 		ResolutionSwitchController resolution = Obj("ResolutionSwitchController").AddComponent<ResolutionSwitchController>();
-		resolution.pvpButton = Obj("PvP Button", resolution.gameObject, false);
+		resolution.pvpButton = InterfaceButton("PvP Button", g.levelSelectScreen.gameObject);
+		resolution.pvpButton.SetActive(false);
 		Leave<UILabel>(resolution);
 		Obj("UIAdManager").AddComponent<UIAdManager>();
 
@@ -219,6 +215,16 @@ public static partial class Scenes {
 		return go;
 	}
 
+	/// <summary>Buttons under parent, given as name and target method pairs.</summary>
+	static GameObject[] Listeners(GameObject parent, MonoBehaviour target, params string[] buttons) {
+		var made = new GameObject[buttons.Length / 2];
+		for (int i = 0; i < made.Length; i++) {
+			made[i] = InterfaceButton(buttons[2 * i], parent);
+			made[i].GetComponent<UIButton>().onClick.Add(new EventDelegate(target, buttons[2 * i + 1]));
+		}
+		return made;
+	}
+
 	static UILabel Label(string name, GameObject parent, string text) {
 		UILabel label = Obj(name, parent).AddComponent<UILabel>();
 		label.text = text;
@@ -303,8 +309,7 @@ public static partial class Scenes {
 			info.labelLevel = Label("Panel Level", go, "");
 			info.labelTime = Label("Panel Time", go, "");
 			EndPanelMessages(go);
-			for (int i = 0; i + 1 < buttons.Length; i += 2)
-				InterfaceButton(buttons[i], go).GetComponent<UIButton>().onClick.Add(new EventDelegate(listeners, buttons[i + 1]));
+			Listeners(go, listeners, buttons);
 		});
 	}
 

@@ -77,8 +77,8 @@ public static partial class Scenes {
 		Swap("Theme", normalPause, "theme", theme, pause);
 		Swap("Back", theme.gameObject, "back", pause, theme);
 		IconBackgroundPicker picker = UnityEngine.Object.FindObjectOfType<IconBackgroundPicker>();
-		GameObject[] icons = Options(picker, Obj("Icons", theme.gameObject), "Icon_None", "Icon_Star", "Icon_Crown");
-		GameObject[] backgrounds = Options(picker, Obj("Backgrounds", theme.gameObject), "Background_Default", "Background_Sky", "Background_Night");
+		GameObject[] icons = Options(Obj("Icons", theme.gameObject), "Icon_None", "Icon_Star", "Icon_Crown");
+		GameObject[] backgrounds = Options(Obj("Backgrounds", theme.gameObject), "Background_Default", "Background_Sky", "Background_Night");
 		foreach (GameObject icon in icons) EventDelegate.Add(icon.GetComponent<UIButton>().onClick, () => picker.IconSelected(icon));
 		foreach (GameObject background in backgrounds) EventDelegate.Add(background.GetComponent<UIButton>().onClick, () => picker.BGSelected(background));
 		foreach (var field in new (string, object)[] { ("icons", icons), ("backgrounds", backgrounds), ("defaultIcon", icons[0]), ("defaultBG", backgrounds[0]),
@@ -163,18 +163,12 @@ public static partial class Scenes {
 		element.attachedScripts.Add(swap);
 	}
 
-	/// <summary>The picker's options under holder: each with its Selected marker, Icon, lock and label; the picker's
-	/// first options (made by the game part) move here.</summary>
-	static GameObject[] Options(IconBackgroundPicker picker, GameObject holder, params string[] names) {
+	/// <summary>The picker's options under holder: each with its Selected marker, Icon, lock and label.</summary>
+	static GameObject[] Options(GameObject holder, params string[] names) {
 		var options = new GameObject[names.Length];
 		for (int i = 0; i < names.Length; i++) {
-			Transform made = picker.transform.Find(names[i]);
-			options[i] = made != null ? made.gameObject : Obj(names[i], holder);
-			options[i].transform.SetParent(holder.transform, false);
-			options[i].layer = UILayer;
-			options[i].AddComponent<BoxCollider>();
-			options[i].AddComponent<UIButton>();
-			if (made == null) Obj("Selected", options[i]).AddComponent<UISprite>();
+			options[i] = InterfaceButton(names[i], holder);
+			Obj("Selected", options[i]).AddComponent<UISprite>();
 			Obj("Icon", options[i]).AddComponent<UISprite>().spriteName = names[i].Substring(names[i].IndexOf('_') + 1);
 			Label("unlocksat", Obj("lock", options[i], false), "");
 			Label("Label", options[i], names[i].Replace('_', ' '));

@@ -138,9 +138,9 @@ public static partial class Scenes {
 		// the first reinforcements are deployed.
 		GameObject[] steps = controller.tutorial1;
 		Array.Resize(ref steps, Math.Max(steps.Length, 22));
+		GameObject step = steps[21] = Obj("Reinforcements Tutorial", game.hud, false);
 		for (int i = 0; i < steps.Length; i++)
 			if (steps[i] == null) steps[i] = Obj("Tutorial Step " + i, game.hud, false);
-		GameObject step = steps[21] = Obj("Reinforcements Tutorial", game.hud, false);
 		controller.tutorial1 = steps;
 		Label("Tutorial Text", step, "Drag the reinforcements from the tray onto your base.");
 		inventory.forcedPurchaseTutorial = step.AddComponent<FirstTimePurchaseTutorial>();

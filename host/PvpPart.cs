@@ -23,11 +23,7 @@ public static partial class Scenes {
 
 		// The PvP button of the level select (shown by the "pvp" code) opens the PvP menu: the player's name, rank and
 		// friends after the Facebook login, the counts, level and experience, and the online buttons.
-		GameObject pvpButton = UnityEngine.Object.FindObjectOfType<ResolutionSwitchController>().pvpButton;
-		pvpButton.transform.SetParent(g.levelSelectScreen.transform, false);
-		pvpButton.layer = UILayer;
-		pvpButton.AddComponent<BoxCollider>();
-		UIButton openMenu = pvpButton.AddComponent<UIButton>();
+		UIButton openMenu = UnityEngine.Object.FindObjectOfType<ResolutionSwitchController>().pvpButton.GetComponent<UIButton>();
 		EventDelegate.Add(openMenu.onClick, () => ScreenController.ScreenTransition(ScreenController.TransitionType.New, menu, ScreenController.OverlayMode.Deactivate));
 		PVPMenuView view = Obj("PvP Menu", m).AddComponent<PVPMenuView>();
 		view.gameObject.AddComponent<ToggleObject>();
@@ -78,7 +74,7 @@ public static partial class Scenes {
 			("roomNameField", Label("Room Name Field", contents, "Enter Room Name Here")), ("playerRoomCounter", Label("Players Online", r, "")),
 			("availableRooms", Label("Available Rooms", contents, "")), ("retryButton", retry), ("objectsToShow", contents), ("gameLobby", lobbyScreen) })
 			Set(lobby, field.Item1, field.Item2);
-		InterfaceButton("Create Room", contents).GetComponent<UIButton>().onClick.Add(new EventDelegate(lobby, "CreateRoomNameFix"));
+		Listeners(contents, lobby, "Create Room", "CreateRoomNameFix");
 		UIButton casual = OnlineButton("Casual", m, lobby, false, false, pvp, "SetRankedOff");
 		UIButton ranked = OnlineButton("Ranked", m, lobby, false, false, pvp, "SetRankedOn");
 		EventDelegate.Add(OnlineButton("Lobby Back", l, lobby, true, false).onClick, () => ScreenController.ScreenTransition(ScreenController.TransitionType.New, menu, ScreenController.OverlayMode.Deactivate));
@@ -93,15 +89,13 @@ public static partial class Scenes {
 		ranked.onClick.Add(new EventDelegate(pvp.RankedMatchmakingPanel, "TurnOn"));
 		ranked.onClick.Add(new EventDelegate(pvp.CasualMatchmakingPanel, "TurnOff"));
 		foreach (bool master in new[] { true, false }) {
-			GameObject marker = InterfaceButton(master ? "Blue Ready" : "Red Ready", r);
-			marker.GetComponent<UIButton>().onClick.Add(new EventDelegate(pvp, "ReadyToggle"));
+			GameObject marker = Listeners(r, pvp, master ? "Blue Ready" : "Red Ready", "ReadyToggle")[0];
 			marker.AddComponent<TweenScale>();
 			ReadyToggle toggle = marker.AddComponent<ReadyToggle>();
 			toggle.master = master;
 			toggle.checkmark = Obj("Selected", marker).AddComponent<UISprite>();
 		}
-		pvp.readyButton = InterfaceButton("Ready", r);
-		pvp.readyButton.GetComponent<UIButton>().onClick.Add(new EventDelegate(pvp, "ReadyToggle"));
+		pvp.readyButton = Listeners(r, pvp, "Ready", "ReadyToggle")[0];
 		pvp.ready = Label("Ready Text", pvp.readyButton, "Ready");
 		pvp.notready = Label("Not Ready Text", pvp.readyButton, "Not ready");
 		pvp.notready.enabled = false;
@@ -128,7 +122,7 @@ public static partial class Scenes {
 		pvp.friendWaitingLabel = Label("Friend Waiting", pvp.onlineGameScreen, "");
 		pvp.bluePlayerName = Label("Blue Name", pvp.onlineGameScreen, "");
 		pvp.redPlayerName = Label("Red Name", pvp.onlineGameScreen, "");
-		InterfaceButton("Friend Ready", pvp.onlineGameScreen).GetComponent<UIButton>().onClick.Add(new EventDelegate(pvp, "ReadyToggle"));
+		Listeners(pvp.onlineGameScreen, pvp, "Friend Ready", "ReadyToggle");
 		pvp.stoodUpWindow = Obj("Stood Up", g.hud, false);
 		pvp.stoodUpOpponentNameLabel = Label("Stood Up Name", pvp.stoodUpWindow, "");
 		pvp.stoodUpMessageLabel = Label("Stood Up Text", pvp.stoodUpWindow, "did not come.");

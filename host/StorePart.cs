@@ -78,16 +78,6 @@ public static partial class Scenes {
 		return button;
 	}
 
-	/// <summary>Buttons under parent, given as name and target method pairs.</summary>
-	static GameObject[] Listeners(GameObject parent, MonoBehaviour target, params string[] buttons) {
-		var made = new GameObject[buttons.Length / 2];
-		for (int i = 0; i < made.Length; i++) {
-			made[i] = InterfaceButton(buttons[2 * i], parent);
-			made[i].GetComponent<UIButton>().onClick.Add(new EventDelegate(target, buttons[2 * i + 1]));
-		}
-		return made;
-	}
-
 	/// <summary>A hidden question of the rate-me prompt with its text and answer buttons.</summary>
 	static GameObject Question(GameScreen screen, string name, string text, MonoBehaviour target, params string[] buttons) {
 		GameObject question = Obj(name, screen.gameObject, false);

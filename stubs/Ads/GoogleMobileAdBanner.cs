@@ -4,10 +4,7 @@ using UnityEngine;
 
 public class GoogleMobileAdBanner
 {
-	TextAnchor anchor;
-	readonly GADBannerSize size;
-
-	internal GoogleMobileAdBanner(TextAnchor anchor, GADBannerSize size) { this.anchor = anchor; this.size = size; ShowOnLoad = true; }
+	internal GoogleMobileAdBanner() { ShowOnLoad = true; }
 
 	/// <summary>Raised when the user opens the ad; no ad is shown to open here.</summary>
 	public event Action<GoogleMobileAdBanner> OnOpenedAction;
@@ -16,7 +13,8 @@ public class GoogleMobileAdBanner
 
 	public bool IsOnScreen { get; private set; }
 
-	public void SetBannerPosition(TextAnchor a) { anchor = a; }
+	/// <summary>Where the ad would sit; nothing is drawn here.</summary>
+	public void SetBannerPosition(TextAnchor a) { }
 
 	public void Show() { IsOnScreen = true; }
 

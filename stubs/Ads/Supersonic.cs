@@ -20,7 +20,7 @@ public class Supersonic
 	{
 		if (!agent.videoShowing) throw new InvalidOperationException("Supersonic: no rewarded video is showing");
 		agent.videoShowing = false;
-		SupersonicEvents.RaiseRewarded(new SupersonicPlacement("DefaultRewardedVideo"));
+		SupersonicEvents.RaiseRewarded(new SupersonicPlacement());
 	}
 }
 
@@ -34,7 +34,5 @@ public static class SupersonicEvents
 
 public class SupersonicPlacement
 {
-	readonly string placementName;
-	internal SupersonicPlacement(string name) { placementName = name; }
-	public string getPlacementName() { return placementName; }
+	internal SupersonicPlacement() { }
 }

@@ -13,6 +13,5 @@ public class Analytics : MonoBehaviour
 	void Awake()
 	{
 		Instance = this;
-		gua = GoogleUniversalAnalytics.Instance;
 	}
 }

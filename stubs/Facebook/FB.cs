@@ -1,6 +1,5 @@
-// Stand-in for the Facebook Unity SDK's FB (pre-7.x; Facebook is not available here): Init calls back, Login signs in as the local user named by the FACEBOOK_USER setting, AppRequest is stored.
+// Stand-in for the Facebook Unity SDK's FB (pre-7.x; Facebook is not available here): Init calls back, Login signs in as the local user named by the FACEBOOK_USER setting, AppRequest answers with a request id.
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using Facebook;
 
@@ -14,21 +13,15 @@ namespace Facebook
 /// <summary>
 /// Login signs in as the user named by the environment setting FACEBOOK_USER (default "local-player"), who is
 /// both the user id and the name; FACEBOOK_USER set empty stands for a user who cancels the login dialog.
-/// Callbacks run at once. Requests are kept in AppRequests. Everything resets with Runtime.Reset.
+/// Callbacks run at once. Everything resets with Runtime.Reset.
 /// </summary>
 public sealed class FB
 {
 	const string UserSetting = "FACEBOOK_USER";
 	const string DefaultUser = "local-player";
 
-	/// <summary>A request "sent" with AppRequest (no dialog or friends exist here: the recipients are those given).</summary>
-	public sealed class SentRequest
-	{
-		public string Id, Message, Data, Title;
-		public string[] To;
-	}
-
-	public static readonly List<SentRequest> AppRequests = new List<SentRequest>();
+	/// <summary>Requests "sent" with AppRequest (no dialog or friends exist here: the recipients are those given).</summary>
+	static int requestsSent;
 
 	static bool initialized;
 
@@ -40,7 +33,7 @@ public sealed class FB
 			initialized = IsLoggedIn = false;
 			UserId = AccessToken = string.Empty;
 			AccessTokenExpiresAt = default(DateTime);
-			AppRequests.Clear();
+			requestsSent = 0;
 		};
 	}
 
@@ -76,9 +69,7 @@ public sealed class FB
 	{
 		if (!IsLoggedIn) { Answer(callback, null, "not logged in"); return; }
 		string[] recipients = (to ?? new string[0]).Where(t => excludeIds == null || !excludeIds.Contains(t)).Take(maxRecipients ?? int.MaxValue).ToArray();
-		SentRequest request = new SentRequest { Id = (AppRequests.Count + 1).ToString(), Message = message, Data = data, Title = title, To = recipients };
-		AppRequests.Add(request);
-		Answer(callback, "{\"request\":\"" + request.Id + "\",\"to\":[" + string.Join(",", recipients.Select(r => "\"" + r + "\"")) + "]}", null);
+		Answer(callback, "{\"request\":\"" + ++requestsSent + "\",\"to\":[" + string.Join(",", recipients.Select(r => "\"" + r + "\"")) + "]}", null);
 	}
 
 	static void Answer(FacebookDelegate callback, string text, string error)

@@ -173,9 +173,7 @@ namespace Playblazer
 			PBProfile p = S.profiles.Find(o => o.id == idOrName || o.attribs["first_name"] + " " + o.attribs["last_name"] == idOrName);
 			if (p == null) return null;
 			p.login_status = "online";
-			PBUser u = new PBUser(p.mode, p.id);
-			u.Load(p);
-			return u;
+			return PBUser.FromProfile(p);
 		}
 
 		public static List<PBNotificationMessage> FakeFriendNotifications(PBUser friend)

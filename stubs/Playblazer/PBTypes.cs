@@ -34,13 +34,11 @@ namespace Playblazer
 	public class PBSession
 	{
 		public Dictionary<PBUser, string> users = new Dictionary<PBUser, string>();
-		internal readonly Dictionary<PBUser, RoundScore> roundScores = new Dictionary<PBUser, RoundScore>();
 
-		/// <summary>Null when that user has posted no score in this session.</summary>
+		/// <summary>Null when that user has posted no score in this session; no round is played through the stand-in.</summary>
 		public RoundScore getRoundScoreForUser(PBUser user)
 		{
-			RoundScore score;
-			return roundScores.TryGetValue(user, out score) ? score : null;
+			return null;
 		}
 	}
 

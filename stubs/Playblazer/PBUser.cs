@@ -23,11 +23,8 @@ namespace Playblazer
 				else Debug.LogWarning("PBScores.UpdateScores: " + kv.Key + " is not a number: " + kv.Value);
 			}
 			foreach (KeyValuePair<string, double> kv in parsed) scores[kv.Key] = kv.Value;
-			string mode = owner.mode, id = owner.id;
-			PBManager.Later(() =>
+			owner.Request(null, p =>
 			{
-				PBProfile p = PBManager.Find(mode, id);
-				if (p == null) { PBManager.ServerError("E_NO_PROFILE", null); return; }
 				foreach (KeyValuePair<string, double> kv in parsed) p.scores[kv.Key] = kv.Value;
 			});
 		}
@@ -75,8 +72,7 @@ namespace Playblazer
 				if (PBManager.Find(mode, uid) != null) { PBManager.ServerError("E_PROFILE_EXISTS", null); return; }
 				PBProfile p = new PBProfile(mode, uid, uid, 0);
 				PBManager.S.profiles.Add(p);
-				PBUser u = new PBUser(mode, uid);
-				u.Load(p);
+				PBUser u = FromProfile(p);
 				if (Events.UserProfile.OnProfileCreated != null) Events.UserProfile.OnProfileCreated(u, null);
 			});
 		}
@@ -112,13 +108,7 @@ namespace Playblazer
 		/// <summary>Stores the service's access token (expiry in seconds) with the profile.</summary>
 		public void UpdateToken(string token, long expires_in, string TAG = null)
 		{
-			string mode = this.mode, id = this.id;
-			PBManager.Later(() =>
-			{
-				PBProfile p = PBManager.Find(mode, id);
-				if (p == null) { PBManager.ServerError("E_NO_PROFILE", TAG); return; }
-				p.token = token;
-			});
+			Request(TAG, p => p.token = token);
 		}
 
 		/// <summary>Reloads attribs, scores, wallet and login status; OnProfileRetrieved with the TAG.</summary>
@@ -170,7 +160,7 @@ namespace Playblazer
 
 		sealed class BlankPicture : Texture2D { }
 
-		void Request(string TAG, Action<PBProfile> answer)
+		internal void Request(string TAG, Action<PBProfile> answer)
 		{
 			string mode = this.mode, id = this.id;
 			PBManager.Later(() =>
@@ -186,7 +176,7 @@ namespace Playblazer
 			return PBManager.S.profiles.Where(o => o != p && o.mode == p.mode);
 		}
 
-		static PBUser FromProfile(PBProfile p)
+		internal static PBUser FromProfile(PBProfile p)
 		{
 			PBUser u = new PBUser(p.mode, p.id);
 			u.Load(p);

@@ -18,10 +18,7 @@ public class LevelPlayTests {
 		Assert.Contains("base Blue at (-4, 0): level 1/3, units 10", shown);
 		Assert.Contains("base Unaligned at (4, -1): level 0/3", shown);
 
-		Play.Restart();
-		Runtime.LoadScene("FirstScene");
-		Play.CatalogueLoaded();
-		shown = Play.Commands("wait 2", "show");
+		shown = Play.Relaunch();
 		Assert.Contains("screens: Level Select GameScreen", shown);
 		Assert.Contains("level Level 2: Unlocked", shown);
 		Assert.Contains("level Level 3: Locked", shown);
@@ -34,9 +31,8 @@ public class LevelPlayTests {
 	[Fact]
 	public void TheTutorialWaitsForItsStepsAndMovesOnWithTheGame() {
 		Play.Fresh(("FirstSceneTutorialFinished", 1));
-		Runtime.LoadScene("FirstScene");
-		Play.CatalogueLoaded();
-		Play.Commands("wait 2", "drag -6 -2 -2 2");
+		Play.Launch();
+		Play.Commands("drag -6 -2 -2 2");
 		Assert.Equal(0, Game.GetSelected());  // no circle while the first steps are read
 		string shown = Play.Commands("click Tutorial Next", "click Tutorial Next", "click Tutorial Next", "click Tutorial Next", "click Tutorial Next", "drag -6 -2 -2 2", "show");
 		Assert.Contains("Now tap a grey base", shown);
@@ -62,10 +58,7 @@ public class LevelPlayTests {
 		Assert.Contains("screens: Level Select GameScreen", shown);
 		Assert.Empty(Game.normalBases);
 
-		Play.Restart();
-		Runtime.LoadScene("FirstScene");
-		Play.CatalogueLoaded();
-		shown = Play.Commands("wait 2", "show");
+		shown = Play.Relaunch();
 		Assert.Contains("level Level 2: Beaten", shown);
 		Assert.Contains("level Level 3: Unlocked", shown);
 		Assert.Contains("level Level 4: Locked", shown);

@@ -131,8 +131,7 @@ public class MenuTests {
 			Play.Commands("click Save Level");
 			Assert.Contains(Debug.Lines, l => l.Contains("Level saved as Level 7.xml"));
 			Assert.Contains("<BOOL NeedsPaywall=\"False\" />", File.ReadAllText(Path.Combine(copy, "XML", "Level 7.xml")));
-			Play.Restart();
-			Assert.Contains("level Level 7: Unlocked", Launch());
+			Assert.Contains("level Level 7: Unlocked", Relaunch());
 			string shown = Play.Commands("click Level 7", "click Level 7", "wait 1", "show");
 			Assert.Contains("base Orange at (6, 2): level 1/2", shown);
 			Assert.Contains("base Blue at (-6, -2): level 1/3", shown);

@@ -59,6 +59,12 @@ public static class Play {
 		return Commands("wait 2", "show");
 	}
 
+	/// <summary>A new launch keeping the prefs saved so far, up to the level select.</summary>
+	public static string Relaunch() {
+		Restart();
+		return Launch();
+	}
+
 	/// <summary>A later launch (the first-run slides and tutorial behind) at the level select, with these prefs.</summary>
 	public static string LevelSelect(params (string key, int value)[] prefs) {
 		Fresh(prefs.Concat(new[] { ("FirstSceneTutorialFinished", 1), ("first", 1) }).ToArray());
@@ -79,6 +85,17 @@ public static class Play {
 	}
 
 	public static GameController Game { get { return GameController.Instance; } }
+
+	/// <summary>Frames, with real time for the download between them, until the condition holds.</summary>
+	public static void Until(System.Func<bool> done) {
+		for (int i = 0; i < 3000 && !done(); i++) {
+			System.Threading.Thread.Sleep(1);
+			Runtime.Frame();
+		}
+		Xunit.Assert.True(done());
+	}
+
+	public static Base BaseOf(string team) { return Game.normalBases.First(b => b.Team == team && b.BaseState == Base.State.OnTeam); }
 
 	public static Base BaseAt(float x, float y) { return Game.normalBases.First(b => b.transform.position == new Vector3(x, y, 0)); }
 

@@ -11,14 +11,8 @@ public class PowerTests {
 	/// <summary>A later launch at the level select with Levels 1 to 4 beaten and the given loadout slots (the powers'
 	/// places: 0 reinforcements, 1 shield, 2 berserker, 3 laser, 4 cannon), then the level opened with two taps.</summary>
 	static string Open(string level, params (string, int)[] slots) {
-		Launch(slots.Concat(new[] { ("Level 1", 2), ("Level 2", 2), ("Level 3", 2), ("Level 4", 2) }).ToArray());
+		LevelSelect(slots.Concat(new[] { ("Level 1", 2), ("Level 2", 2), ("Level 3", 2), ("Level 4", 2) }).ToArray());
 		return Play.Commands("click " + level, "click " + level, "wait 0.5", "show");
-	}
-
-	/// <summary>A later launch at the level select with these prefs (Play.Restart when none).</summary>
-	static void Launch(params (string, int)[] prefs) {
-		if (prefs.Length > 0) LevelSelect(prefs);
-		else { Restart(); Play.Launch(); }
 	}
 
 	static Base Blue { get { return Game.normalBases.First(b => b.Team == "Blue"); } }
@@ -53,7 +47,7 @@ public class PowerTests {
 
 	[Fact]
 	public void APowerAWonLevelUnlocksGoesIntoASlotThatARestartKeeps() {
-		Launch(("Level 1", 2));
+		LevelSelect(("Level 1", 2));
 		string shown = Play.Commands("click Level 2", "show");
 		Assert.Contains("label reinforcements Prereq: Unlocks at Level 1", shown);
 		Assert.Contains("label Play To Unlock: Win levels to unlock powers", shown);
@@ -71,7 +65,7 @@ public class PowerTests {
 		Assert.Contains("label Tray Slot 3 Name: Shield", shown);
 		Assert.DoesNotContain("Unlocked: New power", shown);
 
-		Launch();
+		Relaunch();
 		shown = Play.Commands("click Level 2", "show");
 		Assert.Contains("label reinforcements Name: Reinforce", shown);
 		Assert.Contains("label ItemSlot_1 Name: Reinforce", shown);
@@ -80,7 +74,7 @@ public class PowerTests {
 
 	[Fact]
 	public void TheTutorialsGuideTheFirstLoadoutAndTheFirstReinforcements() {
-		Launch(("Level 1", 2), ("Level 2", 2), ("Level 3", 1));
+		LevelSelect(("Level 1", 2), ("Level 2", 2), ("Level 3", 1));
 		string shown = Play.Commands("click Level 3", "show");
 		Assert.Contains("label Change Powers Intro", shown);
 		Assert.Contains("cannot click Level Info", Play.Commands("click Level Info"));   // held until Done
@@ -94,7 +88,7 @@ public class PowerTests {
 
 	[Fact]
 	public void TheInfoWindowTheInventoryTabAndHeldReinforcements() {
-		Launch(("Level 1", 2), ("Level 2", 2), ("Level 3", 2), ("ForcedPurchaseCompleted", 1));
+		LevelSelect(("Level 1", 2), ("Level 2", 2), ("Level 3", 2), ("ForcedPurchaseCompleted", 1));
 		string shown = Play.Commands("click Level 3", "click Laser Info", "show");
 		Assert.Contains("label Power Info Name: Laser", shown);
 		Assert.Contains("label Power Info Description: " + LocalizationManager.Local("laser_description"), shown);

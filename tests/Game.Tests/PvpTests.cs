@@ -1,24 +1,12 @@
 // Online PvP (issue 8) through the host's PvP part and commands: into a room with the online button, room size and map,
 // a second player and the match from the downloaded map, damage both ways through RPCs, the results with the counts
 // kept over a restart, rematch, leaving, a failed connection and its retry; then the rules they rest on.
-using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 using static Play;
 
 public class PvpTests {
-	/// <summary>Frames, with real time for the download between them, until the condition holds.</summary>
-	static void Until(Func<bool> done) {
-		for (int i = 0; i < 3000 && !done(); i++) {
-			System.Threading.Thread.Sleep(1);
-			Runtime.Frame();
-		}
-		Assert.True(done());
-	}
-
-	static Base BaseOf(string team) { return Game.normalBases.First(b => b.Team == team && b.BaseState == Base.State.OnTeam); }
-
 	/// <summary>Casual: connected and in a room, Bob joins and is ready, the match starts from the downloaded map.</summary>
 	static string Matched() {
 		SignedIn("click Casual", "wait 1");
@@ -86,10 +74,8 @@ public class PvpTests {
 		Assert.Contains("label Rematch Status: No players left for a rematch", shown);
 		Assert.Null(GameObject.Find("Rematch"));
 
-		Play.Restart();
-		Runtime.LoadScene("FirstScene");
-		Play.CatalogueLoaded();
-		shown = Play.Commands("wait 2", "type SecretCode pvp", "click PvP Button", "show");
+		Play.Relaunch();
+		shown = Play.Commands("type SecretCode pvp", "click PvP Button", "show");
 		Assert.Contains("label PvP Wins: 1", shown);
 		Assert.Contains("label PvP Losses: 1", shown);
 		Assert.Contains("label PvP Win Percent: 50%", shown);

@@ -54,11 +54,9 @@ public class SocialTests {
 	[Fact]
 	public void ARankedWinRaisesTheStoredScore() {
 		SignedIn("click Ranked", "wait 1", "peer Bob");
-		GameController game = GameController.Instance;
-		for (int i = 0; i < 3000 && !(game.gameInProgress && game.normalBases.Count == 4); i++) { System.Threading.Thread.Sleep(1); Runtime.Frame(); }
+		Until(() => Game.gameInProgress && Game.normalBases.Count == 4);
 		Play.Commands("wait 0.5");
-		Base Of(string team) => game.normalBases.First(b => b.Team == team && b.BaseState == Base.State.OnTeam);
-		game.CreateUnit(Of("Blue"), Of("Red").transform.position, 40);
+		Game.CreateUnit(BaseOf("Blue"), BaseOf("Red").transform.position, 40);
 		string shown = Play.Commands("wait 10", "show");
 		Assert.Contains("label PvP Result: You won!", shown);
 		Assert.Contains("label End Rank: Rank 0", shown);

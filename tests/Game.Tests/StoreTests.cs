@@ -8,16 +8,9 @@ using Xunit;
 using static Play;
 
 public class StoreTests {
-	/// <summary>A launch on the level select: a first one with these prefs, or a new process keeping the saved ones.</summary>
-	static string Launch(bool fresh, params (string, int)[] prefs) {
-		if (fresh) return LevelSelect(prefs);
-		Restart();
-		return Play.Launch();
-	}
-
 	[Fact]
 	public void ABuyFailsUnpaidAndACompletedOneUnlocksThePackAndKeepsNoAdsAfterARestart() {
-		Launch(true);
+		LevelSelect();
 		Assert.Contains("screens: Buy GameScreen", Play.Commands("click Store", "show"));
 		Play.Commands("click Buy Pack", "click Back");
 		Assert.Contains(Debug.Lines, l => l.Contains(Unibiller.BillingUnavailable));
@@ -38,7 +31,7 @@ public class StoreTests {
 		Assert.Contains(UnityAnalyticsIntegration.Transactions, t => t.Contains(GameValues.STR_PURCHASE_NO_ADS_ID));
 		Assert.DoesNotContain("Thank you", Play.Commands("wait 3", "show"));
 
-		shown = Launch(false);
+		shown = Relaunch();
 		Assert.False(GameSettings.HasPaywall);
 		Assert.Contains("level Pack 1: Unlocked", shown);
 		Assert.Contains("label Level Number", Play.Commands("click Pack 1", "show"));
@@ -47,7 +40,7 @@ public class StoreTests {
 
 	[Fact]
 	public void TheWinPanelsVideoPaysForTheNextPackLevelOnlyOnceWatched() {
-		Launch(true, ("Level 10", 1));
+		LevelSelect(("Level 10", 1));
 		string shown = Play.Commands("click Level 10", "click Level 10", "wait 1", "drag -7 -2 -3 2", "tap 0 2", "wait 8",
 			"click Unlock Levels", "click Watch Video", "show");
 		Assert.Contains("label Panel Level: Level 10", shown);
@@ -63,7 +56,7 @@ public class StoreTests {
 
 	[Fact]
 	public void TheFreeStarsVideoGrantsTheStarAndItsCooldownLastsAcrossARestartUntilItEnds() {
-		Launch(true);
+		LevelSelect();
 		string shown = Play.Commands("click Free Star", "show");
 		Assert.Matches("label Free Star Label: Watch again in 09:[0-9]{2}!", shown);
 		Assert.DoesNotContain("Star Granted", shown);
@@ -71,16 +64,16 @@ public class StoreTests {
 		Supersonic.CompleteRewardedVideoForTest();
 		Assert.Contains("label Star Granted: +1 star", Play.Commands("wait 1", "show"));
 
-		shown = Launch(false);
+		shown = Relaunch();
 		Assert.Matches("label Free Star Label: Watch again in 09:[0-9]{2}!", shown);
 		PlayerPrefs.SetString("watchedad", DateTime.Now.ToUniversalTime().AddSeconds(-1).ToString());
-		Assert.Contains("label Free Star Label: Watch for a free star!", Launch(false));
+		Assert.Contains("label Free Star Label: Watch for a free star!", Relaunch());
 		Assert.False(PlayerPrefs.HasKey("watchedad"));
 	}
 
 	[Fact]
 	public void SecretCodesShowTheFpsUnlockTheLevelsButNotThePaywallAndResetAll() {
-		Launch(true);
+		LevelSelect();
 		string shown = Play.Commands("type SecretCode FPS Test", "wait 1", "show");
 		Assert.Contains("label Secret Code Text: FPS turned on", shown);
 		Assert.Matches("label FPS: [0-9.]+ FPS", shown);
@@ -97,7 +90,7 @@ public class StoreTests {
 
 	[Fact]
 	public void AfterEnoughWinsTheBannerThenTheRatePromptShowAndEachAnswerClosesItAndIsKept() {
-		Launch(true, ("Level 10", 1), ("Level 10BT", 30));
+		LevelSelect(("Level 10", 1), ("Level 10BT", 30));
 		Runtime.Run(1500, 1f);
 		for (int win = 1; win <= 4; win++) {
 			Play.Commands(win > 1 ? "click Main Menu" : "wait 0", "click Level 10", "click Level 10", "wait 1");
