@@ -12,6 +12,7 @@ public class LevelPlayTests {
 		Play.Fresh();
 		Runtime.LoadScene("FirstScene");
 		Play.CatalogueLoaded();
+		Assert.Contains("screens: First Run Slide 1", Play.Commands("show"));
 		string shown = Play.Commands("click Next Slide 1", "click Next Slide 2", "click Next Slide 3", "wait 2", "show");
 		Assert.Contains("screens: Level GameScreen", shown);
 		Assert.Contains("label Tutorial Text: Your bases are blue.", shown);

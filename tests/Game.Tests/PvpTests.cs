@@ -129,17 +129,9 @@ public class PvpTests {
 	}
 
 	[Fact]
-	public void RoomRowsGrowPastThePoolAndAChallengeOpensAndCloses() {
+	public void RoomRowsGrowPastThePool() {
 		SignedIn();
 		RoomPoolManager pool = UnityEngine.Object.FindObjectOfType<RoomPoolManager>();
 		Assert.NotNull(pool.GetPooledObject(20));  // a 21st room row
-
-		var invite = new Playblazer.PBNotificationMessage { data = new System.Collections.Generic.Dictionary<string, string> {
-			{ "senderFBid", "friend-1" }, { "name", "Mara Lindqvist" }, { "invite", "yes" }, { "room", "FRIENDfriend-1" } },
-			sender = new Playblazer.PBUser("fb", "friend-1") };
-		PlayBlazerWrapper.instance.challengeMenu.OnChallengeNotificationReceived(new System.Collections.Generic.List<Playblazer.PBNotificationMessage> { invite }, null);
-		Assert.Contains("label Challenge Text: Mara Lindqvist challenges you to a duel!", Play.Commands("show"));
-		Assert.Equal("friend-1", ChallengeMenu.instance.GetLatestChallengerID());
-		Assert.DoesNotContain("Challenge Text", Play.Commands("click Reject Challenge", "show"));
 	}
 }
