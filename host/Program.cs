@@ -11,6 +11,7 @@ public static class Program {
 		// The engine's log (Debug.Log: "Log: ...", "Warning: ...") is printed with the commands' output, in order.
 		Debug.Output = Console.Out;
 		Setup(Environment.GetEnvironmentVariable("PLAYERPREFS_FILE") ?? "PlayerPrefs.txt");
+		Playblazer.PBManager.FilePath = Environment.GetEnvironmentVariable("PLAYBLAZER_FILE") ?? "Playblazer.txt";
 		Runtime.LoadScene(args.Length > 0 ? args[0] : "FirstScene");
 		Runtime.Run(0.5f);
 		var commands = new Commands(Console.Out);

@@ -1,8 +1,11 @@
-// Stand-in for the Playblazer SDK's PBManager and its server (the Playblazer service is not available here): an in-process store of users by mode and id that answers through Playblazer.Events on a later frame.
+// Stand-in for the Playblazer SDK's PBManager and its server (the Playblazer service is not available here): an in-process store of users by mode and id, kept in a file, that answers through Playblazer.Events on a later frame.
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
 using System.Linq;
+using System.Text;
 using UnityEngine;
 
 namespace Playblazer
@@ -16,6 +19,8 @@ namespace Playblazer
 		public readonly Dictionary<string, double> scores = new Dictionary<string, double>();
 		public readonly Dictionary<string, float> currencies = new Dictionary<string, float>();
 		public readonly List<KeyValuePair<PBNotificationMessage, DateTime>> inbox = new List<KeyValuePair<PBNotificationMessage, DateTime>>();
+		/// <summary>The open sessions this user plays in, by id; both users' profiles hold the same session.</summary>
+		public readonly Dictionary<string, PBSession> sessions = new Dictionary<string, PBSession>();
 
 		/// <summary>Names come from the service's profile (for "fb" the Facebook name, here the user id): "Ann Smith" gives Ann / Smith, "local-player" local / player.</summary>
 		public PBProfile(string mode, string id, string fullName, double xp)
@@ -35,7 +40,9 @@ namespace Playblazer
 	/// <summary>
 	/// The SDK's manager object. Its host GameObject is made on first use (or is the one a scene holds) and kept
 	/// across scene loads; it runs the server's answers one frame after each request and the notification loop.
-	/// The store starts with a few other "fb" users, the friends of whoever logs in. Everything resets with Runtime.Reset.
+	/// The store is read from FilePath at start and written there when it changes; before there is such a file it
+	/// holds the users shipped in Playblazer/Users.txt, other "fb" users, the friends of whoever logs in. Everything
+	/// else resets with Runtime.Reset.
 	/// </summary>
 	public class PBManager : MonoBehaviour
 	{
@@ -45,17 +52,101 @@ namespace Playblazer
 			public PBUser user, loopUser;
 			public bool looping;
 			public List<Action> pending = new List<Action>();
-			public readonly List<PBProfile> profiles = new List<PBProfile>
+			public readonly List<PBProfile> profiles = new List<PBProfile>();
+			/// <summary>The store as last read or written.</summary>
+			string saved;
+
+			/// <summary>
+			/// The store's file: one record a line, tab-separated: "profile mode id [token]", then its "attrib key value",
+			/// "score key value" and "message type senderMode senderId expiryTicks text" (with its "data key value"
+			/// lines), and after the profiles "session id", each with its "player mode id state [score]" lines.
+			/// </summary>
+			public State()
 			{
-				new PBProfile("fb", "friend-1", "Mara Lindqvist", 7),
-				new PBProfile("fb", "friend-2", "Tomas Okafor", 22),
-				new PBProfile("fb", "friend-3", "Ines Carvalho", 58),
-			};
+				string path = filePath != null && File.Exists(filePath) ? filePath : Path.Combine(AppContext.BaseDirectory, "Playblazer", "Users.txt");
+				PBProfile p = null;
+				PBNotificationMessage m = null;
+				PBSession session = null;
+				foreach (string line in File.ReadAllLines(path, Encoding.UTF8))
+				{
+					string[] f = line.Split('\t').Select(PlayerPrefs.Unescape).ToArray();
+					switch (f[0])
+					{
+						case "profile": profiles.Add(p = new PBProfile(f[1], f[2], null, 0) { token = f.Length > 3 ? f[3] : null }); break;
+						case "attrib": p.attribs[f[1]] = f[2]; break;
+						case "score": p.scores[f[1]] = double.Parse(f[2], CultureInfo.InvariantCulture); break;
+						case "message":
+							m = new PBNotificationMessage { type = (PBMsgType)Enum.Parse(typeof(PBMsgType), f[1]), sender = new PBUser(f[2], f[3]), message = f[5], data = new Dictionary<string, string>() };
+							p.inbox.Add(new KeyValuePair<PBNotificationMessage, DateTime>(m, new DateTime(long.Parse(f[4], CultureInfo.InvariantCulture))));
+							break;
+						case "data": m.data[f[1]] = f[2]; break;
+						case "session": session = new PBSession { id = f[1] }; break;
+						case "player":
+							PBProfile player = profiles.Find(o => o.mode == f[1] && o.id == f[2]);
+							PBUser u = PBUser.FromProfile(player);
+							session.users[u] = f[3];
+							if (f.Length > 4) session.scores[u] = long.Parse(f[4], CultureInfo.InvariantCulture);
+							player.sessions[session.id] = session;
+							break;
+					}
+				}
+				saved = Text();
+			}
+
+			string Text()
+			{
+				StringBuilder sb = new StringBuilder();
+				foreach (PBProfile p in profiles)
+				{
+					Line(sb, "profile", p.mode, p.id, p.token);
+					foreach (KeyValuePair<string, string> kv in p.attribs) Line(sb, "attrib", kv.Key, kv.Value);
+					foreach (KeyValuePair<string, double> kv in p.scores) Line(sb, "score", kv.Key, kv.Value.ToString(CultureInfo.InvariantCulture));
+					foreach (KeyValuePair<PBNotificationMessage, DateTime> e in p.inbox)
+					{
+						Line(sb, "message", e.Key.type.ToString(), e.Key.sender.mode, e.Key.sender.id, e.Value.Ticks.ToString(CultureInfo.InvariantCulture), e.Key.message);
+						foreach (KeyValuePair<string, string> kv in e.Key.data) Line(sb, "data", kv.Key, kv.Value);
+					}
+				}
+				foreach (PBSession session in profiles.SelectMany(o => o.sessions.Values).Distinct())
+				{
+					Line(sb, "session", session.id);
+					foreach (KeyValuePair<PBUser, string> kv in session.users)
+					{
+						long score;
+						Line(sb, "player", kv.Key.mode, kv.Key.id, kv.Value, session.scores.TryGetValue(kv.Key, out score) ? score.ToString(CultureInfo.InvariantCulture) : null);
+					}
+				}
+				return sb.ToString();
+			}
+
+			/// <summary>The fields of one record; a last field that is null is left out.</summary>
+			static void Line(StringBuilder sb, params string[] fields)
+			{
+				sb.Append(string.Join("\t", fields.Where(f => f != null).Select(PlayerPrefs.Escape))).Append('\n');
+			}
+
+			/// <summary>Writes the store to the file if it changed.</summary>
+			public void Save()
+			{
+				string text = Text();
+				if (filePath == null || text == saved) return;
+				File.WriteAllText(filePath, text, new UTF8Encoding(false));
+				saved = text;
+			}
+		}
+
+		static string filePath;
+
+		/// <summary>The file that keeps the server's store; null keeps it in memory only. Setting it reloads the store.</summary>
+		public static string FilePath
+		{
+			get { return filePath; }
+			set { filePath = value; S = new State(); }
 		}
 
 		internal static State S = new State();
 
-		/// <summary>The engine's reset (tests) ends this "process": a new server store, nobody logged in.</summary>
+		/// <summary>The engine's reset (tests) ends this "process": the server's store read again, nobody logged in.</summary>
 		static PBManager()
 		{
 			Runtime.Resetting += () => S = new State();
@@ -91,6 +182,7 @@ namespace Playblazer
 				try { answer(); }
 				catch (Exception e) { Debug.LogException(e); }
 			}
+			if (batch.Count > 0) s.Save();
 		}
 
 		/// <summary>Polls the server for the user's notifications and raises them with OnNotificationMsgsReceived.</summary>
@@ -128,6 +220,7 @@ namespace Playblazer
 			DateTime now = DateTime.UtcNow;
 			List<PBNotificationMessage> msgs = p.inbox.Where(e => e.Value > now).Select(e => e.Key).ToList();
 			p.inbox.Clear();
+			S.Save();
 			return msgs;
 		}
 
@@ -160,7 +253,33 @@ namespace Playblazer
 				if (recipient == null) { ServerError("E_NO_PROFILE", TAG); return; }
 				PBNotificationMessage msg = new PBNotificationMessage { type = type ?? PBMsgType.USER_MESSAGE, message = message, data = copy, sender = sender };
 				recipient.inbox.Add(new KeyValuePair<PBNotificationMessage, DateTime>(msg, ttl > 0 ? DateTime.UtcNow.AddSeconds(ttl) : DateTime.MaxValue));
+				string text;
+				long score;
+				if (msg.type == PBMsgType.MATCH_CHALLENGE && copy.TryGetValue("score", out text) && long.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out score)) OpenSession(sender, recipient, score);
+				else if (msg.type == PBMsgType.MATCH_CHALLENGE_ACCEPT) CloseSession(sender, to);
 			});
+		}
+
+		/// <summary>A challenge with the sender's round score opens a session: the sender waits, the recipient is to play.</summary>
+		static void OpenSession(PBUser sender, PBProfile recipient, long score)
+		{
+			PBProfile own = Find(sender.mode, sender.id);
+			PBUser from = PBUser.FromProfile(own);
+			PBSession session = new PBSession { id = Guid.NewGuid().ToString("N").Substring(0, 8) };
+			session.users[from] = "waiting";
+			session.users[PBUser.FromProfile(recipient)] = "playing";
+			session.scores[from] = score;
+			own.sessions[session.id] = recipient.sessions[session.id] = sender.active_sessions[session.id] = session;
+		}
+
+		/// <summary>The recipient's answer (MATCH_CHALLENGE_ACCEPT) closes the session they were to play against its sender.</summary>
+		static void CloseSession(PBUser sender, PBUser to)
+		{
+			PBProfile own = Find(sender.mode, sender.id);
+			PBSession done = own.sessions.Values.FirstOrDefault(x => x.users.ContainsKey(to) && x.users.TryGetValue(sender, out string state) && state != "waiting");
+			if (done == null) return;
+			foreach (PBUser u in done.users.Keys) Find(u.mode, u.id).sessions.Remove(done.id);
+			sender.active_sessions.Remove(done.id);
 		}
 
 		/// <summary>

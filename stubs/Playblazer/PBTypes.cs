@@ -30,15 +30,18 @@ namespace Playblazer
 		public long score;
 	}
 
-	/// <summary>A turn-based match: each user's state ("waiting", ...) and round score.</summary>
+	/// <summary>A turn-based match: each user's state ("waiting" for the other, "playing" to play) and round score.</summary>
 	public class PBSession
 	{
+		internal string id;
 		public Dictionary<PBUser, string> users = new Dictionary<PBUser, string>();
+		internal readonly Dictionary<PBUser, long> scores = new Dictionary<PBUser, long>();
 
-		/// <summary>Null when that user has posted no score in this session; no round is played through the stand-in.</summary>
+		/// <summary>Null when that user has posted no score in this session.</summary>
 		public RoundScore getRoundScoreForUser(PBUser user)
 		{
-			return null;
+			long score;
+			return scores.TryGetValue(user, out score) ? new RoundScore { score = score } : null;
 		}
 	}
 

@@ -189,6 +189,7 @@ namespace Playblazer
 			profile_scores.scores = new Dictionary<string, double>(p.scores);
 			wallet.currencies = new Dictionary<string, float>(p.currencies);
 			login_status = p.login_status;
+			active_sessions = new Dictionary<string, PBSession>(p.sessions);
 		}
 
 		public override bool Equals(object obj)

@@ -69,6 +69,29 @@ public class DemoSceneTests {
 		Assert.Equal("2", challenge.data["score"]);
 	}
 
+	/// <summary>Two starts on one store file, as two devices: the first user's challenge with a time opens a session
+	/// that the opponent's Dashboard lists, plays and answers, which closes it.</summary>
+	[Fact]
+	public void AChallengedTimeIsASessionTheOpponentPlaysAndAnswersOnTheirStart() {
+		string file = System.IO.Path.GetTempFileName(), before = Environment.GetEnvironmentVariable("FACEBOOK_USER");
+		string[] win = { "gui Start Game", "wait 2", "gui #1", "gui #9", "gui #7", "gui #4", "wait 0.3" };
+		System.IO.File.Delete(file);
+		try {
+			PBManager.FilePath = file;
+			Environment.SetEnvironmentVariable("FACEBOOK_USER", "local-player");
+			SignedIn(new[] { "gui Select Opponent", "wait 0.3", "gui Tomas Okafor", "wait 0.3" }.Concat(win).Concat(new[] { "gui Challenge Tomas Okafor", "wait 0.3" }).ToArray());
+			Environment.SetEnvironmentVariable("FACEBOOK_USER", "friend-2");
+			Assert.Contains(", score to beat: 2\"", SignedIn("show"));
+			string shown = Play.Commands(new[] { "gui #5" }.Concat(win).Concat(new[] { "gui Challenge local player", "wait 0.3", "gui Back to Dashboard", "wait 0.3", "show" }).ToArray());
+			Assert.Contains("gui Label \"Current active sessions to reply:\"", shown);
+			Assert.DoesNotContain("sess id", shown);
+		} finally {
+			Environment.SetEnvironmentVariable("FACEBOOK_USER", before);
+			PBManager.FilePath = null;
+			System.IO.File.Delete(file);
+		}
+	}
+
 	[Fact]
 	public void TheAIsReplyLandsInTheCellItChose() {
 		SignedIn("gui Start Game", "wait 0.2");

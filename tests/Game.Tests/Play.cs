@@ -32,7 +32,7 @@ public static class Play {
 	}
 
 	class NewProcess : GameSettings {
-		public static void Start() { HasPaywall = true; GameController.SaveTimeScale(1f); }
+		public static void Start() { HasPaywall = true; GameController.SaveTimeScale(1f); MatchmakingScene.selected_oppn = null; CoreGameScene.session = null; }
 	}
 
 	/// <summary>Frames until the level catalogue, which LevelSelector parses on a worker thread, is in: frames here

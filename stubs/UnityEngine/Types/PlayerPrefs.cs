@@ -76,9 +76,9 @@ namespace UnityEngine
 			File.Move(tmp, filePath, true);
 		}
 
-		static string Escape(string s) { return s.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n").Replace("\r", "\\r"); }
+		internal static string Escape(string s) { return s.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n").Replace("\r", "\\r"); }
 
-		static string Unescape(string s)
+		internal static string Unescape(string s)
 		{
 			var sb = new StringBuilder(s.Length);
 			for (int i = 0; i < s.Length; i++)
