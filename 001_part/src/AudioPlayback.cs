@@ -103,7 +103,7 @@ public static class AudioPlayback
 		int opponents = 0;
 		foreach (Base b in GameController.Instance.normalBases)
 		{
-			if (b == null || b.BaseState == Base.State.Unaligned)
+			if (b.BaseState == Base.State.Unaligned)
 			{
 				continue;
 			}
@@ -148,7 +148,7 @@ public static class AudioPlayback
 	static void FadeLoop(AudioFade loop, SoundEffect snd, float share)
 	{
 		float target = 0f;
-		if (snd != null && snd.audioClip != null)
+		if (snd != null)
 		{
 			if (loop.source.clip != snd.audioClip)
 			{
@@ -225,18 +225,10 @@ public static class AudioPlayback
 
 		/// <summary>
 		/// Starts the clip from silence, or carries on with it if it plays, and raises it to full
-		/// volume. The main menu music takes the theme's music when no clip was set.
+		/// volume.
 		/// </summary>
 		public void FadeIn()
 		{
-			if (Source.clip == null && this == MainMenuMusic && LookAndFeelController.Instance != null && LookAndFeelController.MainMenuThemeMusic != null)
-			{
-				Source.clip = LookAndFeelController.MainMenuThemeMusic.audioClip;
-			}
-			if (Source.clip == null)
-			{
-				return;
-			}
 			if (!Source.isPlaying)
 			{
 				Source.volume = 0f;

@@ -19,11 +19,6 @@ public class LevelList : MonoBehaviour
 		int setIndex = 0;
 		foreach (KeyValuePair<string, List<LevelSelector.LevelInfo>> entry in levels)
 		{
-			if (setIndex >= levelSets.Length)
-			{
-				Debug.LogError("LevelList has no LevelSet for the levels of " + entry.Key);
-				break;
-			}
 			FillSet(levelSets[setIndex], entry.Key, entry.Value);
 			setIndex++;
 		}
@@ -38,7 +33,7 @@ public class LevelList : MonoBehaviour
 			{
 				buttons[i] = levelSet.levelButtons[i];
 			}
-			else if (levelSet.levelButtons.Length > 0)
+			else
 			{
 				Transform model = levelSet.levelButtons[0].transform;
 				GameObject copy = Instantiate(model.gameObject) as GameObject;
@@ -46,11 +41,6 @@ public class LevelList : MonoBehaviour
 				copy.transform.parent = model.parent;
 				copy.transform.localScale = model.localScale;
 				buttons[i] = copy.GetComponent<OpenLevelButton>();
-			}
-			else
-			{
-				Debug.LogError("LevelSet " + levelSet.gameObject.name + " has no level button to copy.");
-				return;
 			}
 		}
 		for (int i = buttons.Length; i < levelSet.levelButtons.Length; i++)
@@ -76,9 +66,6 @@ public class LevelList : MonoBehaviour
 			button.Activate();
 		}
 
-		if (levelSet.ScrollGrid != null)
-		{
-			levelSet.ScrollGrid.Reposition();
-		}
+		levelSet.ScrollGrid.Reposition();
 	}
 }

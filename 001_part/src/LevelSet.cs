@@ -10,14 +10,10 @@ public class LevelSet : MonoBehaviour
 	public UIGrid ScrollGrid;
 
 	/// <summary>
-	/// Springs the scroll panel sideways so the given button (a child of ScrollGrid) is centred. A
-	/// null button leaves the panel where it is.
+	/// Springs the scroll panel sideways so the given button (a child of ScrollGrid) is centred.
 	/// </summary>
 	public void SnapToLevel(GameObject level)
 	{
-		if (level == null || ScrollGrid == null || ScrollGrid.transform.parent == null)
-			return;
-
 		Transform panel = ScrollGrid.transform.parent;
 		SpringPanel spring = panel.GetComponent<SpringPanel>();
 		if (spring == null)

@@ -28,13 +28,9 @@ public class SoundProviderScriptCustom : MonoBehaviour
 	/// </summary>
 	public static AudioClip GetSound(string key)
 	{
-		if (instance == null || instance.sounds == null)
-		{
-			return null;
-		}
 		foreach (AudioClip clip in instance.sounds)
 		{
-			if (clip != null && clip.name == key)
+			if (clip.name == key)
 			{
 				return clip;
 			}

@@ -72,7 +72,6 @@ public class UITextureButton : MonoBehaviour
 		if (_buttonSprite == null)
 		{
 			_buttonSprite = GetComponentInChildren<UISprite>();
-			if (_buttonSprite == null) return;
 		}
 		_buttonSprite.spriteName = spriteName;
 	}

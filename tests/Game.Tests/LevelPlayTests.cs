@@ -86,6 +86,9 @@ public class LevelPlayTests {
 		Assert.NotNull(EnemyAIControl.Instance.getAIPlayer("Red"));
 		shown = Play.Commands("wait 75", "show");
 		Assert.Contains("label Title: Level lost", shown);
+		Assert.Equal(EndLevelPanelDisplay.EnumPanelType.LoseLevel, EndLevelPanelDisplay.StaticInstance.panelType);
+		Assert.Contains(shown.Split('\n').Single(l => l.StartsWith("label Message:")).Substring(15),
+			System.IO.File.ReadAllText(System.IO.Path.Combine(Runtime.ResourcesPath, "EndGameMessages.csv")));
 		Assert.DoesNotContain(Game.normalBases, b => b.Team == "Blue" && b.BaseState == Base.State.OnTeam);
 		Assert.Null(EnemyAIControl.Instance.getAIPlayer("Red"));
 		Assert.Equal(1, PlayerPrefs.GetInt("Level 3L"));

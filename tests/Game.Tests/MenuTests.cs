@@ -94,15 +94,9 @@ public class MenuTests {
 		string[] win = shown.Split('\n').Where(l => l.StartsWith("label Message")).Select(l => l.Substring(l.IndexOf(": ") + 2)).ToArray();
 		Assert.Equal(2, win.Distinct().Count());
 		Assert.All(win, m => Assert.Contains(m, messages));
-		Assert.Contains("screens: Level GameScreen", Play.Commands("click Replay", "wait 1", "show"));
-
-		shown = Play.Commands("click Level 3", "click Level 3", "wait 75", "show");
-		Assert.Contains("label Title: Level lost", shown);
-		Assert.Equal(EndLevelPanelDisplay.EnumPanelType.LoseLevel, EndLevelPanelDisplay.StaticInstance.panelType);
-		Assert.Contains(shown.Split('\n').Single(l => l.StartsWith("label Message:")).Substring(15), messages);
 		shown = Play.Commands("click Main Menu", "show");
 		Assert.Contains("screens: Level Select GameScreen", shown);
-		Assert.DoesNotContain("Level lost", shown);
+		Assert.DoesNotContain("label Message", shown);
 	}
 
 	[Fact]

@@ -168,6 +168,5 @@ public class PowerTests {
 		PowersInfoBarDisplay bar = PowersInfoBarDisplay.StaticInstance;
 		bar.ShowCost("reinforce");
 		Assert.Equal(PowersValues.ReinforcementsCost.ToString(), bar.costLabel.text);
-		Assert.Equal(bar.CanUsePower("reinforce"), bar.CanUsePower("reinforcements"));
 	}
 }

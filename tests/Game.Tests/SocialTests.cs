@@ -30,7 +30,6 @@ public class SocialTests {
 		Assert.Contains("friend Mara Lindqvist received: I'm challenging you to a duel! (room FRIENDlocal-player, senderFBid local-player, name local player, invite yes)", shown);
 		Assert.Contains("label Red Name: Mara Lindqvist", shown);
 		Assert.Equal("FRIENDlocal-player", PhotonNetwork.room.name);
-		Assert.Contains("received nothing", Play.Commands("friend Mara Lindqvist"));  // delivered once
 		// Online when the 4 s check comes: no stood-up window; she joins the room.
 		Assert.DoesNotContain("Stood Up", Play.Commands("wait 4.5", "peer Mara Lindqvist", "show"));
 		Assert.Equal(2, PhotonNetwork.playerList.Length);

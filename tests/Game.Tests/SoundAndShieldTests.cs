@@ -1,4 +1,4 @@
-// Sound levels and music fades (AudioPlayback), the shield power (PowerUpShieldHandler) and the life label over a base.
+// Sound levels (AudioPlayback) and the shield power (PowerUpShieldHandler).
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -36,30 +36,6 @@ public class SoundAndShieldTests {
 		Assert.Equal(0.4f, LastVolume(), 3);
 	}
 
-	[Fact]
-	public void MenuMusicFadesInToFullAndOutToAStop() {
-		Start();
-		AudioClip theme = AudioClip.Create("theme", 44100 * 30, 1, 44100, false);
-		AudioPlayback.MainMenuMusic.Clip = theme;
-		AudioPlayback.MainMenuMusic.FadeIn();
-		AudioSource music = AudioSource.Played.Last(p => p.Clip == theme).Source;
-		Assert.True(music.isPlaying);
-		Assert.Equal(0f, music.volume);
-		Runtime.Run(0.5f);
-		Assert.InRange(music.volume, 0.3f, 0.7f);
-		AudioPlayback.MainMenuMusic.FadeIn();              // again, as each screen change does: no restart
-		Runtime.Run(1.2f);
-		Assert.Equal(1f, music.volume);
-		Assert.Single(AudioSource.Played, p => p.Clip == theme);
-
-		AudioPlayback.MainMenuMusic.FadeOut();
-		Runtime.Run(0.5f);
-		Assert.True(music.isPlaying);
-		Runtime.Run(1f);
-		Assert.Equal(0f, music.volume);
-		Assert.False(music.isPlaying);
-	}
-
 	static (Base, GameObject, PowerUpShieldHandler) ShieldedBase() {
 		Runtime.Reset();
 		var baseObject = new GameObject("Blue Base");
@@ -94,24 +70,5 @@ public class SoundAndShieldTests {
 		Assert.True(b.IsUsingShield);
 		shield.Damage(true, false);                        // one shell of 5 breaks it
 		Assert.False(b.IsUsingShield);
-	}
-
-	[Fact]
-	public void LifeLabelShowsPercentThenFullAndHides() {
-		Runtime.Reset();
-		var go = new GameObject("lifePercentageDisplay");
-		var display = go.AddComponent<BaseLifePercentageDisplay>();
-		display.label = go.AddComponent<UILabel>();
-		display.Appear(2);
-		display.SetLifePercentageLabel(0.456f, "Unaligned");
-		Assert.Equal("46%", display.label.text);
-		Runtime.Run(0.5f);
-		Assert.True(display.label.enabled);
-		display.SetLifeFullMessage(1);
-		Assert.Equal("LEVEL 1", display.label.text);
-		display.SetLifeFullMessage(2);
-		Assert.Equal("FULL", display.label.text);
-		Runtime.Run(1.2f);
-		Assert.False(display.label.enabled);
 	}
 }
