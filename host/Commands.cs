@@ -50,10 +50,11 @@ public class Commands {
 
 	static Vector3 Screen(Vector3 world) { return Camera.main != null ? Camera.main.WorldToScreenPoint(world) : world; }
 
-	/// <summary>The active object of that name (the last made, as it is the one on top).</summary>
+	/// <summary>The object of that name that a press can reach (the last made, as it is the one on top).</summary>
 	static GameObject Active(string name) {
-		return Runtime.SceneObjects.LastOrDefault(go => go.name == name && go.activeInHierarchy) ?? Runtime.SceneObjects.FirstOrDefault(go => name.Length > 0
-			&& go.activeInHierarchy && go.GetComponent<UIButton>() != null && go.GetComponentsInChildren<UILabel>().Any(l => l.enabled && l.text.StartsWith(name)));
+		Func<GameObject, bool> shown = go => go.activeInHierarchy && UICamera.IsVisible(go);
+		return Runtime.SceneObjects.LastOrDefault(go => go.name == name && shown(go)) ?? Runtime.SceneObjects.FirstOrDefault(go => name.Length > 0
+			&& shown(go) && go.GetComponent<UIButton>() != null && go.GetComponentsInChildren<UILabel>().Any(l => l.enabled && l.text.StartsWith(name)));
 	}
 
 	/// <summary>"NAME X Y" drags the UI object NAME to a world point; "NAME to TARGET" onto the UI object TARGET.</summary>

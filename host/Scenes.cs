@@ -27,11 +27,10 @@ public static partial class Scenes {
 			.Concat(UnityEngine.Object.FindObjectsOfType<GameScreen>().Where(s => s.Visible).Select(s => s.name)).Distinct();
 	}
 
-	/// <summary>False for what sits on a GameScreen that is not shown (its camera is off) or on a see-through panel.</summary>
+	/// <summary>False for what sits on a screen that is not shown (its camera is off) or on a see-through panel.</summary>
 	public static bool OnShownScreen(Component c) {
-		GameScreen screen = c.transform.root.GetComponent<GameScreen>();
 		UIPanel panel = c.GetComponentInParent<UIPanel>();
-		return (screen == null || screen.Visible) && (panel == null || panel.alpha > 0f);
+		return UICamera.IsVisible(panel != null ? panel.gameObject : c.transform.root.gameObject);
 	}
 
 	/// <summary>A new object under parent (or at the root), active or not.</summary>

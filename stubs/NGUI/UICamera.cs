@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UICamera (NGUI is not available here): reads the mouse each frame, finds the object under it and sends NGUI's press/drag/click messages to it and to genericEventHandler; plus the host's Click/Drag helpers.
+// Stand-in for NGUI's UICamera (NGUI is not available here): reads the mouse each frame, finds the object under it that a shown screen shows and sends NGUI's press/drag/click messages to it and to genericEventHandler; plus the host's Click/Drag helpers.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -112,7 +112,7 @@ public class UICamera : MonoBehaviour
 			float bestDepth = float.MinValue, bestDist = float.MaxValue;
 			Action<GameObject, float> consider = (go, z) =>
 			{
-				if ((cam.cullingMask & (1 << go.layer)) == 0) return;
+				if ((cam.cullingMask & (1 << go.layer)) == 0 || !IsVisible(go)) return;
 				float depth = RaycastDepth(go), dist = Mathf.Abs(z - cam.transform.position.z);
 				if (depth > bestDepth || (depth == bestDepth && dist < bestDist)) { best = go; bestDepth = depth; bestDist = dist; }
 			};
@@ -133,6 +133,21 @@ public class UICamera : MonoBehaviour
 			if (best != null) return best;
 		}
 		return null;
+	}
+
+	/// <summary>Whether a press can reach go: the UI camera of the screen it sits on (the one under its root, if any)
+	/// is on, and its final alpha, its own widget's and panel's times those of every one above it, is above zero.</summary>
+	public static bool IsVisible(GameObject go)
+	{
+		UICamera screen = go.transform.root.GetComponentInChildren<UICamera>(true);
+		float alpha = 1f;
+		for (Transform t = go.transform; t != null; t = t.parent)
+		{
+			UIWidget w = t.GetComponent<UIWidget>();
+			UIPanel p = t.GetComponent<UIPanel>();
+			alpha *= (w != null ? w.alpha : 1f) * (p != null ? p.alpha : 1f);
+		}
+		return (screen == null || screen.enabled) && alpha > 0f;
 	}
 
 	static float RaycastDepth(GameObject go)

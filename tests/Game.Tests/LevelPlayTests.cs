@@ -1,6 +1,6 @@
 // The start and a level played to its end (issue 3): the first-run tutorial level, the level select, a level won with
 // drag and tap, a route held and dragged from a base, a level lost to the AI; then the rules they rest on: capture,
-// damage, merge, fights, selection.
+// damage, merge, fights, selection, which reaches no hidden button.
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -173,5 +173,15 @@ public class LevelPlayTests {
 		Vector3 p = leftBehind.transform.position;
 		Play.Commands(string.Format(System.Globalization.CultureInfo.InvariantCulture, "tap {0} {1}", p.x, p.y));
 		Assert.Equal(new[] { leftBehind }, Game._selectedUnits);
+	}
+
+	[Fact]
+	public void ASelectionDragInALevelLeavesTheLoadoutSlotsAsTheyWere() {
+		OpenLevel("Level 3", ("Level 2", 2), ("Level 3", 1), ("SavedSlot0", 0), ("ForcedPurchaseCompleted", 1));
+		Play.Commands("drag -6 -2 -6 2");   // from where the level select's hidden loadout slot lies
+		Assert.NotEqual(0, Game.GetSelected());
+		Play.Commands("tap 0 3");
+		Assert.Equal(0, Game.GetSelected());
+		Assert.Equal(0, PlayerPrefs.GetInt("SavedSlot0"));
 	}
 }

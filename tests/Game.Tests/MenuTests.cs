@@ -96,7 +96,7 @@ public class MenuTests {
 		Assert.All(win, m => Assert.Contains(m, messages));
 		Assert.Contains("screens: Level GameScreen", Play.Commands("click Replay", "wait 1", "show"));
 
-		shown = Play.Commands("click Level 3", "click Level 3", "wait 75", "show");
+		shown = Play.Commands("click Pause", "click Main Menu", "click Level 3", "click Level 3", "wait 75", "show");
 		Assert.Contains("label Title: Level lost", shown);
 		Assert.Equal(EndLevelPanelDisplay.EnumPanelType.LoseLevel, EndLevelPanelDisplay.StaticInstance.panelType);
 		Assert.Contains(shown.Split('\n').Single(l => l.StartsWith("label Message:")).Substring(15), messages);

@@ -1,6 +1,6 @@
 // Online PvP (issue 8) through the host's PvP part and commands: into a room with the online button, room size and map,
 // a second player and the match from the downloaded map, damage both ways through RPCs, the results with the counts
-// kept over a restart, rematch, leaving, a failed connection and its retry; then the rules they rest on.
+// kept over a restart, rematch, leaving, a failed connection, the way back from it and its retry; then the rules they rest on.
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -98,9 +98,6 @@ public class PvpTests {
 		Assert.DoesNotContain("base ", shown);
 		Assert.DoesNotContain("PvP Result", shown);
 		Assert.Equal(1, PlayerPrefs.GetInt("playerPvpLosses"));
-		shown = Play.Commands("click Leave Room", "click Lobby Back", "wait 1", "show");
-		Assert.Contains("screens: PvP Menu GameScreen", shown);
-		Assert.False(PhotonNetwork.connected);
 	}
 
 	[Fact]
@@ -109,7 +106,9 @@ public class PvpTests {
 		Assert.Contains("screens: Online Lobby GameScreen", shown);
 		Assert.Contains("label Connection: Connection failed.", shown);
 		Assert.Contains("label Retry Text: Retry", shown);
-		shown = Play.Commands("network on", "click Retry", "wait 1.5", "show");
+		Assert.Contains("screens: PvP Menu GameScreen", Play.Commands("click Lobby Back", "wait 1", "show"));
+		Assert.False(PhotonNetwork.connected);
+		shown = Play.Commands("click Ranked", "wait 1", "network on", "click Retry", "wait 1.5", "show");
 		Assert.Contains("label Ranked Matchmaking Text: Looking for a ranked opponent...", shown);
 		Assert.Contains("label Room Name: Room RANKEDlocal-player", shown);
 		Assert.DoesNotContain("Retry", shown);
