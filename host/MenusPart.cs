@@ -97,6 +97,9 @@ public static partial class Scenes {
 		resolution.screenWidthLabel = Label("Screen Width", theme.gameObject, "");
 		resolution.screenHeightLabel = Label("Screen Height", theme.gameObject, "");
 
+		// The HUD's Pause in its top right corner, off the map.
+		g.hud.transform.Find("Pause").localPosition = new Vector3(8, 4.5f, 0);
+
 		// The level buttons' sprites: the pressed one while pressed, the state's own after.
 		OpenLevelButton levelButton = levelSelect.GetComponentInChildren<OpenLevelButton>(true);
 		levelButton.sprite = Obj("Sprite", levelButton.gameObject).AddComponent<UISprite>();
