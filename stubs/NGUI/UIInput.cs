@@ -18,9 +18,9 @@ public class UIInput : MonoBehaviour
 		set
 		{
 			value = value ?? "";
+			if (label != null) label.text = value;
 			if (value == mValue) return;
 			mValue = value;
-			if (label != null) label.text = value;
 			Run(onChange);
 		}
 	}
