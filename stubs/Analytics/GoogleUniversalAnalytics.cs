@@ -1,4 +1,4 @@
-// Stand-in for the Google Universal Analytics plugin's GoogleUniversalAnalytics (measurement protocol hits, not available here): hits are recorded in Hits, nothing is sent.
+// Stand-in for the Google Universal Analytics plugin's GoogleUniversalAnalytics (measurement protocol hits, not available here): hits are recorded in Hits and logged, nothing is sent.
 using System;
 using System.Collections.Generic;
 
@@ -15,11 +15,17 @@ public class GoogleUniversalAnalytics
 
 	public void sendEventHit(string eventCategory, string eventAction, string eventLabel = null, int eventValue = -1)
 	{
-		Hits.Add("event category=" + eventCategory + " action=" + eventAction + " label=" + eventLabel + " value=" + eventValue);
+		Record("event category=" + eventCategory + " action=" + eventAction + " label=" + eventLabel + " value=" + eventValue);
 	}
 
 	public void sendAppScreenHit(string screenName)
 	{
-		Hits.Add("screen name=" + screenName);
+		Record("screen name=" + screenName);
+	}
+
+	static void Record(string hit)
+	{
+		Hits.Add(hit);
+		UnityEngine.Debug.Log("analytics hit: " + hit);
 	}
 }

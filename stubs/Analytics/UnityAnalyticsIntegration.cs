@@ -1,4 +1,4 @@
-// Stand-in for the Unity Analytics integration component (Unity's analytics service, not available here): transactions are recorded, nothing is sent.
+// Stand-in for the Unity Analytics integration component (Unity's analytics service, not available here): transactions are recorded and logged, nothing is sent.
 using System.Collections.Generic;
 using System.Globalization;
 using UnityEngine;
@@ -14,6 +14,8 @@ public class UnityAnalyticsIntegration : MonoBehaviour
 
 	public void ReportTransaction(string productId, decimal amount, string currency, string receipt, string signature)
 	{
-		Transactions.Add("transaction product=" + productId + " amount=" + amount.ToString(CultureInfo.InvariantCulture) + " currency=" + currency);
+		string hit = "transaction product=" + productId + " amount=" + amount.ToString(CultureInfo.InvariantCulture) + " currency=" + currency;
+		Transactions.Add(hit);
+		Debug.Log("analytics hit: " + hit);
 	}
 }
