@@ -282,7 +282,10 @@ public static partial class Scenes {
 			Obj("BerserkSprite", go, false).AddComponent<TweenScale>();
 			Obj("DefenderSprite", go, false);
 			Obj("CannonIcon", go, false).AddComponent<UISprite>();
-			Obj("LaserIcon", go, false).AddComponent<UISprite>();
+			// The laser fires from its icon, at the tip of its turret.
+			GameObject laserIcon = Obj("LaserIcon", go.transform.Find("laserSprite").gameObject, false);
+			laserIcon.AddComponent<UISprite>();
+			laserIcon.transform.localPosition = new Vector3(0, 1.2f, 0);
 			GameObject shield = Obj("ShieldIconSprite", go, false);
 			shield.AddComponent<CircleCollider2D>().isTrigger = true;
 			shield.AddComponent<PowerUpShieldHandler>().motherBase = b;

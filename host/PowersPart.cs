@@ -152,20 +152,19 @@ public static partial class Scenes {
 		pointing.tweenPosition = pointing.pointer.AddComponent<TweenPosition>();
 		pointing.arrow = Obj("Pointer Arrow", step);
 
-		// The guns: one turret (cannon or laser) turning with its tip, a solid core a shell hits (the shells are
-		// "Powerup", which bases do not take for enemies), the spill of a hit gun, and a laser beam that fades, then
-		// gives the shot back to its pool.
+		// The guns: the cannon's turret turning with its tip, a solid core a shell hits (the shells are "Powerup", which
+		// bases do not take for enemies), the spill of a hit gun, and a laser beam that fades, then gives the shot back
+		// to its pool.
 		Base basePrefab = controller.basePrefab.GetComponent<Base>();
-		GameObject turret = basePrefab.transform.Find("cannonSprite").gameObject;
-		UnityEngine.Object.DestroyImmediate(basePrefab.transform.Find("laserSprite").gameObject, true);
-		Set(basePrefab, "laserSprite", turret);
-		GameObject tip = Obj("Gun Tip", turret);
+		GameObject tip = Obj("Gun Tip", basePrefab.transform.Find("cannonSprite").gameObject);
 		tip.transform.localPosition = new Vector3(0, 1.2f, 0);
 		UnityEngine.Object.DestroyImmediate(basePrefab.transform.Find("cannonTip").gameObject, true);
 		Set(basePrefab, "cannonTip", tip);
 		basePrefab.gameObject.AddComponent<CircleCollider2D>().radius = .5f;
-		foreach (var (icon, text) in new[] { ("CannonIcon", "cannon"), ("LaserIcon", "laser"), ("ShieldIconSprite", "shield") })
-			Label(icon + " Label", basePrefab.transform.Find(icon).gameObject, text);
+		foreach (var (icon, text) in new[] { ("CannonIcon", "cannon"), ("laserSprite/LaserIcon", "laser"), ("ShieldIconSprite", "shield") }) {
+			GameObject shown = basePrefab.transform.Find(icon).gameObject;
+			Label(shown.name + " Label", shown, text);
+		}
 		controller.bulletPrefab.tag = "Powerup";
 		ParticleSystem spill = basePrefab.destroyedGunSpill.AddComponent<ParticleSystem>();
 		spill.loop = false;

@@ -417,7 +417,7 @@ public class Base : MonoBehaviour, System.IComparable<Base>  {
 		berserkSprite = transform.FindChild("BerserkSprite").gameObject;
 		defenderSprite = transform.FindChild("DefenderSprite").gameObject;
 		cannonIcon = transform.FindChild("CannonIcon").gameObject;
-		laserIcon = transform.FindChild("LaserIcon").gameObject;
+		laserIcon = laserSprite.transform.FindChild("LaserIcon").gameObject;
 		shieldIcon = transform.FindChild("ShieldIconSprite").gameObject;
     }
 
@@ -763,7 +763,7 @@ public class Base : MonoBehaviour, System.IComparable<Base>  {
 				break;
 				case DefenseType.Laser:
 				targetCannon = laserSprite;
-				targetPoint = cannonTip;
+				targetPoint = laserIcon;
 				turnTime = GameController.Instance.laserTurnRate;
                 Debug.Log("Need to update range with new system");
 				rangeD = GameController.Instance.laserRange;
