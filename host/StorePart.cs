@@ -48,7 +48,7 @@ public static partial class Scenes {
 		GameScreen rateScreen = ScreenObject("Rate GameScreen", false, false);
 		RateController rate = Obj("RateController").AddComponent<RateController>();
 		Set(rate, "rateGameScreen", rateScreen);
-		Set(rate, "packageName", "com.galtavia.colorslam");
+		Set(rate, "packageName", "com.example.game");
 		rate.areYouHavingFunScreens = new[] { Question(rateScreen, "Having Fun", "Are you having fun?", rate, "Yes", "OnUserClickedYesHavingFun", "No", "OnUserClickedNoHavingFun") };
 		rate.askForRatingScreens = new[] { Question(rateScreen, "Rate Us", "Rate us in the store?", rate, "Sure", "Sure", "Maybe Later", "MaybeRateLater", "No Thanks", "NoThanks") };
 		rate.askForFeedbackScreens = new[] { Question(rateScreen, "Feedback", "Tell us what to make better?", rate) };

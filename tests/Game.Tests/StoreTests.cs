@@ -116,7 +116,7 @@ public class StoreTests {
 		PlayerPrefs.DeleteKey("rated");
 		RateController.instance.ShowAreYouHavingFunPrompt();
 		Assert.Contains("screens: Level GameScreen", Play.Commands("click Yes", "click Sure", "show"));
-		Assert.Contains("market://details?id=com.galtavia.colorslam", Application.OpenedURLs);
+		Assert.Contains("market://details?id=com.example.game", Application.OpenedURLs);
 		Assert.True(RateController.instance.AlreadyRated);
 	}
 }
