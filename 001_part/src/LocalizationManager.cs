@@ -27,7 +27,6 @@ public class LocalizationManager : MonoBehaviour {
         downloadScript = gameObject.AddComponent<DownloadNImport>();
         downloadScript.onDownloadComplete = onDownloadComplete;
         downloadScript.url = remoteLocalizationURL;
-        // Download is a coroutine; a plain call only built it and never downloaded.
         downloadScript.StartCoroutine("Download");
     }
 
