@@ -16,7 +16,8 @@ public static class Program {
 		var commands = new Commands(Console.Out);
 		string line;
 		Console.Out.WriteLine("ready: one command a line (README): show, click NAME, gui TEXT, tap X Y, drag X1 Y1 X2 Y2, hold, dragobj, type, slide, peer, friend, network, key, wait SECONDS, quit");
-		while ((line = Console.In.ReadLine()) != null) {
+		// The game's own quit (Application.Quit) ends the start, after the command during which it came.
+		while (!Application.QuitRequested && (line = Console.In.ReadLine()) != null) {
 			if (!commands.Execute(line)) break;
 		}
 		return 0;
