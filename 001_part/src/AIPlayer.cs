@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using System.Linq;
 
 /// <summary>
 /// The brain of one AI team, on the player prefab that EnemyAIControl.addAIPLayer instantiates. It
@@ -118,16 +117,8 @@ public class AIPlayer : MonoBehaviour
 			{
 				continue;
 			}
-			if (unit.power == BasicUnit.Power.Berserk)
-			{
-				// Berserkers go for the nearest enemy base.
-				Base enemy = ByDistance(EnemyBases, unit.transform.position).FirstOrDefault();
-				if (enemy != null)
-				{
-					unit.CaptureBase(enemy);
-				}
-			}
-			else if (unit.power == BasicUnit.Power.None)
+			// Berserkers go for the nearest enemy base by themselves (BasicUnit).
+			if (unit.power == BasicUnit.Power.None)
 			{
 				Base home = EnemyAIControl.Instance.FindNearestFriendlyBase(unit.transform.position, team);
 				if (home != null && Vector3.Distance(unit.transform.position, home.transform.position) > GameController.Instance.DetectionSize)
@@ -379,17 +370,9 @@ public class AIPlayer : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The bases other teams own.
-	/// </summary>
-	List<Base> EnemyBases
-	{
-		get { return GameController.Instance.normalBases.FindAll(b => b != null && b.Team != team && b.BaseState == Base.State.OnTeam); }
-	}
-
-	/// <summary>
 	/// The bases sorted by their distance to a point, nearest first.
 	/// </summary>
-	static List<Base> ByDistance(List<Base> bases, Vector3 point)
+	public static List<Base> ByDistance(List<Base> bases, Vector3 point)
 	{
 		List<Base> sorted = new List<Base>(bases);
 		sorted.Sort((a, b) => Vector3.Distance(a.transform.position, point).CompareTo(Vector3.Distance(b.transform.position, point)));

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 /// <summary>
 /// A unit on the map. It belongs to a team, has a level (its strength), may carry a power, and moves,
@@ -91,6 +92,15 @@ public class BasicUnit : MonoBehaviour
 
 	void Update()
 	{
+		// A waiting berserker, of whichever team, goes for the nearest base another team owns.
+		if (currentState == State.Idle && power == Power.Berserk)
+		{
+			List<Base> enemies = AIPlayer.ByDistance(GameController.Instance.normalBases.FindAll(b => b != null && b.Team != Team && b.BaseState == Base.State.OnTeam), transform.position);
+			if (enemies.Count > 0)
+			{
+				CaptureBase(enemies[0]);
+			}
+		}
 		if (currentState != State.Moving || GameController.GamePaused)
 		{
 			return;

@@ -432,7 +432,11 @@ public class GameController : MonoBehaviour
 		}
 		ProgressTutorial(0, -1);
 		ProgressTutorial(1, -1);
-		EndLevelPanelDisplay.StaticInstance.DestroyPanel();
+		// No level has shown the end panel (nor woken it) before the first one is played.
+		if (EndLevelPanelDisplay.StaticInstance != null)
+		{
+			EndLevelPanelDisplay.StaticInstance.DestroyPanel();
+		}
 		AudioPlayback.ClearAmbience();
 		GameCameraSwitch(false);
 	}

@@ -26,9 +26,10 @@ public class MenuTests {
 	[Fact]
 	public void PauseSetsSpeedVolumeAndFpsOpensHelpAndCreditsAndResumes() {
 		LevelSelect();
-		// From the level select, before any level: the settings open and close.
+		// From the level select, before any level: the settings open and close, by Resume or Main Menu.
 		Assert.Contains("screens: Pause GameScreen", Play.Commands("click Settings", "show"));
 		Assert.Contains("screens: Level Select GameScreen", Play.Commands("click Resume", "show"));
+		Assert.Contains("screens: Level Select GameScreen", Play.Commands("click Settings", "click Main Menu", "show"));
 
 		string shown = Play.Commands("click Level 2", "click Level 2", "wait 1", "click Pause", "show");
 		Assert.Contains("time scale: 0", shown);

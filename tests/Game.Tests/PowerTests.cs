@@ -146,7 +146,7 @@ public class PowerTests {
 
 	[Fact]
 	public void EachPowerTakesItsOwnBranchAndOthersTheGenericDeployment() {
-		Open("Level 3", ("SavedSlot0", 0), ("ForcedPurchaseCompleted", 1));
+		Open("Level 3", ("SavedSlot0", 0), ("SavedSlot1", 2), ("ForcedPurchaseCompleted", 1));
 		DragAndDropPowerup tray = PowerupInventory.Instance.itemSlot1[0].GetComponent<DragAndDropPowerup>();
 		Counting deployer = tray.gameObject.AddComponent<Counting>();
 		tray.uniqueDeploymentScript = deployer;
@@ -169,5 +169,9 @@ public class PowerTests {
 		bar.ShowCost("reinforce");
 		Assert.Equal(PowersValues.ReinforcementsCost.ToString(), bar.costLabel.text);
 		Assert.Equal(bar.CanUsePower("reinforce"), bar.CanUsePower("reinforcements"));
+
+		// The player's berserkers leave the base for an enemy base.
+		Play.Commands("dragobj Tray Slot 2 -6 0", "wait 0.1");
+		Assert.Equal(PowersValues.BerserkUnitsAmount, Game.allCurrentUnits.Count(u => u.power == BasicUnit.Power.Berserk && u.baseTarget.Team == "Red"));
 	}
 }
