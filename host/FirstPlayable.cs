@@ -14,7 +14,7 @@ public static partial class Scenes {
 		public GameController controller;
 		public Camera mainCamera;
 		public GameScreen loadingScreen, levelSelectScreen, levelScreen;
-		public GameObject levelInfo, hud;
+		public GameObject levelInfo, hud, onlinePause;
 	}
 
 	/// <summary>The download base (PvP levels, the remote localization); a port on this machine unless BASE_URL says.</summary>

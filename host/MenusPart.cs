@@ -28,7 +28,7 @@ public static partial class Scenes {
 		look.newLoadingScreenBGGame.spriteName = "LoadingGame";
 
 		// Pause and settings: the sliders, the toggles and the ways out; the same screen from the level select and the HUD.
-		GameObject normalPause = Obj("Normal Pause", p), onlinePause = Obj("Online Pause", p, false);
+		GameObject normalPause = Obj("Normal Pause", p), onlinePause = g.onlinePause = Obj("Online Pause", p, false);
 		UIGameSpeedSlider speed = Slider("Game Speed", normalPause, "game_speed").AddComponent<UIGameSpeedSlider>();
 		speed.minTimeScale = .5f;
 		speed.maxTimeScale = 2f;

@@ -21,13 +21,17 @@ public static partial class Scenes {
 		pvp.gameObject.AddComponent<PhotonView>();
 		pvp.disconnectedGameScreen = None<GameScreen>();
 
-		// The PvP button of the level select (shown by the "pvp" code) opens the PvP menu: the player's name, rank and
-		// friends after the Facebook login, the counts, level and experience, and the online buttons.
+		// The PvP button of the level select (shown by the "pvp" code) opens the PvP menu: the Facebook login, the counts,
+		// level and experience; signed in (the login runs the button's click again), the player's name, rank and friends
+		// and, in the menu's view, the online buttons.
 		UIButton openMenu = UnityEngine.Object.FindObjectOfType<ResolutionSwitchController>().pvpButton.GetComponent<UIButton>();
-		EventDelegate.Add(openMenu.onClick, () => ScreenController.ScreenTransition(ScreenController.TransitionType.New, menu, ScreenController.OverlayMode.Deactivate));
-		PVPMenuView view = Obj("PvP Menu", m).AddComponent<PVPMenuView>();
+		PVPMenuView view = Obj("PvP Menu", m, false).AddComponent<PVPMenuView>();
 		view.gameObject.AddComponent<ToggleObject>();
 		PlayBlazerWrapper wrapper = view.wrapper = Obj("PlayBlazerWrapper").AddComponent<PlayBlazerWrapper>();
+		EventDelegate.Add(openMenu.onClick, () => {
+			ScreenController.ScreenTransition(ScreenController.TransitionType.New, menu, ScreenController.OverlayMode.Deactivate);
+			view.gameObject.SetActive(wrapper.user != null);
+		});
 		wrapper.pvpMenu = view;
 		wrapper.buttonPVP = openMenu;
 		view.rankLabel = Label("Rank", m, "");
@@ -75,8 +79,8 @@ public static partial class Scenes {
 			("availableRooms", Label("Available Rooms", contents, "")), ("retryButton", retry), ("objectsToShow", contents), ("gameLobby", lobbyScreen) })
 			Set(lobby, field.Item1, field.Item2);
 		Listeners(contents, lobby, "Create Room", "CreateRoomNameFix");
-		UIButton casual = OnlineButton("Casual", m, lobby, false, false, pvp, "SetRankedOff");
-		UIButton ranked = OnlineButton("Ranked", m, lobby, false, false, pvp, "SetRankedOn");
+		UIButton casual = OnlineButton("Casual", view.gameObject, lobby, false, false, pvp, "SetRankedOff");
+		UIButton ranked = OnlineButton("Ranked", view.gameObject, lobby, false, false, pvp, "SetRankedOn");
 		EventDelegate.Add(OnlineButton("Lobby Back", l, lobby, true, false).onClick, () => ScreenController.ScreenTransition(ScreenController.TransitionType.New, menu, ScreenController.OverlayMode.Deactivate));
 
 		// The room: its name, the matchmaking panels, the ready markers (each clickable by its own player), the
@@ -148,14 +152,25 @@ public static partial class Scenes {
 		pvp.expSliderGameOver = Obj("PvP Experience Game Over", results.gameObject).AddComponent<UISlider>();
 		PVPEndgameStarAnimatior stars = pvp.pvpEndgameHolder = Obj("Rank Stars", results.gameObject).AddComponent<PVPEndgameStarAnimatior>();
 		stars.endgameRankLabel = Label("End Rank", stars.gameObject, "");
+		// Each star unlit, its tween (lighting it forward, dimming it in reverse) still until the animation plays it.
 		foreach (string star in new[] { "star1", "star2", "star3" }) {
 			UISprite sprite = Obj(star, stars.gameObject).AddComponent<UISprite>();
-			sprite.gameObject.AddComponent<TweenAlpha>();
+			TweenAlpha tween = sprite.gameObject.AddComponent<TweenAlpha>();
+			sprite.alpha = tween.from = .2f;
+			tween.enabled = false;
 			Set(stars, star, sprite);
 		}
 		pvp.rematchLabel = Label("Rematch Status", results.gameObject, "");
 		pvp.rematchButton = ResultsButton("Rematch", results.gameObject, "rematchPvp", room, splash, g);
 		ResultsButton("Back to Lobby", results.gameObject, "returnToOnlineLobby", lobbyScreen, splash, g);
+		// The online pause panel's ways out of a match: back to the lobby, or to the main menu, which disconnects (and so
+		// leaves a friend's room too); a match so left counts as lost (PvpController.OnLeftRoom).
+		foreach (var way in new (string name, string key, string flag, GameScreen to)[] { ("Leave Match", "back", "returnToOnlineLobby", lobbyScreen),
+			("Main Menu", "main_menu", "returnToLevelSelect", g.levelSelectScreen) }) {
+			ClosePauseGameMenu close = Closer(way.name, g.onlinePause, way.key, g, UnityEngine.Object.FindObjectOfType<UIGameSpeedSlider>());
+			close.switchToGameScreen = way.to;
+			Set(close, way.flag, true);
+		}
 
 		// A friend's challenge on the PvP menu: shown when it arrives; accept joins the friend's room.
 		ChallengeMenu challenge = wrapper.challengeMenu = Obj("Challenge", m, false).AddComponent<ChallengeMenu>();
@@ -196,8 +211,8 @@ public static partial class Scenes {
 	}
 
 	/// <summary>The master's room size buttons and, per size, its panel of maps (each labelled with its number) around
-	/// the highlight. A click on a map brings it under the highlight, as the scroll view's centring does; either click
-	/// then checks the map under the highlight.</summary>
+	/// the highlight. A click on a map brings it under the highlight, as the scroll view's centring does, and checks the
+	/// map under the highlight (a size does that itself).</summary>
 	static MapSelectManager MapChoice(GameObject widgets) {
 		MapSelectManager maps = widgets.AddComponent<MapSelectManager>();
 		maps.transHighlight = Obj("Highlight", widgets).transform;
@@ -207,7 +222,6 @@ public static partial class Scenes {
 		for (int i = 0; i < sizes.Length; i++) {
 			GameObject size = InterfaceButton(sizes[i] + " Players", widgets);
 			size.GetComponent<UIButton>().onClick.Add(new EventDelegate(maps, "clicked" + sizes[i] + "p"));
-			size.GetComponent<UIButton>().onClick.Add(new EventDelegate(maps, "CheckSelectedMap"));
 			GameObject selected = Obj("Selected", size, i == 0);
 			selected.AddComponent<UISprite>();
 			GameObject panel = Obj(sizes[i] + " Player Maps", widgets, i == 0);

@@ -594,8 +594,8 @@ public class GameController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// An online match is over: the win or loss is counted with its experience (a ranked one also
-	/// moves the Playblazer score) and the results show over the map.
+	/// An online match is over: the win or loss is counted with its experience and the results show
+	/// over the map; a ranked match then moves the Playblazer score, its stars animating on them.
 	/// </summary>
 	void PvpMatchEnded(bool won)
 	{
@@ -608,12 +608,12 @@ public class GameController : MonoBehaviour
 		{
 			PvpController.Instance.AddPlayerLoss();
 		}
+		pvpResultLabel.text = won ? "You won!" : "You lost";
+		ScreenController.ScreenTransition(ScreenController.TransitionType.Overlay, pvpResultsScreen, ScreenController.OverlayMode.Activate);
 		if (PvpController.Instance.GetCurrentMatchMode == PvpController.MatchType.MATCH_RANKED)
 		{
 			PlayBlazerWrapper.instance.UpdateOwnScore(won);
 		}
-		pvpResultLabel.text = won ? "You won!" : "You lost";
-		ScreenController.ScreenTransition(ScreenController.TransitionType.Overlay, pvpResultsScreen, ScreenController.OverlayMode.Activate);
 	}
 
 	void PlayerLost()

@@ -46,6 +46,7 @@ public class MapSelectManager : MonoBehaviour
         } else {
             PhotonNetwork.room.visible = false;
         }
+        CheckSelectedMap ();
         PvpController.Instance.CheckIfEnoughReady ();
     }
 
@@ -66,6 +67,7 @@ public class MapSelectManager : MonoBehaviour
         } else {
             PhotonNetwork.room.visible = false;
         }
+        CheckSelectedMap ();
         PvpController.Instance.CheckIfEnoughReady ();
     }
 
@@ -84,6 +86,7 @@ public class MapSelectManager : MonoBehaviour
         } else {
             PhotonNetwork.room.visible = false;
         }
+        CheckSelectedMap ();
         PvpController.Instance.CheckIfEnoughReady ();
     }
 

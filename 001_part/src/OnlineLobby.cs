@@ -309,6 +309,7 @@ public class OnlineLobby : Photon.MonoBehaviour
     {
         ShowPVPLoadout();
         SetPlayerName();
+        ScreenController.ScreenTransition(ScreenController.TransitionType.New, targetScreenName, ScreenController.OverlayMode.Deactivate);
     }
 
     public void ShowPVPLoadout()

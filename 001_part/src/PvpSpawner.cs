@@ -9,8 +9,8 @@ using System.IO;
 public class PvpSpawner : MonoBehaviour {
 
 	/// <summary>
-	/// Set on the instance that ran a successful download and cleared one second later by
-	/// ResetGameStart. While it is set, StartLevelRPC sends no new load request.
+	/// Set when StartLevelRPC asks for the load and cleared by ResetGameStart one second after the
+	/// download ends. While it is set, StartLevelRPC sends no new load request.
 	/// </summary>
 	private bool gameStarted = false;
 
@@ -41,6 +41,7 @@ public class PvpSpawner : MonoBehaviour {
 
 		if(!gameStarted)
 		{
+			gameStarted = true;
 			// Only the master client downloads the arena and spawns the bases.
 			photonView.RPC("LoadLiveLevel", PhotonTargets.MasterClient);
 		}
@@ -120,15 +121,14 @@ public class PvpSpawner : MonoBehaviour {
 				// Bases are spawned before the start signal goes out, so they exist before
 				// gameplay unpauses.
 				photonView.RPC("InitializePvp", PhotonTargets.All);
-				gameStarted = true;
-				Invoke("ResetGameStart", 1.0f);
 			}
 			// Problem getting online level!
 			else
 				Debug.LogError("Problem getting online file, pulling local");
 
-			// Removed on both outcomes. On failure nothing spawns and gameStarted stays false, so
-			// the load can be requested again.
+			// Removed on both outcomes. On failure nothing spawns, and the load can be requested
+			// again once gameStarted is cleared.
+			Invoke("ResetGameStart", 1.0f);
 			Destroy(downloadAgentHolder);
 		}; //download.onDownloadComplete ends
 

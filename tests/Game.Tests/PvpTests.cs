@@ -55,6 +55,7 @@ public class PvpTests {
 		string shown = Play.Commands("wait 2", "show");
 		Assert.Contains("screens: Level GameScreen, PvP Results GameScreen", shown);
 		Assert.Contains("label PvP Result: You lost", shown);
+		Assert.Contains("stars Rank Stars: 0/3", shown);  // a casual match lights no star
 		Assert.Contains("slider PvP Experience Game Over: 0.10", shown);
 
 		shown = Play.Commands("click Rematch", "show");
@@ -84,8 +85,11 @@ public class PvpTests {
 
 	[Fact]
 	public void LeavingGoesBackToTheLobbyWhichFindsTheNextRoom() {
-		string shown = SignedIn("click Casual", "wait 1", "click Blue Ready", "peer Bob", "click Leave Room", "wait 1.5", "show");
+		// The room after a bigger one left has the map of its size.
+		string shown = SignedIn("click Casual", "wait 1", "click 4 Players", "click Leave Room", "wait 1.5",
+			"click Blue Ready", "peer Bob", "click Leave Room", "wait 1.5", "show");
 		Assert.Contains("screens: Connecting GameScreen", shown);
+		Assert.Contains("label Map Number: 1", shown);
 		Assert.Contains("label Players In Room: local player\n\n", shown);
 		Assert.NotEqual("local-player", PhotonNetwork.room.name);  // Bob keeps the old room
 		Assert.Contains("label Players Online: 2 users are online in 2 rooms.", shown);
@@ -101,6 +105,11 @@ public class PvpTests {
 		shown = Play.Commands("click Leave Room", "click Lobby Back", "wait 1", "show");
 		Assert.Contains("screens: PvP Menu GameScreen", shown);
 		Assert.False(PhotonNetwork.connected);
+
+		// A room left with an open spot is joined again, and shown.
+		shown = Play.Commands("click Casual", "wait 1", "click 3 Players", "click Blue Ready", "peer Carol", "click Leave Room", "wait 1.5", "show");
+		Assert.Contains("screens: Connecting GameScreen", shown);
+		Assert.Contains("label Players In Room: Carol\nlocal player", shown);
 	}
 
 	[Fact]
@@ -117,12 +126,17 @@ public class PvpTests {
 
 	[Fact]
 	public void TheRankedEndShowsTheRankTheNewStarsMake() {
-		SignedIn("click Ranked", "wait 1");
-		ScreenController.ScreenTransition(ScreenController.TransitionType.Overlay, Game.pvpResultsScreen, ScreenController.OverlayMode.Activate);
+		SignedIn("click Ranked", "wait 1", "peer Bob");
 		var scores = Playblazer.PBManager.User.profile_scores.scores;
-		scores["xp"] = 4;  // rank 1 with one star: a win adds a star, not a rank
-		PlayBlazerWrapper.instance.UpdateOwnScore(true);
-		Assert.Contains("label End Rank: Rank 1", Play.Commands("show"));
+		scores["xp"] = 5;  // rank 1 with two stars: a win lights the third, which makes rank 2
+		Until(() => Game.normalBases.Count == 4 && Game.gameInProgress);
+		Play.Commands("wait 0.5");
+		Game.CreateUnit(BaseOf("Blue"), BaseOf("Red").transform.position, 40);
+		Until(() => Game.pvpResultLabel.text == "You won!");
+		string shown = Play.Commands("wait 1.5", "show");
+		Assert.Contains("label End Rank: Rank 2", shown);
+		Assert.Contains("stars Rank Stars: 3/3", shown);
+		Assert.Contains("stars Rank Stars: 0/3", Play.Commands("wait 2", "show"));  // the new rank starts with none
 		scores["xp"] = 165;  // rank 55 with no star: a loss goes down to rank 54
 		PlayBlazerWrapper.instance.UpdateOwnScore(false);
 		Assert.Contains("label End Rank: Rank 54", Play.Commands("wait 2.5", "show"));
