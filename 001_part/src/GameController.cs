@@ -432,7 +432,11 @@ public class GameController : MonoBehaviour
 		}
 		ProgressTutorial(0, -1);
 		ProgressTutorial(1, -1);
-		EndLevelPanelDisplay.StaticInstance.DestroyPanel();
+		// No level has shown the end panel (nor woken it) before the first one is played.
+		if (EndLevelPanelDisplay.StaticInstance != null)
+		{
+			EndLevelPanelDisplay.StaticInstance.DestroyPanel();
+		}
 		AudioPlayback.ClearAmbience();
 		GameCameraSwitch(false);
 	}
@@ -590,8 +594,8 @@ public class GameController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// An online match is over: the win or loss is counted with its experience (a ranked one also
-	/// moves the Playblazer score) and the results show over the map.
+	/// An online match is over: the win or loss is counted with its experience and the results show
+	/// over the map; a ranked match then moves the Playblazer score, its stars animating on them.
 	/// </summary>
 	void PvpMatchEnded(bool won)
 	{
@@ -604,12 +608,12 @@ public class GameController : MonoBehaviour
 		{
 			PvpController.Instance.AddPlayerLoss();
 		}
+		pvpResultLabel.text = won ? "You won!" : "You lost";
+		ScreenController.ScreenTransition(ScreenController.TransitionType.Overlay, pvpResultsScreen, ScreenController.OverlayMode.Activate);
 		if (PvpController.Instance.GetCurrentMatchMode == PvpController.MatchType.MATCH_RANKED)
 		{
 			PlayBlazerWrapper.instance.UpdateOwnScore(won);
 		}
-		pvpResultLabel.text = won ? "You won!" : "You lost";
-		ScreenController.ScreenTransition(ScreenController.TransitionType.Overlay, pvpResultsScreen, ScreenController.OverlayMode.Activate);
 	}
 
 	void PlayerLost()
