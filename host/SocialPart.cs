@@ -17,7 +17,8 @@ public static partial class Scenes {
 		List<string> lines = PBManager.FakeFriendNotifications(friend).Select(m => "friend " + fullName + " received: " + m.message
 			+ " (" + string.Join(", ", m.data.Select(kv => kv.Key + " " + kv.Value)) + ")").ToList();
 		if (lines.Count == 0) lines.Add("friend " + fullName + " received nothing");
-		if (challenge) {
+		if (challenge && PBManager.User == null) lines.Add("nobody is signed in for " + fullName + " to challenge");
+		else if (challenge) {
 			PhotonNetwork.FakePeerCreateRoom(fullName, "FRIEND" + friend.id);
 			PBManager.FakeFriendPost(friend, PBManager.User, "I'm challenging you to a duel!", new Dictionary<string, string> {
 				{ "room", "FRIEND" + friend.id }, { "senderFBid", friend.id }, { "name", fullName }, { "invite", "yes" } });
