@@ -109,7 +109,7 @@ public class MapSelectManager : MonoBehaviour
         }
         if (finalTrans != null)
         {
-            mapNumber = int.Parse(finalTrans.GetComponentInChildren<UILabel>().text);
+            mapNumber = int.Parse(finalTrans.GetComponentInChildren<UILabel>(true).text);
         }
         maptext.text = mapNumber.ToString();
     }

@@ -106,6 +106,10 @@ public class PvpTests {
 		shown = Play.Commands("click 3 Players", "click Blue Ready", "peer Carol", "click Leave Room", "wait 1.5", "show");
 		Assert.Contains("screens: Connecting GameScreen", shown);
 		Assert.Contains("label Players In Room: Carol\nlocal player", shown);
+		// Full and left, the next room is our own: its map is read from the map panel, hidden in Carol's room.
+		Debug.Lines.Clear();
+		Assert.Contains("label Map Number: 1", Play.Commands("peer Dan", "click Leave Room", "wait 1.5", "show"));
+		Assert.DoesNotContain(Debug.Lines, l => l.StartsWith("Exception"));
 	}
 
 	[Fact]
