@@ -138,6 +138,10 @@ public class PvpTests {
 		string shown = Play.Commands("wait 1.5", "show");
 		Assert.Contains("label End Rank: Rank 2", shown);
 		Assert.Contains("stars Rank Stars: 3/3", shown);
+		Playblazer.PBUser stored = new Playblazer.PBUser("fb", "local-player");  // the server's score moved too
+		stored.RefreshProfile();
+		Play.Commands("wait 0.1");
+		Assert.Equal(6, stored.profile_scores.scores["xp"]);
 		Assert.Contains("stars Rank Stars: 0/3", Play.Commands("wait 2", "show"));  // the new rank starts with none
 		scores["xp"] = 165;  // rank 55 with no star: a loss goes down to rank 54
 		PlayBlazerWrapper.instance.UpdateOwnScore(false);

@@ -1,6 +1,6 @@
 // Facebook and Playblazer in the game (issue 9) through the host's PvP menu and commands: the login with the profile
 // made on a first start, rank, stars and friends; a challenge sent to a friend's notification loop; a friend's
-// challenge rejected and accepted; the ranked score after a match.
+// challenge rejected and accepted.
 using System.Linq;
 using Playblazer;
 using UnityEngine;
@@ -48,20 +48,5 @@ public class SocialTests {
 		Assert.Contains("label Blue Name: Tomas Okafor\nlabel Red Name: local player", shown);
 		Assert.Equal("FRIENDfriend-2", PhotonNetwork.room.name);
 		Assert.False(PhotonNetwork.isMasterClient);
-	}
-
-	[Fact]
-	public void ARankedWinRaisesTheStoredScore() {
-		SignedIn("click Ranked", "wait 1", "peer Bob");
-		Until(() => Game.gameInProgress && Game.normalBases.Count == 4);
-		Play.Commands("wait 0.5");
-		Game.CreateUnit(BaseOf("Blue"), BaseOf("Red").transform.position, 40);
-		string shown = Play.Commands("wait 10", "show");
-		Assert.Contains("label PvP Result: You won!", shown);
-		Assert.Contains("label End Rank: Rank 0", shown);
-		PBUser stored = new PBUser("fb", "local-player");
-		stored.RefreshProfile();
-		Play.Commands("wait 0.1");
-		Assert.Equal(1, stored.profile_scores.scores["xp"]);
 	}
 }
