@@ -22,7 +22,7 @@ public class DemoSceneTests {
 	}
 
 	[Fact]
-	public void WelcomeSignsInAndTheDashboardShowsTheUser() {
+	public void WelcomeSignsInTheDashboardShowsTheUserAndTheLeaderboardsWhatTheyReceive() {
 		string before = Environment.GetEnvironmentVariable("FACEBOOK_USER");
 		Environment.SetEnvironmentVariable("FACEBOOK_USER", "Ann Smith");
 		try {
@@ -31,17 +31,12 @@ public class DemoSceneTests {
 			Assert.Contains("gui Label \"Ann S.\"", shown);
 			Assert.Contains("gui Button \"Start Game\"", shown);
 			Assert.Equal("Ann Smith", PBManager.User.id);
+			Assert.Contains("scene: Leaderboards", Play.Commands("gui Show Leaderboards", "wait 0.3", "show"));
+			Assert.Contains(Debug.Lines, l => l.StartsWith("Log: my rank: global => "));
+			Assert.Contains(Debug.Lines, l => l.Contains("Global entry score"));
 		} finally {
 			Environment.SetEnvironmentVariable("FACEBOOK_USER", before);
 		}
-	}
-
-	[Fact]
-	public void LeaderboardsListWhatTheyReceive() {
-		SignedIn();
-		Assert.Contains("scene: Leaderboards", Play.Commands("gui Show Leaderboards", "wait 0.3", "show"));
-		Assert.Contains(Debug.Lines, l => l.StartsWith("Log: my rank: global => "));
-		Assert.Contains(Debug.Lines, l => l.Contains("Global entry score"));
 	}
 
 	[Fact]
@@ -67,8 +62,7 @@ public class DemoSceneTests {
 		Assert.Equal("2", challenge.data["score"]);
 	}
 
-	/// <summary>Two starts on one store file, as two devices: the first user's challenge with a time opens a session
-	/// that the opponent's Dashboard lists, plays and answers, which closes it.</summary>
+	/// <summary>Two starts on one store file, as two devices.</summary>
 	[Fact]
 	public void AChallengedTimeIsASessionTheOpponentPlaysAndAnswersOnTheirStart() {
 		string file = System.IO.Path.GetTempFileName(), before = Environment.GetEnvironmentVariable("FACEBOOK_USER");
@@ -76,7 +70,6 @@ public class DemoSceneTests {
 		System.IO.File.Delete(file);
 		try {
 			PBManager.FilePath = file;
-			Environment.SetEnvironmentVariable("FACEBOOK_USER", "local-player");
 			SignedIn(new[] { "gui Select Opponent", "wait 0.3", "gui Tomas Okafor", "wait 0.3" }.Concat(win).Concat(new[] { "gui Challenge Tomas Okafor", "wait 0.3" }).ToArray());
 			Environment.SetEnvironmentVariable("FACEBOOK_USER", "friend-2");
 			Assert.Contains(", score to beat: 2\"", SignedIn("show"));

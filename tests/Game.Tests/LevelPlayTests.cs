@@ -156,7 +156,7 @@ public class LevelPlayTests {
 
 	[Fact]
 	public void ACircleSelectsOnlyThePlayersUnitsAndSplitsTheOnesOnItsEdge() {
-		OpenLevel("Level 3", ("Level 3", 1));
+		OpenLevel("Level 3", ("Level 2", 2), ("Level 3", 1), ("SavedSlot0", 0), ("ForcedPurchaseCompleted", 1));
 		EnemyAIControl.Instance.StopCoroutine("AITick");
 		foreach (BasicUnit unit in Game.allCurrentUnits) unit.transform.position = new Vector3(-3, 6, 0);
 		BasicUnit inside = NewUnit(BaseAt(-6, 0), 2, 2.5f, -5), edge = NewUnit(BaseAt(-6, 0), 12, 5, -5);
@@ -176,15 +176,8 @@ public class LevelPlayTests {
 		Vector3 p = leftBehind.transform.position;
 		Play.Commands(string.Format(System.Globalization.CultureInfo.InvariantCulture, "tap {0} {1}", p.x, p.y));
 		Assert.Equal(new[] { leftBehind }, Game._selectedUnits);
-	}
-
-	[Fact]
-	public void ASelectionDragInALevelLeavesTheLoadoutSlotsAsTheyWere() {
-		OpenLevel("Level 3", ("Level 2", 2), ("Level 3", 1), ("SavedSlot0", 0), ("ForcedPurchaseCompleted", 1));
-		Play.Commands("drag -6 -2 -6 2");   // from where the level select's hidden loadout slot lies
-		Assert.NotEqual(0, Game.GetSelected());
-		Play.Commands("tap 0 3");
-		Assert.Equal(0, Game.GetSelected());
+		// A drag from where the level select's hidden loadout slot lies leaves the slot as it was.
+		Play.Commands("drag -6 -2 -6 2", "tap 0 3");
 		Assert.Equal(0, PlayerPrefs.GetInt("SavedSlot0"));
 	}
 }

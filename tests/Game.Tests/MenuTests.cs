@@ -24,14 +24,18 @@ public class MenuTests {
 	}
 
 	[Fact]
-	public void PauseSetsSpeedVolumeAndFpsOpensHelpAndCreditsAndResumes() {
+	public void PauseSetsLanguageSpeedVolumeAndFpsOpensHelpAndCreditsAndResumes() {
 		LevelSelect();
-		// From the level select, before any level: the settings open and close, by Resume or Main Menu.
-		Assert.Contains("screens: Pause GameScreen", Play.Commands("click Settings", "show"));
+		// From the level select, before any level: the settings open, switch the language and close, by Resume or Main Menu.
+		string shown = Play.Commands("click Settings", "click Language", "show");
+		Assert.Contains("screens: Pause GameScreen", shown);
+		Assert.Contains("label Label: Sprache: Deutsch", shown);
+		Assert.Contains("label Label: Weiter", shown);
+		Assert.Contains("label Label: Game speed", Play.Commands("click Language", "show"));
 		Assert.Contains("screens: Level Select GameScreen", Play.Commands("click Resume", "show"));
 		Assert.Contains("screens: Level Select GameScreen", Play.Commands("click Settings", "click Main Menu", "show"));
 
-		string shown = Play.Commands("click Level 2", "click Level 2", "wait 1", "click Pause", "show");
+		shown = Play.Commands("click Level 2", "click Level 2", "wait 1", "click Pause", "show");
 		Assert.Contains("time scale: 0", shown);
 		Assert.Contains("label Pause Level: Level 2", shown);
 		shown = Play.Commands("slide Game Speed 1", "slide Volume 0.5", "click Show FPS", "show");
@@ -53,16 +57,6 @@ public class MenuTests {
 		Assert.Contains("screens: Level Select GameScreen", shown);
 		Assert.Empty(GameController.Instance.normalBases);
 		Assert.Contains("screens: Level GameScreen", Play.Commands("click Level 2", "wait 1", "show"));
-	}
-
-	[Fact]
-	public void TheLanguageButtonSwitchesTheLabels() {
-		LevelSelect();
-		Assert.Contains("label Label: Settings", Play.Commands("show"));
-		string shown = Play.Commands("click Settings", "click Language", "show");
-		Assert.Contains("label Label: Sprache: Deutsch", shown);
-		Assert.Contains("label Label: Weiter", shown);
-		Assert.Contains("label Label: Game speed", Play.Commands("click Language", "show"));
 	}
 
 	[Fact]

@@ -110,6 +110,7 @@ public class PvpTests {
 		Debug.Lines.Clear();
 		Assert.Contains("label Map Number: 1", Play.Commands("peer Dan", "click Leave Room", "wait 1.5", "show"));
 		Assert.DoesNotContain(Debug.Lines, l => l.StartsWith("Exception"));
+		Assert.NotNull(UnityEngine.Object.FindObjectOfType<RoomPoolManager>().GetPooledObject(20));  // the lobby's 21st room row
 	}
 
 	[Fact]
@@ -146,12 +147,5 @@ public class PvpTests {
 		scores["xp"] = 165;  // rank 55 with no star: a loss goes down to rank 54
 		PlayBlazerWrapper.instance.UpdateOwnScore(false);
 		Assert.Contains("label End Rank: Rank 54", Play.Commands("wait 2.5", "show"));
-	}
-
-	[Fact]
-	public void RoomRowsGrowPastThePool() {
-		SignedIn();
-		RoomPoolManager pool = UnityEngine.Object.FindObjectOfType<RoomPoolManager>();
-		Assert.NotNull(pool.GetPooledObject(20));  // a 21st room row
 	}
 }

@@ -3,7 +3,6 @@
 // challenge rejected and accepted.
 using System.Linq;
 using Playblazer;
-using UnityEngine;
 using Xunit;
 using static Play;
 
