@@ -145,7 +145,7 @@ public class Commands {
 			if (Scenes.OnShownScreen(slider)) output.WriteLine(string.Format(CultureInfo.InvariantCulture, "slider {0}: {1:0.00}", slider.name, slider.value));
 		string selected = string.Join(", ", UnityEngine.Object.FindObjectsOfType<UISprite>().Where(s => s.name == "Selected" && s.enabled && Scenes.OnShownScreen(s)).Select(s => s.transform.parent.name));
 		if (selected.Length > 0) output.WriteLine("selected: " + selected);
-		foreach (var stars in UnityEngine.Object.FindObjectsOfType<UISprite>().Where(s => s.name.StartsWith("star", StringComparison.OrdinalIgnoreCase) && s.enabled && Scenes.OnShownScreen(s)).GroupBy(s => s.transform.parent))
+		foreach (var stars in UnityEngine.Object.FindObjectsOfType<UISprite>().Where(s => s.name.StartsWith("star", StringComparison.OrdinalIgnoreCase) && s.enabled && s.alpha > 0f && Scenes.OnShownScreen(s)).GroupBy(s => s.transform.parent))
 			output.WriteLine("stars " + stars.Key.name + ": " + stars.Count(s => s.alpha >= 0.5f) + "/" + stars.Count());
 		foreach (OpenLevelButton level in UnityEngine.Object.FindObjectsOfType<OpenLevelButton>())
 			if (Scenes.OnShownScreen(level)) output.WriteLine("level " + level.name + ": " + level.buttonState);

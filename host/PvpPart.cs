@@ -81,7 +81,9 @@ public static partial class Scenes {
 		Listeners(contents, lobby, "Create Room", "CreateRoomNameFix");
 		UIButton casual = OnlineButton("Casual", view.gameObject, lobby, false, false, pvp, "SetRankedOff");
 		UIButton ranked = OnlineButton("Ranked", view.gameObject, lobby, false, false, pvp, "SetRankedOn");
-		EventDelegate.Add(OnlineButton("Lobby Back", l, lobby, true, false).onClick, () => ScreenController.ScreenTransition(ScreenController.TransitionType.New, menu, ScreenController.OverlayMode.Deactivate));
+		// The way back to the PvP menu from the lobby and from the room: the connection ends.
+		foreach (var back in new[] { ("Lobby Back", l), ("Room Back", r) })
+			EventDelegate.Add(OnlineButton(back.Item1, back.Item2, lobby, true, false).onClick, () => ScreenController.ScreenTransition(ScreenController.TransitionType.New, menu, ScreenController.OverlayMode.Deactivate));
 
 		// The room: its name, the matchmaking panels, the ready markers (each clickable by its own player), the
 		// non-master's ready button, the master's size and map choice and start, the chat, and the way back.

@@ -414,6 +414,7 @@ public class Base : MonoBehaviour, System.IComparable<Base>  {
 		_approachingEnemyColliders = new List<Collider2D>(); 
 		unitDetectionZone.radius = GameController.Instance.DetectionSize;
 		neighbors = new List<Base>();
+		// Not serialized, so no prefab holds them: found among the base's children.
 		berserkSprite = transform.FindChild("BerserkSprite").gameObject;
 		defenderSprite = transform.FindChild("DefenderSprite").gameObject;
 		cannonIcon = transform.FindChild("CannonIcon").gameObject;

@@ -32,12 +32,14 @@ public class ChallengeMenu : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// An invite opens the panel with the challenger's name; the challenger's cancel closes it.
+	/// An invite opens the panel with the challenger's name; the challenger's cancel closes it. Other
+	/// messages (those with no "invite", such as a scene's scored challenge) are left alone.
 	/// </summary>
 	public void OnChallengeNotificationReceived(List<PBNotificationMessage> msgs, string TAG)
 	{
 		foreach (PBNotificationMessage msg in msgs)
 		{
+			if (!msg.data.ContainsKey("invite")) continue;
 			string sender = msg.data["senderFBid"];
 			if (msg.data["invite"] == "yes")
 			{

@@ -595,7 +595,8 @@ public class GameController : MonoBehaviour
 
 	/// <summary>
 	/// An online match is over: the win or loss is counted with its experience and the results show
-	/// over the map; a ranked match then moves the Playblazer score, its stars animating on them.
+	/// over the map, starting from the rank and stars (none in casual); a ranked match then moves the
+	/// Playblazer score, its stars animating on them.
 	/// </summary>
 	void PvpMatchEnded(bool won)
 	{
@@ -609,6 +610,7 @@ public class GameController : MonoBehaviour
 			PvpController.Instance.AddPlayerLoss();
 		}
 		pvpResultLabel.text = won ? "You won!" : "You lost";
+		PvpController.Instance.pvpEndgameHolder.ShowInitialState();
 		ScreenController.ScreenTransition(ScreenController.TransitionType.Overlay, pvpResultsScreen, ScreenController.OverlayMode.Activate);
 		if (PvpController.Instance.GetCurrentMatchMode == PvpController.MatchType.MATCH_RANKED)
 		{

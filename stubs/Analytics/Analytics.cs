@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class Analytics : MonoBehaviour
 {
-	/// <summary>The tracker; hits only go to GoogleUniversalAnalytics.Hits, so it exists before any helper wakes.</summary>
+	/// <summary>The tracker; hits go to GoogleUniversalAnalytics.Hits and the log; it exists before any helper wakes.</summary>
 	public static GoogleUniversalAnalytics gua = GoogleUniversalAnalytics.Instance;
 
 	public static Analytics Instance;

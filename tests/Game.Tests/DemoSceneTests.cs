@@ -76,6 +76,10 @@ public class DemoSceneTests {
 			string shown = Play.Commands(new[] { "gui #5" }.Concat(win).Concat(new[] { "gui Challenge local player", "wait 0.3", "gui Back to Dashboard", "wait 0.3", "show" }).ToArray());
 			Assert.Contains("gui Label \"Current active sessions to reply:\"", shown);
 			Assert.DoesNotContain("sess id", shown);
+			// The answer reaches the game's PvP menu, whose challenge panel leaves a message that is no challenge alone.
+			Environment.SetEnvironmentVariable("FACEBOOK_USER", before);
+			Play.SignedIn("wait 2.5");
+			Assert.DoesNotContain(Debug.Lines, l => l.StartsWith("Exception"));
 		} finally {
 			Environment.SetEnvironmentVariable("FACEBOOK_USER", before);
 			PBManager.FilePath = null;

@@ -55,7 +55,6 @@ public class PvpTests {
 		string shown = Play.Commands("wait 2", "show");
 		Assert.Contains("screens: Level GameScreen, PvP Results GameScreen", shown);
 		Assert.Contains("label PvP Result: You lost", shown);
-		Assert.Contains("stars Rank Stars: 0/3", shown);  // a casual match lights no star
 		Assert.Contains("slider PvP Experience Game Over: 0.10", shown);
 
 		shown = Play.Commands("click Rematch", "show");
@@ -111,6 +110,11 @@ public class PvpTests {
 		Assert.Contains("label Map Number: 1", Play.Commands("peer Dan", "click Leave Room", "wait 1.5", "show"));
 		Assert.DoesNotContain(Debug.Lines, l => l.StartsWith("Exception"));
 		Assert.NotNull(UnityEngine.Object.FindObjectOfType<RoomPoolManager>().GetPooledObject(20));  // the lobby's 21st room row
+
+		// The room's own way back to the PvP menu ends the connection; the online button connects again.
+		Assert.Contains("screens: PvP Menu GameScreen", Play.Commands("click Room Back", "wait 1", "show"));
+		Assert.False(PhotonNetwork.connected);
+		Assert.Contains("screens: Connecting GameScreen", Play.Commands("click Casual", "wait 1", "show"));
 	}
 
 	[Fact]
@@ -147,5 +151,16 @@ public class PvpTests {
 		scores["xp"] = 165;  // rank 55 with no star: a loss goes down to rank 54
 		PlayBlazerWrapper.instance.UpdateOwnScore(false);
 		Assert.Contains("label End Rank: Rank 54", Play.Commands("wait 2.5", "show"));
+
+		// A casual match won after it: its results show no rank and no star.
+		Play.Commands("click Back to Lobby", "wait 1.5", "click Room Back", "click Casual", "wait 1", "peer Bob");
+		Until(() => Game.normalBases.Count == 4 && Game.gameInProgress);
+		Play.Commands("wait 0.5");
+		Game.CreateUnit(BaseOf("Blue"), BaseOf("Red").transform.position, 40);
+		Until(() => !Game.gameInProgress);
+		shown = Play.Commands("wait 1.5", "show");
+		Assert.Contains("label PvP Result: You won!", shown);
+		Assert.DoesNotContain("End Rank", shown);
+		Assert.DoesNotContain("Rank Stars", shown);
 	}
 }
