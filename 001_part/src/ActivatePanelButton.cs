@@ -34,11 +34,15 @@ public class ActivatePanelButton : MonoBehaviour {
 
 		if (replayLevel) {
 
+			// Time will be set back to normal before the new level is loaded.
+			Time.timeScale = 1f;
+
 			if (controller) {
 				controller.ReplayLevel();
 			}
 
 		} else if (playNext) {
+			Time.timeScale = 1f;
 			controller.PlayNext(); // the next level name variable string is loaded when the first level is completed.
 
 		} else {

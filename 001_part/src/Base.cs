@@ -303,7 +303,7 @@ public class Base : MonoBehaviour, System.IComparable<Base>  {
     {
         get
         {
-            return _generateUnitInterval;
+            return 1.0f / _generateUnitInterval;
         }
         set
         {
@@ -825,7 +825,8 @@ public class Base : MonoBehaviour, System.IComparable<Base>  {
 				List<Base> normBases = GameController.Instance.normalBases.Where(b => Vector3.Distance(transform.position, b.transform.position) <= rang && b.Team != Team && b.currentBaseState != State.Unaligned).ToList();
 				normBases.Sort((a,b) => Vector3.Distance(transform.position,a.transform.position).CompareTo(Vector3.Distance(transform.position,b.transform.position)));
 
-				normBases.Sort((a,b) => {
+				// Shielded bases first; OrderBy keeps the distance order among equals, which Sort need not.
+				normBases = normBases.OrderBy(n => n, Comparer<Base>.Create((a,b) => {
 					if (a.IsUsingShield && b.IsUsingShield){
 						return 0;
 					}else if (a.IsUsingShield && b.IsUsingShield == false){
@@ -834,7 +835,7 @@ public class Base : MonoBehaviour, System.IComparable<Base>  {
 						return 1;
 					}
 					return 0;
-				});
+				})).ToList();
 				
 				hasTarget = normBases.ToArray().Length > 0;
 				if (hasTarget)
@@ -2311,8 +2312,9 @@ public class Base : MonoBehaviour, System.IComparable<Base>  {
 								}
 							}
 							
+							// The loop starts halfway through the start sound (seconds), or at once without one.
 							attackLoopAudio.PlayDelayed(
-								(float)Mathf.RoundToInt(attackLoopAudio.clip.frequency * (LookAndFeelController.AttackStartSound.length*.5f))
+								LookAndFeelController.AttackStartSound != null ? LookAndFeelController.AttackStartSound.length*.5f : 0f
 								);
 						}
 						else
@@ -2427,7 +2429,8 @@ public class Base : MonoBehaviour, System.IComparable<Base>  {
 					int unitsToSpawn = Mathf.FloorToInt(_generatedUnits);
 					_generatedUnits -= unitsToSpawn;
 					StartCoroutine("BasePopAnimation");
-					GameController.Instance.CreateUnit(this, spawnDest, baseLevel);
+					for (int i = 0; i < unitsToSpawn; i++)
+						GameController.Instance.CreateUnit(this, spawnDest, baseLevel);
 					PlaySpawnSound(baseLevel);
 				}
 			}
@@ -2867,7 +2870,7 @@ public class Base : MonoBehaviour, System.IComparable<Base>  {
 
 	public void PlaySoundEffect(AudioClip clip)
 	{
-		audio.PlayOneShot(clip, AudioPlayback.sndFxLevel*AudioPlayback.sndFxLevel);
+		audio.PlayOneShot(clip, AudioPlayback.sndFxLevel);
 	}
 
 	public void StartLoop(SoundEffect snd)

@@ -244,10 +244,8 @@ public class CannonBullet : MonoBehaviour
                     {
                         //DOWNGRADE
                        
+						// The beam takes its damage off the unit's level; Downgrade kills it at 0.
 						hitTemp.transform.gameObject.GetComponent<BasicUnit>().Downgrade(Mathf.RoundToInt(laserDamage));
-						// Death is called straight after Downgrade, so every enemy unit the beam
-						// hits is killed whatever the damage was.
-						hitTemp.transform.gameObject.GetComponent<BasicUnit>().Death();
                         
                         // The impact flash is skipped when the pool is empty rather than creating
                         // a new one.

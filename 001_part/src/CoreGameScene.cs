@@ -222,16 +222,13 @@ public class CoreGameScene : MonoBehaviour {
 			col = move % 3; 
 			row = move / 3;
 			
-			if (enabledValues[row][col]) {
+			if (move >= 0 && enabledValues[row][col]) {
 				foundValidMove = true;
 				break;	
 			}
 
-			move = ai.GenerateMove(player, (debugCounter < 30)?0:1);
-			if (move > 0)
-			{
-				move--;
-			}
+			// A cell 1..9 as above; no move (0) gives -1, which the check above skips.
+			move = ai.GenerateMove(player, (debugCounter < 30)?0:1) - 1;
 			--debugCounter;
 		}
 		

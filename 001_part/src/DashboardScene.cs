@@ -34,6 +34,10 @@ public class DashboardScene : MonoBehaviour {
 		}
 	}
 	
+	void OnDestroy () {
+		Events.Notifications.OnNotificationMsgsReceived -= HandleNotificationMsgs;
+	}
+	
 	/// <summary>
 	/// Logs each wallet currency and its balance.
 	/// </summary>

@@ -544,6 +544,18 @@ public class DragAndDropPowerup : MonoBehaviour
 	{
 		Debug.Log ("equipped " + this.gameObject.name + " from: " + draggedPowerUp.gameObject.name);
 		
+		// A power dragged from another slot is equipped from the inventory power that slot holds, and the
+		// loop below empties that slot; a slot that holds none brings nothing.
+		int fromSlot = Array.IndexOf(PowerupInventory.Instance.itemSlot2, draggedPowerUp.gameObject);
+		if(fromSlot >= 0)
+		{
+			if(GameValues.vPowerSavedSlot[fromSlot] < 0)
+			{
+				return;
+			}
+			draggedPowerUp = powersTransform.GetChild(GameValues.vPowerSavedSlot[fromSlot]).GetComponent<DragAndDropPowerup>();
+		}
+		
         // A power may sit in only one slot at a time. Any other non-free slot holding the same
         // power is emptied before this slot takes it.
         foreach(GameObject slotObject in PowerupInventory.Instance.itemSlot2)

@@ -191,9 +191,7 @@ public class ElementSelector : MonoBehaviour
 		{	
 			playerColor = "Orange";
 			lineMaterialStreak = lineMaterialStreakOrange;
-			// The colour has zero alpha, so the orange route line's visibility depends on the
-			// material's shader.
-			lineMaterialNeutral.color = new Color (1.0f, 1.0f, 0.0f, 0.0f);
+			lineMaterialNeutral.color = new Color (1.0f, 0.5f, 0.0f, 1.0f);
 			lineMaterial = lineMaterialNeutral;
 		}
 
@@ -396,13 +394,11 @@ public class ElementSelector : MonoBehaviour
 				}
 				else if (GameController.Instance.onlineMode)
 				{
-					// && binds tighter than ||, so the level and capture-state checks apply only
-					// to the Orange/player 4 term. The other three colours pass on team match
-					// alone.
-					if (selectedBase.Team == "Blue" && PvpController.Instance.Player == 1
+					// The level and capture-state checks apply to every player's own base.
+					if ((selectedBase.Team == "Blue" && PvpController.Instance.Player == 1
 					    || selectedBase.Team == "Red" && PvpController.Instance.Player == 2
 					    || selectedBase.Team == "Green" && PvpController.Instance.Player == 3
-					    || selectedBase.Team == "Orange" && PvpController.Instance.Player == 4
+					    || selectedBase.Team == "Orange" && PvpController.Instance.Player == 4)
 					    && selectedBase.baseLevel > 0 && selectedBase.BaseState != Base.State.Unaligned)
 					{
 						baseMoveToSelection = true;
@@ -601,7 +597,7 @@ public class ElementSelector : MonoBehaviour
 				// exact release point.
 				lastSelectedBase.spawnDest = selectedBase.transform.position;
 
-                if (GameController.Instance.currentLevel.levelFileName == "Level 6")
+                if (GameController.Instance.currentLevel != null && GameController.Instance.currentLevel.levelFileName == "Level 6")
                 {
                     // The route is set: the route tutorial's last step goes.
                     GameController.Instance.ProgressTutorial(1, -1);

@@ -480,10 +480,9 @@ public class EnemyAIControl : MonoBehaviour {
                 if (unit.Team == baseScript.Team && unit.enemyUnitTarget == null && unit.power != BasicUnit.Power.Berserk && unit.power != BasicUnit.Power.Defender)
                 {
                     unit.MergeToBase(basePosition, baseScript);
+                    // Only the units that merge count towards the request.
+                    unitsToSend -= unit.Level;
                 }
-                // The remaining count drops for every non-null unit, whether or not it was
-                // eligible to merge. Ineligible units therefore use up part of the request.
-                unitsToSend -= unit.Level;
                 if (unitsToSend <= 0)
                 {
                     break;

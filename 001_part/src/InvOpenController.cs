@@ -169,7 +169,7 @@ public class InvOpenController : MonoBehaviour
             {
                 open = false;
                 // Reversal is skipped when the tween already sits at its from position.
-                if (bigTweenPos.transform.localPosition != bigTweenPos.from)
+                if (bigTweenPos != null && bigTweenPos.transform.localPosition != bigTweenPos.from)
                 {
                     bigTweenPos.PlayReverse();
                 }

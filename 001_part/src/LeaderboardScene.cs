@@ -33,12 +33,16 @@ public class LeaderboardScene : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Handlers are added to static events and never removed here, so they outlive this scene's
-	/// object.
+	/// Handlers are added to static events and removed when this scene's object goes.
 	/// </summary>
 	void RegisterEventHandlers() {
 		Events.Leaderboards.OnGlobalLBRetrieved += HandleOnGlobalLBRetrieved;
 		Events.Leaderboards.OnUserLBRetrieved += HandleOnUserLBRetrieved;
+	}
+
+	void OnDestroy() {
+		Events.Leaderboards.OnGlobalLBRetrieved -= HandleOnGlobalLBRetrieved;
+		Events.Leaderboards.OnUserLBRetrieved -= HandleOnUserLBRetrieved;
 	}
 	
 	/// <summary>

@@ -109,11 +109,14 @@ public class LocalizationManager : MonoBehaviour {
 
         //find out how many lines and rows the CSV has
         int rowCount = 0, colCount = 0;
-        // Rows are counted by newlines, so the last line without a trailing newline is not read.
+        // Rows are counted by newlines, and a last line without one counts too.
         foreach (char c in unparsedText) {
             if (c == '\n') {
                 rowCount++;
             }
+        }
+        if (!unparsedText.EndsWith("\n")) {
+            rowCount++;
         }
 
 
@@ -142,12 +145,10 @@ public class LocalizationManager : MonoBehaviour {
                     string value = data[j, i];
 
                     
-                    if (!string.IsNullOrEmpty(value)) {
+                    // A row without a key is skipped, and a repeated key takes its last row's value.
+                    if (!string.IsNullOrEmpty(key) && !string.IsNullOrEmpty(value)) {
 
-                        // keyList[i - 1] lines up with row i only while no key cell is empty; an
-                        // empty key shifts later rows onto the wrong key, and a repeated key
-                        // throws on Add.
-                        languages[j - 1].Add(keyList[i - 1], value);
+                        languages[j - 1][key] = value;
                     }
                 }
                 

@@ -139,15 +139,14 @@ public class OpenLevelButton : MonoBehaviour {
 	}
 	
 	void OnDrag(){
-		// OnDrag and OnPress use advButton without a null check, so they need infoBox to have a
-		// UIAdvancedButton.
-		if(advButton.ChildrenVisible){
+		// Without an info box (advButton null) there is no bubble to hide, as in OnClick.
+		if(advButton && advButton.ChildrenVisible){
 			advButton.HideChildren();
 		}
 	}
 	
 	void OnPress() {
-		if(advButton.buttonSelect != this){
+		if(advButton && advButton.buttonSelect != this){
 			advButton.HideChildren();
 		}
 	}

@@ -138,7 +138,9 @@ public class PlayBlazerWrapper : MonoBehaviour
                 score -= 1f;
         }
         PBManager.User.profile_scores.scores["xp"] = score;
-        user_lb_entry.score = score;
+        // The leaderboard entry comes with the leaderboards' answer, which may not have arrived yet.
+        if (user_lb_entry != null)
+            user_lb_entry.score = score;
         Dictionary<string, string> new_scores = new Dictionary<string, string>();
         new_scores.Add("xp", score.ToString());
         PBManager.User.profile_scores.UpdateScores(new_scores);
@@ -200,6 +202,10 @@ public class PlayBlazerWrapper : MonoBehaviour
             Debug.Log("Profile not found - needs to be created..");
             PBUser.Create(mode, uid);
         }
+        else
+        {
+            Debug.LogError("Playblazer login error: " + err.err_str);
+        }
     }
 	#endregion
 
@@ -234,6 +240,7 @@ public class PlayBlazerWrapper : MonoBehaviour
 
     public void PlayblazerLogin()
     {
+        access_token = FB.AccessToken;
         if (FB.IsLoggedIn && PBManager.User == null)
         {
             Debug.Log("FB login successful - now, logging into Playblazer platform..");

@@ -223,7 +223,7 @@ public class PvpSpawner : MonoBehaviour {
 			Vector3 newCameraPos = Vector3.zero;
 			// x is max X, y is min X, z is max Y and w is min Y. Example: bases at x -6 and 10
 			// give a camera x of 2.
-			Vector4 bounds = new Vector4(0.0f, 0.0f, 0.0f, 0.0f);
+			Vector4 bounds = new Vector4(float.MinValue, float.MaxValue, float.MinValue, float.MaxValue);
 			float baseFurthest = 0.0f;
 			
 			// Determine bounds x/y min/max:
@@ -247,16 +247,16 @@ public class PvpSpawner : MonoBehaviour {
 			// Determine distance of furthest base
 			foreach(Base baseTemp in GameController.Instance.normalBases)
 			{
-				if(Mathf.Abs(baseTemp.transform.position.y) - Mathf.Abs(newCameraPos.y) > baseFurthest)
+				if(Mathf.Abs(baseTemp.transform.position.y - newCameraPos.y) > baseFurthest)
 				{
-					baseFurthest = Mathf.Abs(baseTemp.transform.position.y) - Mathf.Abs(newCameraPos.y);
+					baseFurthest = Mathf.Abs(baseTemp.transform.position.y - newCameraPos.y);
 				}
 				
 				float aspectRatio = 60.0f / 45.0f;
 				
-				if((Mathf.Abs(baseTemp.transform.position.x) - Mathf.Abs(newCameraPos.x)) / aspectRatio > baseFurthest)
+				if(Mathf.Abs(baseTemp.transform.position.x - newCameraPos.x) / aspectRatio > baseFurthest)
 				{
-					baseFurthest = (Mathf.Abs(baseTemp.transform.position.x) - Mathf.Abs(newCameraPos.x)) / aspectRatio;
+					baseFurthest = Mathf.Abs(baseTemp.transform.position.x - newCameraPos.x) / aspectRatio;
 				}
 			}
 			

@@ -34,11 +34,14 @@ public class ReinforcementsAction : PowerAction
             // is updated.
             score = PowersValues.ReinforcementsAmount * PowerupInventory.Instance.levelOfReinforceUnits;
             targetBase = EnemyAIControl.Instance.FindNearestFriendlyBase(m.referredBase.transform.position, team);
+            // With no friendly base to bring them to, reinforcements score nothing.
+            if (!targetBase)
+                score = 0;
         }
     }
 
     /// <summary>
-    /// targetBase may be null if no friendly base was found during evaluation.
+    /// Runs only after an evaluation that found a friendly base (targetBase) and scored.
     /// </summary>
     public override void executeAttack(string team = "none")
     {

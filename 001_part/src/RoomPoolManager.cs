@@ -38,7 +38,7 @@ public class RoomPoolManager : MonoBehaviour {
 	public GameObject GetPooledObjects() 
 	{
 		// loop through our pooled objects
-		for(int i=1; i < pooledObjects.Count; i++) {
+		for(int i=0; i < pooledObjects.Count; i++) {
 			
 			// find one that's NOT active
 			if(!pooledObjects[i].activeInHierarchy) {

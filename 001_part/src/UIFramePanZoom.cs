@@ -291,13 +291,11 @@ public class UIFramePanZoom : MonoBehaviour
 		
 		if(amount < 0)
 		{
-			// Amount is negative here, so this target lies above the original size by its
-			// magnitude.
-			zoomAdjust = originalZoom - amount; 
-			
-			while(_mainCamera.orthographicSize < zoomAdjust)
+			// Amount is negative here, so the camera eases back up to the original size, rounded as
+			// above.
+			while(Math.Round(_mainCamera.orthographicSize, 2) < Math.Round(zoomAdjust - amount, 2))
 			{
-				y = Mathf.Lerp(originalZoom, zoomAdjust, i/1.5f);
+				y = Mathf.Lerp(zoomAdjust, originalZoom, i/1.5f);
 				
 				UpdateZoom(y);
 				i += Time.deltaTime;

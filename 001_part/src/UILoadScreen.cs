@@ -90,9 +90,9 @@ public class UILoadScreen : MonoBehaviour
     /// </summary>
     public void LoadComplete()
     {
-		// The root must be active in the hierarchy for the coroutine to start, and the loaded flag
+		// This object must be active in the hierarchy for the coroutine to start, and the loaded flag
 		// stops a second call from starting a second routine.
-		if (this.transform.root.gameObject.activeInHierarchy && !loaded)
+		if (this.gameObject.activeInHierarchy && !loaded)
 		{
 			loaded = true;
 			StartCoroutine("LoadCompleteRoutine");

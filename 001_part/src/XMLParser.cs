@@ -103,8 +103,8 @@ public static class XMLParser
 				if (reader.NodeType == XmlNodeType.Element)
 				{
 					// Only value-type elements that carry an attribute become values. Any other
-					// non-empty element is pushed as a path segment, and value elements are never
-					// pushed.
+					// non-empty element is pushed as a path segment, and a value element only when it
+					// has an end tag of its own, which pops it.
 					if (reader.HasAttributes && System.Array.IndexOf(valueTypeNames, nodeElementName) != -1)
 					{
 						System.Text.StringBuilder pathBuilder = new System.Text.StringBuilder();
@@ -126,19 +126,23 @@ public static class XMLParser
 						// Returns the reader from the attribute to the element before the next
 						// Read.
 						reader.MoveToElement();
+						if (!reader.IsEmptyElement)
+						{
+							nestedParents.Add(nodeElementName);
+						}
 						if (nodeElementName == STRINGSTRING)
 						{
 							r.stringDict[path] = dataString;
 						}
 						else if (nodeElementName == FLOATSTRING)
 						{
-							// float.Parse and int.Parse throw on malformed text and parse with the
-							// current culture.
-							r.floatDict[path] = float.Parse(dataString);
+							// float.Parse and int.Parse throw on malformed text; the files write
+							// numbers with a point, whatever the device's culture.
+							r.floatDict[path] = float.Parse(dataString, System.Globalization.CultureInfo.InvariantCulture);
 						}
 						else if (nodeElementName == INTSTRING)
 						{
-							r.intDict[path] = int.Parse(dataString);
+							r.intDict[path] = int.Parse(dataString, System.Globalization.CultureInfo.InvariantCulture);
 						}
 						else if (nodeElementName == BOOLSTRING)
 						{

@@ -126,6 +126,10 @@ public class AITests {
 		cannon.executeDefense("Red");
 		Assert.Equal(Base.DefenseType.Cannon, red.defenseType);
 		Assert.Equal(0, cannon.NumUses);
+		// Reinforcements need a base of the team to come to: a team with none does not weigh them.
+		var reinforcements = new ReinforcementsAction { NumUses = 1 };
+		reinforcements.evaluateAttack(new HelpMessage { referredBase = blue }, "Green");
+		Assert.Equal(0, reinforcements.score);
 	}
 
 	[Fact]

@@ -14,5 +14,16 @@ public class LevelFileTests {
 		Assert.Equal(7, level.GetIntData("Level/AI1/Bases", 7));
 		Assert.Equal("", level.GetStringData("Level/AI1/Color"));
 		Assert.True(level.GetBoolData("Level/Unaligned/BaseNode3/DestroyBase"));
+
+		// Numbers are read with a point on a device whose culture writes a comma; a value with its own end
+		// tag leaves the path of the values after it as it was.
+		var culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+		try {
+			XMLParser.Results values = XMLParser.LoadDoc(new System.IO.StringReader(
+				"<GameValues><Rate><FLOAT Level2=\"1.5\"></FLOAT><INT Level3=\"1\"/></Rate></GameValues>"));
+			Assert.Equal(1.5f, values.GetFloatData("GameValues/Rate/Level2"));
+			Assert.Equal(1, values.GetIntData("GameValues/Rate/Level3"));
+		} finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
 	}
 }

@@ -133,6 +133,10 @@ public class MenuTests {
 		LocalizationManager.instance.onDownloadComplete("error: 404 Not Found");
 		Assert.False(PlayerPrefs.HasKey("RemoteDataAvailable"));
 		Assert.Equal("Drag to a target", LocalizationManager.Local("drag_to_target"));
+		// A downloaded file with a row without a key, a repeated key and no line break after its last row.
+		LocalizationManager.instance.FillDictionaries("Key,English\nBlue,Blue\n,Orphan\nRed,Rot\nRed,Red\nGreen,Green");
+		Assert.Equal("Red", LocalizationManager.Local("Red"));
+		Assert.Equal("Green", LocalizationManager.Local("Green"));
 
 		OpenLevelButton level = LevelSelector.instance.levelList.levelSets[0].levelButtons[1];
 		level.SendMessage("OnPress", true);

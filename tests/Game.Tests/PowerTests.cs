@@ -61,6 +61,9 @@ public class PowerTests {
 		Assert.DoesNotContain("Play To Unlock", shown);
 		Assert.Contains("label ItemSlot_1 Name: Reinforce", shown);
 		Assert.Contains("label ItemSlot_3 Name: Shield", shown);
+		// A power dragged from one slot onto another moves there; an empty slot dropped on one brings nothing.
+		shown = Play.Commands("dragobj ItemSlot_1 to ItemSlot_2", "dragobj ItemSlot_1 to ItemSlot_3", "show");
+		Assert.DoesNotContain("label ItemSlot_1 Name", shown);
 		shown = Play.Commands("click Level 2", "wait 0.5", "show");
 		Assert.Contains("label Tray Slot 3 Name: Shield", shown);
 		Assert.DoesNotContain("Unlocked: New power", shown);
@@ -68,7 +71,7 @@ public class PowerTests {
 		Relaunch();
 		shown = Play.Commands("click Level 2", "show");
 		Assert.Contains("label reinforcements Name: Reinforce", shown);
-		Assert.Contains("label ItemSlot_1 Name: Reinforce", shown);
+		Assert.Contains("label ItemSlot_2 Name: Reinforce", shown);
 		Assert.Contains("label ItemSlot_3 Name: Shield", shown);
 	}
 
@@ -122,13 +125,15 @@ public class PowerTests {
 
 		red.transform.position = new Vector3(20, 0, 0);
 		for (int i = 0; i < PowersValues.LaserAmmoSupply + 2; i++) {      // around the base, in the laser's reach
-			Game.CreateUnit(red, red.transform.position, 1);
+			Game.CreateUnit(red, red.transform.position, 2);
 			Game.allCurrentUnits.Last().transform.position = blue.transform.position + Quaternion.Euler(0, 0, 30 * i) * Vector3.up * 3.3f;
 			Game.allCurrentUnits.Last().enabled = false;
 		}
 		Play.Commands("wait 40", "dragobj Tray Slot 2 -6 0", "wait 15");
 		Assert.Equal(Base.DefenseType.None, blue.defenseType);            // out of ammo: the gun is gone
-		Assert.Equal(2, Game.allCurrentUnits.Count(u => u.Team == "Red"));
+		// Each shot takes its damage off one unit's level, and kills only a unit it brings to 0.
+		Assert.Equal(2 * (PowersValues.LaserAmmoSupply + 2) - PowersValues.LaserAmmoSupply * (int)PowersValues.LaserDamageByLevel[0],
+			Game.allCurrentUnits.Where(u => u.Team == "Red").Sum(u => u.Level));
 		Assert.Equal(Game.poolSize, Game.bulletStack.Count);
 
 		Play.Commands("wait 30", "dragobj Tray Slot 3 -6 0");

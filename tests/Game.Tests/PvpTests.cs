@@ -43,6 +43,11 @@ public class PvpTests {
 		Assert.False(PhotonNetwork.room.open);
 		// The camera fits the widest layout: (6 - 0) / aspect 4:3 = 4.5 from the centre.
 		Assert.Equal(24.5f, Game.cameraControlScript.zoomMaxScale, 3);
+		// A route from our base, in a match that no level of the level select holds.
+		Debug.Lines.Clear();
+		Play.Commands("hold -6 0 0.5", "drag -6 0 0 2");
+		Assert.DoesNotContain(Debug.Lines, l => l.StartsWith("Exception"));
+		Assert.Equal(new Vector3(0, 2, 0), BaseOf("Blue").spawnDest);
 	}
 
 	[Fact]

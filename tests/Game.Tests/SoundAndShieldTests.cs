@@ -1,4 +1,4 @@
-// Sound levels (AudioPlayback) and the shield power (PowerUpShieldHandler).
+// Sound levels (AudioPlayback), the sounds of an attack on a base, and the shield power (PowerUpShieldHandler).
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -34,6 +34,16 @@ public class SoundAndShieldTests {
 		Assert.Equal(0.4f, AudioListener.volume, 3);
 		AudioPlayback.PlaySoundEffect(SoundProviderScriptCustom.GetSound("tap"));
 		Assert.Equal(0.4f, LastVolume(), 3);
+	}
+
+	[Fact]
+	public void AnAttackOnABaseStartsItsLoopAlsoInAThemeWithoutAStartSound() {
+		Play.OpenLevel("Level 3", ("Level 3", 1));
+		LookAndFeelController.Instance.lookToUse.attackStartSound = "none";
+		Debug.Lines.Clear();
+		Play.NewUnit(Play.BaseAt(6, 0), 3, -3, 0).SetMoveTarget(Play.BaseAt(-6, 0).transform.position);
+		Assert.Contains("attackLoopingSound", Play.Commands("wait 3", "show"));
+		Assert.DoesNotContain(Debug.Lines, l => l.StartsWith("Exception"));
 	}
 
 	static (Base, GameObject, PowerUpShieldHandler) ShieldedBase() {
