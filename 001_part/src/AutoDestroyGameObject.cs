@@ -7,6 +7,7 @@ public class AutoDestroyGameObject : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
+		StartCoroutine(DestroyInSeconds());
 	}
 
 	IEnumerator DestroyInSeconds() {
