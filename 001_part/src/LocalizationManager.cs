@@ -130,14 +130,13 @@ public class LocalizationManager : MonoBehaviour {
         }
 
         //put data in arrays
-        List<string> keyList = new List<string>();
-
         for (int i = 1; i < rowCount; ++i) {
 		    try {
                 string key = data[0, i];
                 
-                if (!string.IsNullOrEmpty(key)) {
-                    keyList.Add(key);
+                // A row without a key is skipped, and a repeated key takes its last row's value.
+                if (string.IsNullOrEmpty(key)) {
+                    continue;
                 }
 
 
@@ -145,8 +144,7 @@ public class LocalizationManager : MonoBehaviour {
                     string value = data[j, i];
 
                     
-                    // A row without a key is skipped, and a repeated key takes its last row's value.
-                    if (!string.IsNullOrEmpty(key) && !string.IsNullOrEmpty(value)) {
+                    if (!string.IsNullOrEmpty(value)) {
 
                         languages[j - 1][key] = value;
                     }
