@@ -113,8 +113,7 @@ public class BerserkerAction : PowerAction
     //action to attack the enemy targetBase
     public override void executeAttack(string team = "none")
     {
-        bool condition = targetBase != null && targetBase.Team == team;
-        if (condition)
+        if (targetBase != null && targetBase.Team == team)
         {
             PowerUpMessage pm = new PowerUpMessage();
             pm.referredBase = targetBase;
