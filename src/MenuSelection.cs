@@ -59,7 +59,7 @@ public class MenuSelection : MonoBehaviour {
 			UIButton uiButton = clickedObject.GetComponent<UIButton>();
 			UITextureButton uiTextureButton = clickedObject.GetComponent<UITextureButton>();
 			OpenLevelButton openLevelButton = clickedObject.GetComponent<OpenLevelButton>();
-			OpenStoreButton openStoreButton = (OpenStoreButton) clickedObject.GetComponent<OpenStoreButton>();
+			OpenStoreButton openStoreButton = clickedObject.GetComponent<OpenStoreButton>();
 			OpenPauseGameMenu openPauseMenu = clickedObject.GetComponent<OpenPauseGameMenu>();
 			ClosePauseGameMenu closePauseMenu = clickedObject.GetComponent<ClosePauseGameMenu>();
 			UIAdvancedButton uiAdvancedButton = clickedObject.GetComponent<UIAdvancedButton>();

@@ -349,7 +349,7 @@ public class UIFramePanZoom : MonoBehaviour
 			
 		case TargetType.UIFrame:
 			// Dividing by the root scale turns screen-space delta into the frame's local units.
-			target.MoveRelative(delta / (float)transform.root.localScale.x);
+			target.MoveRelative(delta / transform.root.localScale.x);
 			break;
 		}
 	}
