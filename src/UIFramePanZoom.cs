@@ -267,7 +267,7 @@ public class UIFramePanZoom : MonoBehaviour
 		
 		
 		float i = 0;
-		float y = 0;
+		float zoom = 0;
 		
 		float originalZoom = _mainCamera.orthographicSize;
 		float zoomAdjust = originalZoom + amount;
@@ -281,9 +281,9 @@ public class UIFramePanZoom : MonoBehaviour
 			// and stop the loop.
 			while(Math.Round(_mainCamera.orthographicSize, 2) > Math.Round(zoomAdjust - amount, 2))
 			{
-				y = Mathf.Lerp(zoomAdjust, originalZoom, i/1.5f);
+				zoom = Mathf.Lerp(zoomAdjust, originalZoom, i/1.5f);
 				
-				UpdateZoom(y);
+				UpdateZoom(zoom);
 				i += Time.deltaTime;
 				yield return null;
 			}
@@ -295,9 +295,9 @@ public class UIFramePanZoom : MonoBehaviour
 			// above.
 			while(Math.Round(_mainCamera.orthographicSize, 2) < Math.Round(zoomAdjust - amount, 2))
 			{
-				y = Mathf.Lerp(zoomAdjust, originalZoom, i/1.5f);
+				zoom = Mathf.Lerp(zoomAdjust, originalZoom, i/1.5f);
 				
-				UpdateZoom(y);
+				UpdateZoom(zoom);
 				i += Time.deltaTime;
 				yield return null;
 			}
@@ -430,23 +430,23 @@ public class UIFramePanZoom : MonoBehaviour
 	
 	IEnumerator CameraShake()
 	{
-		Vector3 tempPos = Vector3.zero;
+		Vector3 offset = Vector3.zero;
 		
 		// The curve's key count is used as the shake length in seconds.
 		for(float i = 0; i < cameraShakeCurve.length; i += Time.deltaTime)
 		{
-			tempPos.x = Mathf.PerlinNoise(Time.time * cameraShakeFrequency, 0);
+			offset.x = Mathf.PerlinNoise(Time.time * cameraShakeFrequency, 0);
 			// X and Y sample the same noise, so the shake runs along the diagonal.
-			tempPos.y = Mathf.PerlinNoise(Time.time * cameraShakeFrequency, 0);
+			offset.y = Mathf.PerlinNoise(Time.time * cameraShakeFrequency, 0);
 			
 			// Maps noise from 0..1 to -1..1 so the offset centres on the rest position.
-			tempPos.x = tempPos.x * 2 - 1;
-			tempPos.y = tempPos.y * 2 - 1;
+			offset.x = offset.x * 2 - 1;
+			offset.y = offset.y * 2 - 1;
 			
-			tempPos.x = tempPos.x * (cameraShakeGain * cameraShakeCurve.Evaluate(i));
-			tempPos.y = tempPos.y * (cameraShakeGain * cameraShakeCurve.Evaluate(i));
+			offset.x = offset.x * (cameraShakeGain * cameraShakeCurve.Evaluate(i));
+			offset.y = offset.y * (cameraShakeGain * cameraShakeCurve.Evaluate(i));
 			
-			cameraShakeObject.transform.localPosition = tempPos;
+			cameraShakeObject.transform.localPosition = offset;
 			yield return null;
 		}
 	}
