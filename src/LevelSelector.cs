@@ -62,13 +62,13 @@ public class LevelSelector : MonoBehaviour
 	private static void Parse (object o)
 	{
 		var state = (SimpleWorkerState<IEnumerable<string>, IEnumerable<XMLParser.Results>>) o;		
-		var stringList = new List<XMLParser.Results>();
+		var resultsList = new List<XMLParser.Results>();
 		foreach (var v in state.Argument)
 		{
 			var xmlResult = XMLParser.LoadDoc(new StringReader(v));
-			stringList.Add(xmlResult);
+			resultsList.Add(xmlResult);
 		}	
-		state.Result = stringList;
+		state.Result = resultsList;
 	}
 	/// <summary>
 	/// Loads the level info from all the level.xml files and loads this information into the LevelInfo classes
@@ -244,9 +244,9 @@ public class LevelSelector : MonoBehaviour
 		levelList.InitializeLevelList(levelsDictionary);
 	}
 	
-	public void StartLevelByNum (string num) {
+	public void StartLevelByNum (string buttonIndex) {
 		// The argument is an index into the buttons of the first level set only.
-		StartLevel(instance.levelList.levelSets[0].levelButtons[int.Parse(num)]);
+		StartLevel(instance.levelList.levelSets[0].levelButtons[int.Parse(buttonIndex)]);
 	}
 	
 	/// <summary>
@@ -368,13 +368,13 @@ public class LevelSelector : MonoBehaviour
 		PlayerPrefs.SetInt(Levels[LevelKey][LevelIndex].fileName+"W", Levels[LevelKey][LevelIndex].wins);
 		// Whole seconds since LevelStartTime, rounded; that value must be reset at level start for
 		// the time to be right.
-		var circledCount = Mathf.RoundToInt(Time.time-LevelStartTime);
+		var secondsTaken = Mathf.RoundToInt(Time.time-LevelStartTime);
 		// A stored best of 0 means no best yet, so any time replaces it.
-		if (PlayerPrefs.GetInt(Levels[LevelKey][LevelIndex].fileName+"BT") > circledCount || PlayerPrefs.GetInt(Levels[LevelKey][LevelIndex].fileName+"BT") == 0) {
-			Levels[LevelKey][LevelIndex].bestTime = circledCount;
+		if (PlayerPrefs.GetInt(Levels[LevelKey][LevelIndex].fileName+"BT") > secondsTaken || PlayerPrefs.GetInt(Levels[LevelKey][LevelIndex].fileName+"BT") == 0) {
+			Levels[LevelKey][LevelIndex].bestTime = secondsTaken;
 			PlayerPrefs.SetInt(Levels[LevelKey][LevelIndex].fileName+"BT", Levels[LevelKey][LevelIndex].bestTime);
 		}	
-		Levels[LevelKey][LevelIndex].averageTimes.Add(circledCount);
+		Levels[LevelKey][LevelIndex].averageTimes.Add(secondsTaken);
 		var tot = 0;
 		foreach (var time in Levels[LevelKey][LevelIndex].averageTimes) {
 			tot += time;
@@ -414,10 +414,10 @@ public class LevelSelector : MonoBehaviour
 		var wonLevel = !(PlayerPrefs.GetInt("Level 10BT") == 0);
 		var hasPostponedRating = RateController.instance.HasEverPostponedRate;
 		var postponedMoreThanADay = RateController.instance.CanAskForFeedbackAgain;
-		// The check is against 1500 seconds of real time since start-up, whatever the name says.
-		bool after900Sec = Time.realtimeSinceStartup > 1500;
+		// The check is against 1500 seconds of real time since start-up.
+		bool after1500Sec = Time.realtimeSinceStartup > 1500;
 		if (wonLevel && !adShownThisLevel) {
-			if (after900Sec) {		
+			if (after1500Sec) {		
 				if (!hasPostponedRating || postponedMoreThanADay) {		
 					// The prompt is shown on every second eligible win, after which the counter
 					// goes back to 1.
