@@ -896,9 +896,9 @@ public class PowerupInventory : MonoBehaviour
 
 		for (int i = 0; i < itemSlot2.Length; i++) 
 		{
-			if(PlayerPrefs.HasKey("SavedSlot" + i))
+			if(PlayerPrefs.HasKey(PlayerPrefsKeys.POWERUP_SLOT + i))
 			{
-				int tempInt = PlayerPrefs.GetInt("SavedSlot" + i);
+				int tempInt = PlayerPrefs.GetInt(PlayerPrefsKeys.POWERUP_SLOT + i);
 				
 				if(tempInt >= 0)
 				{
