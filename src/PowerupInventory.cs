@@ -268,8 +268,7 @@ public class PowerupInventory : MonoBehaviour
 		Debug.Log("Power successfully used! ::: " + name);
 		PowersInfoBarDisplay.StaticInstance.RemoveCharges(name);
 		name = name.Replace(" ", string.Empty);
-		int val = PlayerPrefs.GetInt(name);
-		PlayerPrefs.SetInt(name, val - amt);
+		PlayerPrefs.SetInt(name, PlayerPrefs.GetInt(name) - amt);
 		// A paid use also takes a charge off the dragged power's free count.
 		powerUpDrag.SubtractFreePower();		
 	}
@@ -864,12 +863,12 @@ public class PowerupInventory : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Shows the "one power only" notice at tempPos, restarting both tweens so repeated calls
+	/// Shows the "one power only" notice at position, restarting both tweens so repeated calls
 	/// replay them.
 	/// </summary>
-	public void OnlyOnePower(Vector3 tempPos)
+	public void OnlyOnePower(Vector3 position)
 	{
-		onePowerOnly.transform.position = tempPos;
+		onePowerOnly.transform.position = position;
 		onePowerOnly.SetActive(true);
 		onePowerAlpTween.ResetToBeginning();
 		onePowerAlpTween.PlayForward();
@@ -898,13 +897,13 @@ public class PowerupInventory : MonoBehaviour
 		{
 			if(PlayerPrefs.HasKey(PlayerPrefsKeys.POWERUP_SLOT + i))
 			{
-				int tempInt = PlayerPrefs.GetInt(PlayerPrefsKeys.POWERUP_SLOT + i);
+				int powerIndex = PlayerPrefs.GetInt(PlayerPrefsKeys.POWERUP_SLOT + i);
 				
-				if(tempInt >= 0)
+				if(powerIndex >= 0)
 				{
 					// A stored index must be below the child count of powersTransform, or GetChild
 					// throws.
-					itemSlot2[i].GetComponent<DragAndDropPowerup>().EquipSlot(powersTransform.transform.GetChild(tempInt).GetComponent<DragAndDropPowerup>(), false);
+					itemSlot2[i].GetComponent<DragAndDropPowerup>().EquipSlot(powersTransform.transform.GetChild(powerIndex).GetComponent<DragAndDropPowerup>(), false);
 				
 				}
 			}
@@ -1033,8 +1032,7 @@ public class PowerupInventory : MonoBehaviour
 				powerUpTarget = powerUpTarget.transform.parent.gameObject;
 			}
 
-			Base doesSomething = powerUpTarget.GetComponent<Base>();
-			return doesSomething;
+			return powerUpTarget.GetComponent<Base>();
 		}
 
 		// No base hit
