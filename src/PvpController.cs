@@ -146,9 +146,9 @@ public class PvpController : Photon.MonoBehaviour {
 		}
 	}
 
-    public string PlayerColor(int num)
+    public string PlayerColor(int playerNumber)
     {
-        switch (num)
+        switch (playerNumber)
         {
             case 1:
                 return "Blue";
@@ -197,11 +197,11 @@ public class PvpController : Photon.MonoBehaviour {
         if (timer > intervals)
         {
             string networktrafficWarning = string.Empty;
-            int network = PvpController.currentQueueIncomingWarnings + PvpController.currentQueueOutgoingWarnings;
-            bool warning = network > warningTreshold;
+            int queueWarnings = PvpController.currentQueueIncomingWarnings + PvpController.currentQueueOutgoingWarnings;
+            bool warning = queueWarnings > warningTreshold;
             if (warning)
             {
-                networktrafficWarning = "The intertubes are slow (" + network + ")";
+                networktrafficWarning = "The intertubes are slow (" + queueWarnings + ")";
             }
             
             networkLagIcon.SetActive(warning);
@@ -569,14 +569,14 @@ public class PvpController : Photon.MonoBehaviour {
 
     #region Player level
 
-    void AddExp(float num)
+    void AddExp(float exp)
     {
         rematchGame = true;
 
         SetGameOverExp();
 
-        float leftOver = expSlider.value + num - 1f; // for going over levels
-        expSlider.value += num;
+        float leftOver = expSlider.value + exp - 1f; // for going over levels
+        expSlider.value += exp;
 
         if (expSlider.value >= 1f)
         {
@@ -595,7 +595,7 @@ public class PvpController : Photon.MonoBehaviour {
 
         PlayerPrefs.SetFloat("playerLevelBarValue", expSlider.value);
 
-        lastExp = num;
+        lastExp = exp;
 
         StartCoroutine("AnimateExp");
     }
@@ -920,8 +920,7 @@ public class PvpController : Photon.MonoBehaviour {
                 {
                     try
                     {
-                        GameObject go = child.gameObject;
-                        if (go.activeSelf == true && child.gameObject.name.Contains("UnitPVP"))
+                        if (child.gameObject.activeSelf == true && child.gameObject.name.Contains("UnitPVP"))
                         {
                             PhotonNetwork.networkingPeer.RemoveInstantiatedGO(child.gameObject, true);
                         }
