@@ -67,28 +67,28 @@ public class PvpSpawner : MonoBehaviour {
 		PvpController.Instance.SetWaitingForRematch();
 		PvpController.Instance.SetCurrentPlayerCount();
 
-		LocalizationManager instance = LocalizationManager.instance;
+		LocalizationManager localization = LocalizationManager.instance;
 		if(PvpController.Instance.Player == 1)
 		{	
-			GameController.Instance.SendPlayerMessage(instance.languages[instance.currentLanguage]["PVP_you_are_blue"], "Blue");
+			GameController.Instance.SendPlayerMessage(localization.languages[localization.currentLanguage]["PVP_you_are_blue"], "Blue");
 			var blueColor = new Color32(10, 48, 133, 226);
 			selectionCircle.SetColors(blueColor, blueColor);
 		}
 		else if(PvpController.Instance.Player == 2)
 		{
-			GameController.Instance.SendPlayerMessage(instance.languages[instance.currentLanguage]["PVP_you_are_red"], "Red");
+			GameController.Instance.SendPlayerMessage(localization.languages[localization.currentLanguage]["PVP_you_are_red"], "Red");
 			var redColor = new Color32(133, 19, 19, 226);
 			selectionCircle.SetColors(redColor, redColor);
 		}
 		else if(PvpController.Instance.Player == 3)
 		{
-			GameController.Instance.SendPlayerMessage(instance.languages[instance.currentLanguage]["PVP_you_are_green"], "Green");
+			GameController.Instance.SendPlayerMessage(localization.languages[localization.currentLanguage]["PVP_you_are_green"], "Green");
 			var greenColor = new Color32(23, 133, 19, 226);
 			selectionCircle.SetColors(greenColor, greenColor);
 		}
 		else if(PvpController.Instance.Player == 4)
 		{
-			GameController.Instance.SendPlayerMessage(instance.languages[instance.currentLanguage]["PVP_you_are_orange"], "Orange");
+			GameController.Instance.SendPlayerMessage(localization.languages[localization.currentLanguage]["PVP_you_are_orange"], "Orange");
 			var orangeColor = new Color32(133, 76, 10, 226);
 			selectionCircle.SetColors(orangeColor, orangeColor);
 		}
@@ -157,18 +157,18 @@ public class PvpSpawner : MonoBehaviour {
 
 		GameController.Instance.endGameDelayStarted = false;
 
-		XMLParser.Results resultNow = null;
+		XMLParser.Results levelData = null;
 
 		if (PlayerPrefs.HasKey("PVP " + levelToLoad))
 		{
 			string xmlString = PlayerPrefs.GetString("PVP " + levelToLoad);
 			StringReader reader = new StringReader(xmlString);
-			resultNow = XMLParser.LoadDoc(reader);
+			levelData = XMLParser.LoadDoc(reader);
 		}
 		else
 		{
 			// With no cached download, the local document "PVP n" is loaded.
-			resultNow = XMLParser.LoadDoc("PVP " + levelToLoad);
+			levelData = XMLParser.LoadDoc("PVP " + levelToLoad);
 		}
 
 		// Same order as player numbers 1 to 4 in InitializePvp.
@@ -177,27 +177,27 @@ public class PvpSpawner : MonoBehaviour {
 		for(int b = 0; b < colors.Length; b++)
 		{
 			// Node names are 1-based, so 3 bases read BaseNode1 to BaseNode3.
-			for(int i = 0; i < resultNow.GetIntData("Level/"+colors[b]+"/Bases", 0); i++)
+			for(int i = 0; i < levelData.GetIntData("Level/"+colors[b]+"/Bases", 0); i++)
 			{
 				string nodeName = "BaseNode" + (i+1);
 				
 				// A node with no BaseLevel is skipped. A node with no X or Y still spawns at 0.
-				if(resultNow.GetIntData("Level/"+colors[b]+"/"+nodeName+"/BaseLevel", -1) == -1)
+				if(levelData.GetIntData("Level/"+colors[b]+"/"+nodeName+"/BaseLevel", -1) == -1)
 				{  
 					Debug.LogError("No base node data found for " + colors[b] + " " + nodeName + ". Make sure int Bases is equal to number of base nodes.");
 					continue;
 				}
 				
-				startPos = new Vector3( resultNow.GetFloatData("Level/"+colors[b]+"/"+nodeName+"/X", 0),
-				                       resultNow.GetFloatData("Level/"+colors[b]+"/"+nodeName+"/Y", 0),
+				startPos = new Vector3( levelData.GetFloatData("Level/"+colors[b]+"/"+nodeName+"/X", 0),
+				                       levelData.GetFloatData("Level/"+colors[b]+"/"+nodeName+"/Y", 0),
 				                       0);
 				
 				// No base index is passed, so every base gets the default of 1.
 				SpawnPvpBase(colors[b],
 				             startPos,
-				             resultNow.GetIntData("Level/"+colors[b]+"/"+nodeName+"/MaxLevel", 0),
-				             resultNow.GetIntData("Level/"+colors[b]+"/"+nodeName+"/BaseLevel", 0),
-				             resultNow.GetIntData("Level/"+colors[b]+"/"+nodeName+"/StartingUnits", 0));
+				             levelData.GetIntData("Level/"+colors[b]+"/"+nodeName+"/MaxLevel", 0),
+				             levelData.GetIntData("Level/"+colors[b]+"/"+nodeName+"/BaseLevel", 0),
+				             levelData.GetIntData("Level/"+colors[b]+"/"+nodeName+"/StartingUnits", 0));
 			}
 		}
 		
@@ -227,16 +227,16 @@ public class PvpSpawner : MonoBehaviour {
 			float baseFurthest = 0.0f;
 			
 			// Determine bounds x/y min/max:
-			foreach(Base baseTemp in GameController.Instance.normalBases)
+			foreach(Base spawnedBase in GameController.Instance.normalBases)
 			{
-				if(baseTemp.transform.position.x > bounds.x)
-					bounds.x = baseTemp.transform.position.x;
-				if(baseTemp.transform.position.x < bounds.y)
-					bounds.y = baseTemp.transform.position.x;
-				if(baseTemp.transform.position.y > bounds.z)
-					bounds.z = baseTemp.transform.position.y;
-				if(baseTemp.transform.position.y < bounds.w)
-					bounds.w = baseTemp.transform.position.y;
+				if(spawnedBase.transform.position.x > bounds.x)
+					bounds.x = spawnedBase.transform.position.x;
+				if(spawnedBase.transform.position.x < bounds.y)
+					bounds.y = spawnedBase.transform.position.x;
+				if(spawnedBase.transform.position.y > bounds.z)
+					bounds.z = spawnedBase.transform.position.y;
+				if(spawnedBase.transform.position.y < bounds.w)
+					bounds.w = spawnedBase.transform.position.y;
 			}
 			
 			// Set new cam position
@@ -245,18 +245,18 @@ public class PvpSpawner : MonoBehaviour {
 			newCameraPos.z = -10;
 			
 			// Determine distance of furthest base
-			foreach(Base baseTemp in GameController.Instance.normalBases)
+			foreach(Base spawnedBase in GameController.Instance.normalBases)
 			{
-				if(Mathf.Abs(baseTemp.transform.position.y - newCameraPos.y) > baseFurthest)
+				if(Mathf.Abs(spawnedBase.transform.position.y - newCameraPos.y) > baseFurthest)
 				{
-					baseFurthest = Mathf.Abs(baseTemp.transform.position.y - newCameraPos.y);
+					baseFurthest = Mathf.Abs(spawnedBase.transform.position.y - newCameraPos.y);
 				}
 				
 				float aspectRatio = 60.0f / 45.0f;
 				
-				if(Mathf.Abs(baseTemp.transform.position.x - newCameraPos.x) / aspectRatio > baseFurthest)
+				if(Mathf.Abs(spawnedBase.transform.position.x - newCameraPos.x) / aspectRatio > baseFurthest)
 				{
-					baseFurthest = Mathf.Abs(baseTemp.transform.position.x - newCameraPos.x) / aspectRatio;
+					baseFurthest = Mathf.Abs(spawnedBase.transform.position.x - newCameraPos.x) / aspectRatio;
 				}
 			}
 			
