@@ -63,14 +63,14 @@ public class RoomPoolManager : MonoBehaviour {
 		return null;
 	}
 
-	public GameObject GetPooledObject(int num)
+	public GameObject GetPooledObject(int index)
 	{
 		// Unity treats a destroyed object as false here, so a destroyed slot leads to a new row
-		// appended at the end, not one placed at num.
-		if(num < pooledObjects.Count && pooledObjects[num])
+		// appended at the end, not one placed at index.
+		if(index < pooledObjects.Count && pooledObjects[index])
 		{
 			// return it to the calling method
-			return pooledObjects[num];
+			return pooledObjects[index];
 		}
 		
 		// if set to 'willGrow' then we instantiate a copy of the pooledObject
@@ -102,11 +102,11 @@ public class RoomPoolManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Hides rows from index num onward; num 5 leaves rows 0 to 4 as they are.
+	/// Hides rows from index onward; index 5 leaves rows 0 to 4 as they are.
 	/// </summary>
-	public void DisablePoolAfer(int num)
+	public void DisablePoolAfer(int index)
 	{
-		for(int i = num; i < pooledObjects.Count; i++)
+		for(int i = index; i < pooledObjects.Count; i++)
 			pooledObjects[i].SetActive(false);
 	}
 }
