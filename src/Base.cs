@@ -559,8 +559,7 @@ public class Base : MonoBehaviour, System.IComparable<Base>  {
 				scale = .5f;
 				fontScale = .1f;
 			}
-			var num = scale;
-			cannon.transform.localScale = new Vector3(num,num,num);
+			cannon.transform.localScale = new Vector3(scale,scale,scale);
 			gunLabel.transform.localScale = new Vector3(fontScale, fontScale, fontScale);
 
 			StartCoroutine("CannonRoutine");
@@ -587,8 +586,7 @@ public class Base : MonoBehaviour, System.IComparable<Base>  {
 				scale = .5f;
 				fontScale = .1f;
 			}
-			var num = scale;
-			cannon.transform.localScale = new Vector3(num,num,num);
+			cannon.transform.localScale = new Vector3(scale,scale,scale);
 			gunLabel.transform.localScale = new Vector3(fontScale, fontScale, fontScale);
 		}
 
@@ -609,8 +607,7 @@ public class Base : MonoBehaviour, System.IComparable<Base>  {
 				scale = .5f;
 				fontScale = .1f;
 			}
-			var num = scale;
-			cannon.transform.localScale = new Vector3(num,num,num);
+			cannon.transform.localScale = new Vector3(scale,scale,scale);
 			gunLabel.transform.localScale = new Vector3(fontScale, fontScale, fontScale);
 
 			StartCoroutine("CannonRoutine");
@@ -699,8 +696,7 @@ public class Base : MonoBehaviour, System.IComparable<Base>  {
 			{
 				scale = .5f;
 			}
-			var num = scale;
-			cannon.transform.localScale = new Vector3(num,num,num);
+			cannon.transform.localScale = new Vector3(scale,scale,scale);
 		}
 
 	private void displayCurrentAmmoLabel()
