@@ -1163,7 +1163,7 @@ public class Base : MonoBehaviour, System.IComparable<Base>  {
 
 		splat.renderer.material = GameController.Instance.splatMat;
 
-		var newFlash = ((GameObject)GameObject.Instantiate(wallRing.gameObject)) as GameObject;
+		var newFlash = (GameObject)GameObject.Instantiate(wallRing.gameObject);
 		newFlash.transform.SetParent(baseSprite.gameObject.transform, true);
 		newFlash.transform.localScale = new Vector3(1,1,1);
 		healthFlash = newFlash.GetComponent<UISprite>();
@@ -1174,7 +1174,7 @@ public class Base : MonoBehaviour, System.IComparable<Base>  {
 		healthFlash.gameObject.SetActive(true);
 		healthFlash.enabled = false;
 
-		destroyedGunSpill = ((GameObject)GameObject.Instantiate(destroyedGunSpill)) as GameObject;
+		destroyedGunSpill = (GameObject)GameObject.Instantiate(destroyedGunSpill);
 		destroyedGunSpill.transform.SetParent(transform);
 		destroyedGunSpill.transform.position = transform.position;
 	}
