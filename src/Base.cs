@@ -1332,8 +1332,7 @@ public class Base : MonoBehaviour, System.IComparable<Base>  {
 
 	private void SetOwnName()
 	{
-		string newName = BaseColor + " Base at " + transform.position.ToString();
-		gameObject.name = newName;
+		gameObject.name = BaseColor + " Base at " + transform.position.ToString();
 	}
 
 	private void showLifeFullMessage(int level)
