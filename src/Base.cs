@@ -726,7 +726,7 @@ public class Base : MonoBehaviour, System.IComparable<Base>  {
 		float fireCounter = 0;
 		
 		float newTimer = 0;
-		float[] rangeD = new float[3];
+		float[] ranges = new float[3];
 
 		float[] rateOfFire = new float[3];
 		float turnTime = 10f;
@@ -748,7 +748,7 @@ public class Base : MonoBehaviour, System.IComparable<Base>  {
 				targetPoint = cannonTip;
 				turnTime = GameController.Instance.cannonTurnRate;
                 Debug.Log("Need to update range with a new system");
-				rangeD = GameController.Instance.cannonRange;
+				ranges = GameController.Instance.cannonRange;
 				rateOfFire = GameController.Instance.cannonFireRate;
 				basePowerLoop.clip = SoundProviderScriptCustom.GetSound(LookAndFeelController.Instance.lookToUse.cannonTurnSound);
 				cannonFireClip = SoundProviderScriptCustom.GetSound(LookAndFeelController.Instance.lookToUse.cannonFireSound);
@@ -763,7 +763,7 @@ public class Base : MonoBehaviour, System.IComparable<Base>  {
 				targetPoint = laserIcon;
 				turnTime = GameController.Instance.laserTurnRate;
                 Debug.Log("Need to update range with new system");
-				rangeD = GameController.Instance.laserRange;
+				ranges = GameController.Instance.laserRange;
 				rateOfFire = GameController.Instance.laserFireRate;
 				basePowerLoop.clip = SoundProviderScriptCustom.GetSound(LookAndFeelController.Instance.lookToUse.laserTurnSound);
 				cannonFireClip = SoundProviderScriptCustom.GetSound(LookAndFeelController.Instance.lookToUse.laserFireSound);
@@ -778,9 +778,9 @@ public class Base : MonoBehaviour, System.IComparable<Base>  {
 				targetCannon = cannonSprite;
 				targetPoint = cannonTip;
 				turnTime = 10;
-				rangeD[0] = 500;
-				rangeD[1] = 750;
-				rangeD[2] = 1000;
+				ranges[0] = 500;
+				ranges[1] = 750;
+				ranges[2] = 1000;
 				
 				basePowerLoop.clip = SoundProviderScriptCustom.GetSound(LookAndFeelController.Instance.lookToUse.cannonTurnSound);
 				cannonFireClip = SoundProviderScriptCustom.GetSound(LookAndFeelController.Instance.lookToUse.cannonFireSound);
@@ -801,7 +801,7 @@ public class Base : MonoBehaviour, System.IComparable<Base>  {
 		float destRot = 0f;
 		float curRot;
 		bool pointedAtTarget = false;
-		float val;
+		float angleToTarget;
 		float divRot;
 		if (usingPowerWithoutTimer)
 		{
@@ -816,9 +816,9 @@ public class Base : MonoBehaviour, System.IComparable<Base>  {
 				Base bestTarget = null;
 				float bestDistance = float.MaxValue;
 
-				float rang = rangeD[baseLevel-1];
+				float range = ranges[baseLevel-1];
 
-				List<Base> normBases = GameController.Instance.normalBases.Where(b => Vector3.Distance(transform.position, b.transform.position) <= rang && b.Team != Team && b.currentBaseState != State.Unaligned).ToList();
+				List<Base> normBases = GameController.Instance.normalBases.Where(b => Vector3.Distance(transform.position, b.transform.position) <= range && b.Team != Team && b.currentBaseState != State.Unaligned).ToList();
 				normBases.Sort((a,b) => Vector3.Distance(transform.position,a.transform.position).CompareTo(Vector3.Distance(transform.position,b.transform.position)));
 
 				// Shielded bases first; OrderBy keeps the distance order among equals, which Sort need not.
@@ -849,7 +849,7 @@ public class Base : MonoBehaviour, System.IComparable<Base>  {
 				{
                   	cannonTarget = unitTarget.gameObject;  
 					dist = Vector3.Distance(transform.position, cannonTarget.transform.position);
-					if (dist <= rangeD[baseLevel-1])
+					if (dist <= ranges[baseLevel-1])
 					{
 						hasTarget = true;
 					}
@@ -864,18 +864,18 @@ public class Base : MonoBehaviour, System.IComparable<Base>  {
 				destRot = Mathf.Atan2(transform.position.x - cannonTarget.transform.position.x, (transform.position.y - cannonTarget.transform.position.y) * -1) * Mathf.Rad2Deg;
 				curRot = targetCannon.transform.localEulerAngles.z;
 				
-				val = Mathf.DeltaAngle( curRot,destRot);
-				if (val <0)
+				angleToTarget = Mathf.DeltaAngle( curRot,destRot);
+				if (angleToTarget <0)
 				{
-					val = val*-1;
+					angleToTarget = angleToTarget*-1;
 				}
-				if (val < 5)
+				if (angleToTarget < 5)
 				{
 					pointedAtTarget = true; 
 
 				}
 				
-				divRot = turnTime/val;
+				divRot = turnTime/angleToTarget;
 				float t = Mathf.Clamp(divRot, 0f, 1f);
 				
 				
@@ -892,13 +892,13 @@ public class Base : MonoBehaviour, System.IComparable<Base>  {
 
 					AudioPlayback.PlaySoundEffect(cannonFireClip);
 
-					var newBull = GameController.Instance.bulletStack.Pop();
+					var bullet = GameController.Instance.bulletStack.Pop();
 
-					newBull.transform.position = targetPoint.transform.position;
-					newBull.transform.localEulerAngles =  new Vector3(0,0,destRot);
-					newBull.SetActive(true);
+					bullet.transform.position = targetPoint.transform.position;
+					bullet.transform.localEulerAngles =  new Vector3(0,0,destRot);
+					bullet.SetActive(true);
 
-					newBull.GetComponent<CannonBullet>().StartBullet(rangeD[baseLevel-1], transform.position, Team,defenseType.ToString(), this);
+					bullet.GetComponent<CannonBullet>().StartBullet(ranges[baseLevel-1], transform.position, Team,defenseType.ToString(), this);
 					
 					if (defenseType != DefenseType.Laser)
 					{
@@ -1182,7 +1182,7 @@ public class Base : MonoBehaviour, System.IComparable<Base>  {
 	public void StartBase()
 	{
         
-		GameObject Panel = GameObject.Find("HealthBar_Holder").transform.FindChild("Panel").gameObject;
+		GameObject panel = GameObject.Find("HealthBar_Holder").transform.FindChild("Panel").gameObject;
 
         Vector3 hpPosition = new Vector3(transform.position.x, transform.position.y , transform.position.z - 1.0f);
 
@@ -1190,9 +1190,9 @@ public class Base : MonoBehaviour, System.IComparable<Base>  {
         spawnedBar2 = Instantiate(energyBar2, hpPosition, transform.rotation) as GameObject;
         spawnedBar3 = Instantiate(energyBar3, hpPosition, transform.rotation) as GameObject;
 
-        spawnedBar1.transform.parent = Panel.transform;
-        spawnedBar2.transform.parent = Panel.transform;
-        spawnedBar3.transform.parent = Panel.transform;
+        spawnedBar1.transform.parent = panel.transform;
+        spawnedBar2.transform.parent = panel.transform;
+        spawnedBar3.transform.parent = panel.transform;
 		
 		lifeBar1 = spawnedBar1.transform.FindChild("filled progress bar").GetComponent<EnergyBar>();
 		lifeBar2 = spawnedBar2.transform.FindChild("filled progress bar").GetComponent<EnergyBar>();
@@ -1511,11 +1511,11 @@ public class Base : MonoBehaviour, System.IComparable<Base>  {
 		
 		float sizeOfDetection = detectionSave;
 		
-		int deathSounds = 0;
+		int deathParticles = 0;
 		
 		if (baseLevel == 1)
 		{
-			deathSounds = 2;
+			deathParticles = 2;
 
 			_generateUnitInterval = 1.0f/GameValues.UnitGenerationRateBaseByLvl[0];
 			requiredForGrow = growToLevel2;
@@ -1529,7 +1529,7 @@ public class Base : MonoBehaviour, System.IComparable<Base>  {
 		
 		if (baseLevel == 2)
 		{
-			deathSounds = 1;
+			deathParticles = 1;
 			_generateUnitInterval = 1.0f/GameValues.UnitGenerationRateBaseByLvl[1];
 			requiredForGrow = growToLevel3;
 			
@@ -1538,13 +1538,13 @@ public class Base : MonoBehaviour, System.IComparable<Base>  {
             unitCollisionZone.radius = growSize2;
 		}
 		
-		for (int i = 0; i< deathSounds;i++)
+		for (int i = 0; i< deathParticles;i++)
 		{
 			if (GameController.Instance.baseDeathStack.Count > 0)
 			{
-				var newSound = GameController.Instance.baseDeathStack.Pop();
-				newSound.GetComponent<DestroyParticle>().RunParticle(colorBar1.color);
-				newSound.transform.position = transform.position;
+				var deathParticle = GameController.Instance.baseDeathStack.Pop();
+				deathParticle.GetComponent<DestroyParticle>().RunParticle(colorBar1.color);
+				deathParticle.transform.position = transform.position;
 			}
 		}
 
@@ -1864,9 +1864,9 @@ public class Base : MonoBehaviour, System.IComparable<Base>  {
 		{
 			for (int i = 0; i < 1; i++)
 			{
-				var newSound = GameController.Instance.baseDeathStack.Pop();
-				newSound.transform.position = transform.position;
-				newSound.GetComponent<DestroyParticle>().RunParticle(deathColor);
+				var deathParticle = GameController.Instance.baseDeathStack.Pop();
+				deathParticle.transform.position = transform.position;
+				deathParticle.GetComponent<DestroyParticle>().RunParticle(deathColor);
 			}
 		}
 		
