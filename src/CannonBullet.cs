@@ -32,23 +32,23 @@ public class CannonBullet : MonoBehaviour
     private float velocityCap;
     private float laserDamage;
 
-    public void StartBullet(float range, Vector3 cameFrom, string Team, string bulletType, Base cameFromBase)
+    public void StartBullet(float range, Vector3 cameFrom, string team, string bulletType, Base cameFromBase)
     {
         // Non-cannon shots pass through every base and shield. Cannon shots pass only through
         // their own team's bases and neutral ones, so they can strike enemy bases.
-        foreach (Base baseIterator in GameController.Instance.normalBases)
+        foreach (Base normalBase in GameController.Instance.normalBases)
         {
             if (bulletType != "Cannon")
             {
-                Physics2D.IgnoreCollision(gameObject.collider2D, baseIterator.gameObject.collider2D);
-                Physics2D.IgnoreCollision(gameObject.collider2D, baseIterator.shieldIcon.collider2D);
+                Physics2D.IgnoreCollision(gameObject.collider2D, normalBase.gameObject.collider2D);
+                Physics2D.IgnoreCollision(gameObject.collider2D, normalBase.shieldIcon.collider2D);
             }
             else
             {
-                if (baseIterator.Team == Team || baseIterator.currentBaseState == Base.State.Unaligned)
+                if (normalBase.Team == team || normalBase.currentBaseState == Base.State.Unaligned)
                 {
-                    Physics2D.IgnoreCollision(gameObject.collider2D, baseIterator.gameObject.collider2D);
-                    Physics2D.IgnoreCollision(gameObject.collider2D, baseIterator.shieldIcon.collider2D);
+                    Physics2D.IgnoreCollision(gameObject.collider2D, normalBase.gameObject.collider2D);
+                    Physics2D.IgnoreCollision(gameObject.collider2D, normalBase.shieldIcon.collider2D);
                 }
             }
 			
@@ -56,18 +56,18 @@ public class CannonBullet : MonoBehaviour
 
         // Cannon shots ignore all units and only ever hit bases. Other shots ignore units of their
         // own team only.
-        foreach (BasicUnit curUnit in GameController.Instance.allCurrentUnits)
+        foreach (BasicUnit unit in GameController.Instance.allCurrentUnits)
         {
             if (bulletType != "Cannon")
             {
-                if (curUnit.Team == Team)
+                if (unit.Team == team)
                 {
-                    Physics2D.IgnoreCollision(gameObject.collider2D, curUnit.gameObject.collider2D);
+                    Physics2D.IgnoreCollision(gameObject.collider2D, unit.gameObject.collider2D);
                 }
             }
             else
             {
-                Physics2D.IgnoreCollision(gameObject.collider2D, curUnit.gameObject.collider2D);
+                Physics2D.IgnoreCollision(gameObject.collider2D, unit.gameObject.collider2D);
             }
         }
 
@@ -77,10 +77,10 @@ public class CannonBullet : MonoBehaviour
         // Heading runs from the firing point to the spawn point. If both are equal, normalized
         // gives zero and the bullet never moves.
         heading = (startingPos - cameFrom).normalized;
-        TrailRenderer tempTrail = GetComponent<TrailRenderer>();
+        TrailRenderer trail = GetComponent<TrailRenderer>();
         // The trail is switched off so a reused bullet does not draw a streak from where it was
         // last used.
-        tempTrail.enabled = false;
+        trail.enabled = false;
 
         switch (bulletType)
         {
@@ -129,48 +129,48 @@ public class CannonBullet : MonoBehaviour
             // sprite last had, which may come from an earlier use.
             if (bulletName != "Laser")
             {
-                if (Team == "Blue")
+                if (team == "Blue")
                 {
                     bulletSprite.color = GameController.Instance.blueHealth[0];
                 }
-                if (Team == "Red")
+                if (team == "Red")
                 {
                     bulletSprite.color = GameController.Instance.redHealth[0];
                 }
-                if (Team == "Green")
+                if (team == "Green")
                 {
                     bulletSprite.color = GameController.Instance.greenHealth[0];
                 }
-                if (Team == "Orange")
+                if (team == "Orange")
                 {
                     bulletSprite.color = GameController.Instance.orangeHealth[0];
                 }
             }
             else
             {
-                if (Team == "Blue")
+                if (team == "Blue")
                 {
                     bulletSprite.color = GameController.Instance.blueHealth[0];
                     laserZap.GetComponent<UITexture>().color = GameController.Instance.blueHealth[0];
                 }
-                if (Team == "Red")
+                if (team == "Red")
                 {
                     bulletSprite.color = GameController.Instance.redHealth[0];
                     laserZap.GetComponent<UITexture>().color = GameController.Instance.redHealth[0];
                 }
-                if (Team == "Green")
+                if (team == "Green")
                 {
                     bulletSprite.color = GameController.Instance.greenHealth[0];
                     laserZap.GetComponent<UITexture>().color = GameController.Instance.greenHealth[0];
                 }
-                if (Team == "Orange")
+                if (team == "Orange")
                 {
                     bulletSprite.color = GameController.Instance.orangeHealth[0];
                     laserZap.GetComponent<UITexture>().color = GameController.Instance.orangeHealth[0];
                 }
             }
         }
-        teamColor = Team;
+        teamColor = team;
 
         if (bulletName != "Laser")
         {
@@ -214,11 +214,11 @@ public class CannonBullet : MonoBehaviour
         //GROW THE LASER
 
         //HIDING AND SHOWING THE LASER BASED ON ALPHA
-        Vector3 temp = Vector3.one;
+        Vector3 beamScale = Vector3.one;
         // The beam sprite is stretched on y to the shot range. For example, a range of 5 gives a
         // local scale of (1, 5, 1).
-        temp.y = temp.y * bulletRange;
-        bulletSprite.gameObject.transform.localScale = temp;
+        beamScale.y = beamScale.y * bulletRange;
+        bulletSprite.gameObject.transform.localScale = beamScale;
 
         bulletSprite.GetComponent<TweenAlpha>().ResetToBeginning();
         bulletSprite.GetComponent<TweenAlpha>().PlayForward();
@@ -229,13 +229,13 @@ public class CannonBullet : MonoBehaviour
         yield return new WaitForSeconds(0.125f);
 
         //FIND ALL THE THINGS IN THE WAY
-        RaycastHit2D[] hit = Physics2D.RaycastAll(startingPos, heading);
-        foreach (RaycastHit2D hitTemp in hit)
+        RaycastHit2D[] hits = Physics2D.RaycastAll(startingPos, heading);
+        foreach (RaycastHit2D hit in hits)
         {
-            float hitDistance = Vector3.Distance(startingPos, hitTemp.transform.position);
+            float hitDistance = Vector3.Distance(startingPos, hit.transform.position);
             if (hitDistance <= bulletRange)
             {
-                string hitName = hitTemp.transform.gameObject.name;
+                string hitName = hit.transform.gameObject.name;
                 // Targets are picked by object name: the name must contain "Unit" and must not
                 // contain the shooter's team colour.
                 if (hitName.Contains("Unit"))
@@ -245,14 +245,14 @@ public class CannonBullet : MonoBehaviour
                         //DOWNGRADE
                        
 						// The beam takes its damage off the unit's level; Downgrade kills it at 0.
-						hitTemp.transform.gameObject.GetComponent<BasicUnit>().Downgrade(Mathf.RoundToInt(laserDamage));
+						hit.transform.gameObject.GetComponent<BasicUnit>().Downgrade(Mathf.RoundToInt(laserDamage));
                         
                         // The impact flash is skipped when the pool is empty rather than creating
                         // a new one.
                         if (GameController.Instance.laserImpactFlashStack.Count > 0)
                         {
                             GameObject particleToUse = GameController.Instance.laserImpactFlashStack.Pop();
-                            particleToUse.transform.position = hitTemp.point;
+                            particleToUse.transform.position = hit.point;
                             particleToUse.SetActive(true);
                             particleToUse.GetComponent<DestroyParticle>().RunParticle(bulletSprite.color);
                         }
