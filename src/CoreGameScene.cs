@@ -74,7 +74,7 @@ public class CoreGameScene : MonoBehaviour {
 	}
 
 	void OnGUI() {
-		GUILayout.BeginArea(new Rect(xPos, 10, (float)Screen.width, 100));
+		GUILayout.BeginArea(new Rect(xPos, 10, Screen.width, 100));
 		// Ticks are split as /60 and %60. Example: 3725 gives 62 and remainder 5, and 62 >= 60
 		// becomes minutes 1 and seconds 2, so the label shows "01:02:05".
 		long seconds = ticks/60;
