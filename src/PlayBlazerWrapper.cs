@@ -58,14 +58,14 @@ public class PlayBlazerWrapper : MonoBehaviour
 
 	#region PB Platform Callbacks
 
-    private void HandleOnServerError(PBException obj, string TAG)
+    private void HandleOnServerError(PBException e, string TAG)
     {
-        Debug.LogException(obj);
+        Debug.LogException(e);
     }
 
-    private void HandleOnNetworkError(PBException obj, string TAG)
+    private void HandleOnNetworkError(PBException e, string TAG)
     {
-        Debug.LogException(obj);
+        Debug.LogException(e);
     }
 
     private void HandleOnProfileCreated(PBUser u, string TAG)
