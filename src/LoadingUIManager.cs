@@ -12,8 +12,8 @@ public class LoadingUIManager : MonoBehaviour {
     /// Turns on one object per frame, spreading the activation cost.
     /// </summary>
     IEnumerator TurnStuffOn() {
-        foreach (GameObject temp in stuffToTurnOn) {
-            temp.SetActive(true);
+        foreach (GameObject item in stuffToTurnOn) {
+            item.SetActive(true);
             yield return null;
         }
     }
