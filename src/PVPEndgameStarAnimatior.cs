@@ -16,18 +16,15 @@ public class PVPEndgameStarAnimatior : MonoBehaviour
 
         ShowInitialState();
 
-        int newStarCount = 0;
         gameObject.SetActive(true);
         if (playerWon)
         {
             newStarCount = oldStars + 1;
-            this.newStarCount = newStarCount;
             StartCoroutine(ShowAddingAnimation());
         }
         else
         {
             newStarCount = PlayBlazerWrapper.instance.GetStarsByScore((int)Playblazer.PBManager.User.profile_scores.scores["xp"]-1);
-            this.newStarCount = newStarCount;
             StartCoroutine(ShowRemovingAnimation());
         }
     }
