@@ -69,6 +69,6 @@ public class UIVolumeSlider : MonoBehaviour
 	public void SaveVolumePrefInDisk(){
 		// Saved under "VolumeLevel"; it is never read back here, since Start uses
 		// AudioListener.volume.
-		PlayerPrefs.SetFloat("VolumeLevel", _slider.value);
+		PlayerPrefs.SetFloat(PlayerPrefsKeys.VOLUME_LEVEL, _slider.value);
 	}
 }
