@@ -33,14 +33,8 @@ public class UIVolumeSlider : MonoBehaviour
 	}
 	
 	void Reset(){
-		float newVol, curVol;
-		
-		curVol = AudioListener.volume;
-		
-		newVol = curVol;
-		
 		if(_slider){
-			_slider.value = newVol;
+			_slider.value = AudioListener.volume;
 			_slider.ForceUpdate();
 		}
 	}
