@@ -11,22 +11,22 @@ public class FadeStainOut : MonoBehaviour
 	}
 
     /// <summary>
-    /// Fades the texture alpha over fadeTime and then destroys the object. temp.a is fed back into
+    /// Fades the texture alpha over fadeTime and then destroys the object. color.a is fed back into
     /// Lerp, so the fade speeds up instead of being linear.
     /// </summary>
     IEnumerator FadeThenKill()
     {
-        Color temp = gameObject.GetComponent<UITexture>().color;
-        float tempTime = 0f;
-        while (tempTime < fadeTime)
+        Color color = gameObject.GetComponent<UITexture>().color;
+        float elapsed = 0f;
+        while (elapsed < fadeTime)
         {
-            temp.a = Mathf.Lerp(temp.a, 0f, tempTime / fadeTime);
-            gameObject.GetComponent<UITexture>().color = temp;
-            tempTime += Time.deltaTime;
+            color.a = Mathf.Lerp(color.a, 0f, elapsed / fadeTime);
+            gameObject.GetComponent<UITexture>().color = color;
+            elapsed += Time.deltaTime;
             yield return null;
         }
 
-        if (tempTime >= fadeTime)
+        if (elapsed >= fadeTime)
         {
             Destroy(gameObject);
         }
