@@ -115,52 +115,52 @@ public class DragAndDropPowerup : MonoBehaviour
 	{	
 		if(powerPrereq != null )
 		{
-			string[] vArray;	
-			string vLevel = "Level 999";
+			string[] unlockWords;	
+			string unlockLevel = "Level 999";
 			
 			if(powerupEnum == DragAndDropPowerup.PowerupEnum.reinforcements)
 			{
 				powerDescription.text = GameController.Instance.reinforcementsDescription;
-				vArray = PowerupInventory.Instance.unlockReinforce.Split(' ');
+				unlockWords = PowerupInventory.Instance.unlockReinforce.Split(' ');
 				// The unlock string is expected as "Level N", and the shown level is one less than
 				// N. For example, "Level 5" shows as "Unlocks at Level 4". A value with no space
 				// makes index 1 throw, and a value that isn't a number makes Parse throw.
-				vArray[1] = (int.Parse(vArray[1])-1).ToString();
-				vLevel = vArray[0] + " " + vArray[1];
-				powerPrereq.text = "Unlocks at " + vLevel;
+				unlockWords[1] = (int.Parse(unlockWords[1])-1).ToString();
+				unlockLevel = unlockWords[0] + " " + unlockWords[1];
+				powerPrereq.text = "Unlocks at " + unlockLevel;
 			}
 			else if(powerupEnum == DragAndDropPowerup.PowerupEnum.berserker)
 			{
 				powerDescription.text = GameController.Instance.berserkerDescription;
-				vArray = PowerupInventory.Instance.unlockBerserk.Split(' ');
-				vArray[1] = (int.Parse(vArray[1])-1).ToString();
-				vLevel = vArray[0] + " " + vArray[1];
-				powerPrereq.text = "Unlocks at " + vLevel;
+				unlockWords = PowerupInventory.Instance.unlockBerserk.Split(' ');
+				unlockWords[1] = (int.Parse(unlockWords[1])-1).ToString();
+				unlockLevel = unlockWords[0] + " " + unlockWords[1];
+				powerPrereq.text = "Unlocks at " + unlockLevel;
 			}
 			else if(powerupEnum == DragAndDropPowerup.PowerupEnum.laser)
 			{
 				powerDescription.text = LocalizationManager.Local("laser_description");
-				vArray = PowerupInventory.Instance.unlockLaser.Split(' ');
-				vArray[1] = (int.Parse(vArray[1])-1).ToString();
-				vLevel = vArray[0] + " " + vArray[1];
-				powerPrereq.text = "Unlocks at " + vLevel;
+				unlockWords = PowerupInventory.Instance.unlockLaser.Split(' ');
+				unlockWords[1] = (int.Parse(unlockWords[1])-1).ToString();
+				unlockLevel = unlockWords[0] + " " + unlockWords[1];
+				powerPrereq.text = "Unlocks at " + unlockLevel;
 			}
 			else if(powerupEnum == DragAndDropPowerup.PowerupEnum.cannon)
 			{
 				powerDescription.text = LocalizationManager.Local("cannon_description");
-				vArray = PowerupInventory.Instance.unlockCannon.Split(' ');
-				vArray[1] = (int.Parse(vArray[1])-1).ToString();
-				vLevel = vArray[0] + " " + vArray[1];
-				powerPrereq.text = "Unlocks at " + vLevel;
+				unlockWords = PowerupInventory.Instance.unlockCannon.Split(' ');
+				unlockWords[1] = (int.Parse(unlockWords[1])-1).ToString();
+				unlockLevel = unlockWords[0] + " " + unlockWords[1];
+				powerPrereq.text = "Unlocks at " + unlockLevel;
 			}
 			else if(powerupEnum == DragAndDropPowerup.PowerupEnum.shield)
 			{
 				powerDescription.text = "Update a real description for this power!!!";
 				powerPrereq.text = "Update a real description for this power!!!";
 			}
-			// For shield, vLevel keeps its default of "Level 999", so the lock text shows
+			// For shield, unlockLevel keeps its default of "Level 999", so the lock text shows
 			// "Lvl.999".
-			string shortVersion = vLevel.Replace("Level ","Lvl.");
+			string shortVersion = unlockLevel.Replace("Level ","Lvl.");
 			
 			if(lockIconText != null){
 				lockIconText.text = shortVersion;
