@@ -107,8 +107,8 @@ public class DragAndDropPowerup : MonoBehaviour
 	[SerializeField] 
 	private GUITexture spEmptyPowerup;
 	
-	private float getHeight;
-	private float getLocalHeight;
+	private float screenHeight;
+	private float uiRootHeight;
 	
 	//Should describe what needs to be done to unlock
 	void UpdatePreReqInfo()
@@ -376,13 +376,13 @@ public class DragAndDropPowerup : MonoBehaviour
 				        if(Vector3.Distance(ElementSelector.instance.InputPosition, b.transform.position) < (7.5f ))
                         {
                             snapped = true;
-                          	getHeight = Screen.height;
-            				getLocalHeight = transform.root.GetComponent<UIRoot>().manualHeight;     			
+                          	screenHeight = Screen.height;
+            				uiRootHeight = transform.root.GetComponent<UIRoot>().manualHeight;     			
             				// Converts screen pixels to NGUI virtual units. With manualHeight 640
             				// on a 1280 pixel tall screen the ratio is 0.5, so a base at screen
             				// point (960, 640) lands at local (160, 0) after the half-screen
             				// offset is taken away.
-            				float ratio = getLocalHeight/getHeight;
+            				float ratio = uiRootHeight/screenHeight;
             				Vector3 screenPointScaled = PowerupInventory.Instance.gameCamera.WorldToScreenPoint(b.transform.position)*ratio;
 							// The offsets recentre the point, because local positions under the UI
 							// root are measured from the screen centre and WorldToScreenPoint
