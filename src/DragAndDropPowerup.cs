@@ -75,7 +75,7 @@ public class DragAndDropPowerup : MonoBehaviour
 	
 	[HideInInspector] 
 	public bool isEmpty = true;
-	private bool clickBool = false;
+	private bool resetClickPosNext = false;
 	private bool snapped;
 	
 	public enum AppliesTo {Unspecified=0,FriendlyBases,EnemyBases, AnyThing};
@@ -244,20 +244,20 @@ public class DragAndDropPowerup : MonoBehaviour
 			{
 				// clickPos alternates on each press. One press stores the pointer position and the
 				// next resets it to zero, and UseItem receives whichever value is current.
-				if(clickBool)
+				if(resetClickPosNext)
 				{
 					clickPos = new Vector3(0, 0, 0);		
 				}		
-				if(!clickBool)
+				if(!resetClickPosNext)
 				{
 					clickPos = ElementSelector.instance.InputPosition;	
 				}
-				clickBool = !clickBool;				
+				resetClickPosNext = !resetClickPosNext;				
 			}
 			else
 			{
 				dragSprite.SetActive(false);
-				clickBool = false;
+				resetClickPosNext = false;
 				return;	
 			}	
 		}
