@@ -945,33 +945,33 @@ public class DragAndDropPowerup : MonoBehaviour
 		        
 		foreach(Transform child in powersTransform)
 		{
-			DragAndDropPowerup selectedPrePower = child.gameObject.GetComponent<DragAndDropPowerup>();	
-			if(selectedPrePower != null)	
+			DragAndDropPowerup prePower = child.gameObject.GetComponent<DragAndDropPowerup>();	
+			if(prePower != null)	
 			{
 				// Only one pre-power stays selected. Every other selected sibling is deselected.
-				if(selectedPrePower != this &&  selectedPrePower.prePowerSelected)
+				if(prePower != this &&  prePower.prePowerSelected)
 				{
-					selectedPrePower.Deselect();
+					prePower.Deselect();
 				}
 			}
 		}
 
         foreach (GameObject slotObject in PowerupInventory.Instance.itemSlot2)
 		{
-			DragAndDropPowerup cloneDrag = slotObject.GetComponent<DragAndDropPowerup>();		
+			DragAndDropPowerup slotPower = slotObject.GetComponent<DragAndDropPowerup>();		
 			
 			// Slots holding the same power are highlighted, and the rest are deselected.
-			if(cloneDrag.powerupEnum == powerupEnum && powerupName.text != string.Empty)
+			if(slotPower.powerupEnum == powerupEnum && powerupName.text != string.Empty)
 			{
-				if(cloneDrag.bgSelected)
+				if(slotPower.bgSelected)
 				{
-					cloneDrag.bgSelected.enabled = true;
+					slotPower.bgSelected.enabled = true;
 				}
 			}
 			else
 			{
-				cloneDrag.Deselect();
-				cloneDrag.prePowerSelected = false;
+				slotPower.Deselect();
+				slotPower.prePowerSelected = false;
 			}
 		}
     }
