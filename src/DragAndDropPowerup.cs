@@ -853,12 +853,12 @@ public class DragAndDropPowerup : MonoBehaviour
 			UnlockPrePowerUp();	
 		}	
 		
-		bool checkForLook = this.version == LookAndFeelController.Instance.lookToUse.version;
-		bool checkForKids = LookAndFeelController.Instance.lookToUse.version == LookAndFeel.GameVersion.FoursomeTestAll;
+		bool lookMatches = this.version == LookAndFeelController.Instance.lookToUse.version;
+		bool lookShowsAll = LookAndFeelController.Instance.lookToUse.version == LookAndFeel.GameVersion.FoursomeTestAll;
 		
 		// The slot is hidden unless its version matches the look in use. It stays visible when the
 		// look is FoursomeTestAll.
-		if(!checkForLook && !checkForKids)
+		if(!lookMatches && !lookShowsAll)
 		{
 			this.gameObject.SetActive(false);
 		}
