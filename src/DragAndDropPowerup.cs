@@ -1071,7 +1071,6 @@ public class DragAndDropPowerup : MonoBehaviour
 		cooldownWipe.fillAmount = 1;
 		cooldownWipe.gameObject.SetActive(true);		
         float timer = 0;
-        float wipeVal = 0;
         float cooldownTime = PowersValues.GetCooldownTime(powerupEnum);
 		
 		// The cooldown flag stays true for the whole loop, so every input handler returns early
@@ -1082,8 +1081,7 @@ public class DragAndDropPowerup : MonoBehaviour
 			// Fill runs from 1 down toward 0 as time passes, e.g. cooldownTime 4 and timer 1 gives
 			// 0.75. A zero cooldownTime skips the loop, so the wipe shows and hides in the same
 			// frame.
-			wipeVal = 1 - (timer/cooldownTime);
-			cooldownWipe.fillAmount = wipeVal;
+			cooldownWipe.fillAmount = 1 - (timer/cooldownTime);
 			
 			yield return null;
 		}	
