@@ -178,10 +178,10 @@ public class GenerateXML : MonoBehaviour
 
 		//Creating the NeighborSize
 		XmlElement NeighborSize = xDoc.CreateElement("FLOAT");
-		Transform value = GameObject.Find("NeighborRing").transform;
+		Transform neighborRing = GameObject.Find("NeighborRing").transform;
 		// Only the x scale of the "NeighborRing" object is saved, so the ring is assumed to be
 		// scaled evenly. A missing object throws and nothing is saved.
-		NeighborSize.SetAttribute("NeighborSize", value.localScale.x.ToString());
+		NeighborSize.SetAttribute("NeighborSize", neighborRing.localScale.x.ToString());
 		HeadXNode.AppendChild(NeighborSize);
 
         //Get a count of each types free power that are player controlled at the start
