@@ -312,7 +312,6 @@ public class GenerateXML : MonoBehaviour
             {
                 //Set a tag for the base
                 XmlElement BaseNode1 = xDoc.CreateElement("BaseNode" + (i + 1));
-                XmlNode BNXMLG = BaseNode1;
 
                 //All of the information will come from the bases stats object
                 if (greenBase[i].transform.FindChild("Stats") == null)
@@ -324,7 +323,7 @@ public class GenerateXML : MonoBehaviour
                 // GetComponent returns null if the Stats child has no BaseCreatorStats, and
                 // CreateBaseNode would then throw on first use.
                 BaseCreatorStats baseStatsScriptG = greenBase[i].transform.FindChild("Stats").GetComponent<BaseCreatorStats>();
-                AGXML.AppendChild(CreateBaseNode(xDoc, BNXMLG, baseStatsScriptG));
+                AGXML.AppendChild(CreateBaseNode(xDoc, BaseNode1, baseStatsScriptG));
             }
         }
 
@@ -352,7 +351,6 @@ public class GenerateXML : MonoBehaviour
             {
                 //Set a tag for the base
                 XmlElement BaseNode1 = xDoc.CreateElement("BaseNode" + (i + 1));
-                XmlNode BNXML = BaseNode1;
 
                 //All of the information will come from the bases stats object
                 if (redBase[i].transform.FindChild("Stats") == null)
@@ -362,7 +360,7 @@ public class GenerateXML : MonoBehaviour
                 }
 
                 BaseCreatorStats baseStatsScript = redBase[i].transform.FindChild("Stats").GetComponent<BaseCreatorStats>();
-                ARXML.AppendChild(CreateBaseNode(xDoc, BNXML, baseStatsScript));
+                ARXML.AppendChild(CreateBaseNode(xDoc, BaseNode1, baseStatsScript));
             }
         }
 
@@ -390,7 +388,6 @@ public class GenerateXML : MonoBehaviour
 			{
 				//Set a tag for the base
 				XmlElement BaseNode1 = xDoc.CreateElement("BaseNode" + (i + 1));
-				XmlNode BNXMLO = BaseNode1;
 
                 //All of the information will come from the bases stats object
                 if (orangeBase[i].transform.FindChild("Stats") == null)
@@ -400,7 +397,7 @@ public class GenerateXML : MonoBehaviour
                 }
 
                 BaseCreatorStats baseStatsScriptO = orangeBase[i].transform.FindChild("Stats").GetComponent<BaseCreatorStats>();
-				AOXML.AppendChild(CreateBaseNode(xDoc, BNXMLO, baseStatsScriptO));
+				AOXML.AppendChild(CreateBaseNode(xDoc, BaseNode1, baseStatsScriptO));
 			}
 		}
 
@@ -425,7 +422,6 @@ public class GenerateXML : MonoBehaviour
         {
             //Set a tag for the base
             XmlElement BaseNode1 = xDoc.CreateElement("BaseNode" + (i + 1));
-            XmlNode BNXML = BaseNode1;
 
             //All of the information will come from the bases stats object
             if (playerBases[i].transform.FindChild("Stats") == null)
@@ -435,7 +431,7 @@ public class GenerateXML : MonoBehaviour
             }
 
             BaseCreatorStats baseStatsScript = playerBases[i].transform.FindChild("Stats").GetComponent<BaseCreatorStats>();
-            PXML.AppendChild(CreateBaseNode(xDoc, BNXML, baseStatsScript));
+            PXML.AppendChild(CreateBaseNode(xDoc, BaseNode1, baseStatsScript));
         }
 
         //Create the tag for the unalgined node
@@ -453,7 +449,6 @@ public class GenerateXML : MonoBehaviour
         {
             //Set a tag for the base
             XmlElement BaseNode1 = xDoc.CreateElement("BaseNode" + (i + 1));
-            XmlNode BNXML = BaseNode1;
 
             //All of the information will come from the bases stats object
             if (unalignedBase[i].transform.FindChild("Stats") == null)
@@ -463,7 +458,7 @@ public class GenerateXML : MonoBehaviour
             }
 
             BaseCreatorStats baseStatsScript = unalignedBase[i].transform.FindChild("Stats").GetComponent<BaseCreatorStats>();
-            UXML.AppendChild(CreateBaseNode(xDoc, BNXML, baseStatsScript));
+            UXML.AppendChild(CreateBaseNode(xDoc, BaseNode1, baseStatsScript));
         }
 
         //Save the new file
