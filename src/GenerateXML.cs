@@ -311,7 +311,7 @@ public class GenerateXML : MonoBehaviour
             for (int i = 0; i < greenBase.Count; i++)
             {
                 //Set a tag for the base
-                XmlElement BaseNode1 = xDoc.CreateElement("BaseNode" + (i + 1));
+                XmlElement baseNode = xDoc.CreateElement("BaseNode" + (i + 1));
 
                 //All of the information will come from the bases stats object
                 if (greenBase[i].transform.FindChild("Stats") == null)
@@ -323,7 +323,7 @@ public class GenerateXML : MonoBehaviour
                 // GetComponent returns null if the Stats child has no BaseCreatorStats, and
                 // CreateBaseNode would then throw on first use.
                 BaseCreatorStats baseStatsScriptG = greenBase[i].transform.FindChild("Stats").GetComponent<BaseCreatorStats>();
-                AGXML.AppendChild(CreateBaseNode(xDoc, BaseNode1, baseStatsScriptG));
+                AGXML.AppendChild(CreateBaseNode(xDoc, baseNode, baseStatsScriptG));
             }
         }
 
@@ -350,7 +350,7 @@ public class GenerateXML : MonoBehaviour
             for (int i = 0; i < redBase.Count; i++)
             {
                 //Set a tag for the base
-                XmlElement BaseNode1 = xDoc.CreateElement("BaseNode" + (i + 1));
+                XmlElement baseNode = xDoc.CreateElement("BaseNode" + (i + 1));
 
                 //All of the information will come from the bases stats object
                 if (redBase[i].transform.FindChild("Stats") == null)
@@ -360,7 +360,7 @@ public class GenerateXML : MonoBehaviour
                 }
 
                 BaseCreatorStats baseStatsScript = redBase[i].transform.FindChild("Stats").GetComponent<BaseCreatorStats>();
-                ARXML.AppendChild(CreateBaseNode(xDoc, BaseNode1, baseStatsScript));
+                ARXML.AppendChild(CreateBaseNode(xDoc, baseNode, baseStatsScript));
             }
         }
 
@@ -387,7 +387,7 @@ public class GenerateXML : MonoBehaviour
 			for (int i = 0; i < orangeBase.Count; i++)
 			{
 				//Set a tag for the base
-				XmlElement BaseNode1 = xDoc.CreateElement("BaseNode" + (i + 1));
+				XmlElement baseNode = xDoc.CreateElement("BaseNode" + (i + 1));
 
                 //All of the information will come from the bases stats object
                 if (orangeBase[i].transform.FindChild("Stats") == null)
@@ -397,7 +397,7 @@ public class GenerateXML : MonoBehaviour
                 }
 
                 BaseCreatorStats baseStatsScriptO = orangeBase[i].transform.FindChild("Stats").GetComponent<BaseCreatorStats>();
-				AOXML.AppendChild(CreateBaseNode(xDoc, BaseNode1, baseStatsScriptO));
+				AOXML.AppendChild(CreateBaseNode(xDoc, baseNode, baseStatsScriptO));
 			}
 		}
 
@@ -421,7 +421,7 @@ public class GenerateXML : MonoBehaviour
         for (int i = 0; i < playerBases.Length; i++)
         {
             //Set a tag for the base
-            XmlElement BaseNode1 = xDoc.CreateElement("BaseNode" + (i + 1));
+            XmlElement baseNode = xDoc.CreateElement("BaseNode" + (i + 1));
 
             //All of the information will come from the bases stats object
             if (playerBases[i].transform.FindChild("Stats") == null)
@@ -431,7 +431,7 @@ public class GenerateXML : MonoBehaviour
             }
 
             BaseCreatorStats baseStatsScript = playerBases[i].transform.FindChild("Stats").GetComponent<BaseCreatorStats>();
-            PXML.AppendChild(CreateBaseNode(xDoc, BaseNode1, baseStatsScript));
+            PXML.AppendChild(CreateBaseNode(xDoc, baseNode, baseStatsScript));
         }
 
         //Create the tag for the unalgined node
@@ -448,7 +448,7 @@ public class GenerateXML : MonoBehaviour
         for (int i = 0; i < unalignedBase.Count; i++)
         {
             //Set a tag for the base
-            XmlElement BaseNode1 = xDoc.CreateElement("BaseNode" + (i + 1));
+            XmlElement baseNode = xDoc.CreateElement("BaseNode" + (i + 1));
 
             //All of the information will come from the bases stats object
             if (unalignedBase[i].transform.FindChild("Stats") == null)
@@ -458,7 +458,7 @@ public class GenerateXML : MonoBehaviour
             }
 
             BaseCreatorStats baseStatsScript = unalignedBase[i].transform.FindChild("Stats").GetComponent<BaseCreatorStats>();
-            UXML.AppendChild(CreateBaseNode(xDoc, BaseNode1, baseStatsScript));
+            UXML.AppendChild(CreateBaseNode(xDoc, baseNode, baseStatsScript));
         }
 
         //Save the new file
