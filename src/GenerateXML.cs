@@ -303,9 +303,9 @@ public class GenerateXML : MonoBehaviour
             AGXML.AppendChild(baseGNum);
 
             //Pass in what color the AI is
-            XmlElement teamJ = xDoc.CreateElement("STRING");
-            teamJ.SetAttribute("Color", "Green");
-            AGXML.AppendChild(teamJ);
+            XmlElement teamG = xDoc.CreateElement("STRING");
+            teamG.SetAttribute("Color", "Green");
+            AGXML.AppendChild(teamG);
 
             //Go through the green bases
             for (int i = 0; i < greenBase.Count; i++)
@@ -342,9 +342,9 @@ public class GenerateXML : MonoBehaviour
             ARXML.AppendChild(baseRNum);
 
             //Pass in what color the AI is
-            XmlElement teamJR = xDoc.CreateElement("STRING");
-            teamJR.SetAttribute("Color", "Red");
-            ARXML.AppendChild(teamJR);
+            XmlElement teamR = xDoc.CreateElement("STRING");
+            teamR.SetAttribute("Color", "Red");
+            ARXML.AppendChild(teamR);
 
             //Go through the red bases
             for (int i = 0; i < redBase.Count; i++)
@@ -379,9 +379,9 @@ public class GenerateXML : MonoBehaviour
 			AOXML.AppendChild(baseONum);
 
 			//Pass in what color the AI is
-			XmlElement teamJO = xDoc.CreateElement("STRING");
-			teamJO.SetAttribute("Color", "Orange");
-			AOXML.AppendChild(teamJO);
+			XmlElement teamO = xDoc.CreateElement("STRING");
+			teamO.SetAttribute("Color", "Orange");
+			AOXML.AppendChild(teamO);
 
 			//Go through the orange bases
 			for (int i = 0; i < orangeBase.Count; i++)
