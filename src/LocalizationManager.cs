@@ -34,8 +34,7 @@ public class LocalizationManager : MonoBehaviour {
 
         if (PlayerPrefs.HasKey("RemoteDataAvailable"))
         {
-            string remoteData = PlayerPrefs.GetString("RemoteDataAvailable");
-            FillDictionaries(remoteData);
+            FillDictionaries(PlayerPrefs.GetString("RemoteDataAvailable"));
         }else{
             FillDictionaries(localLocalizationFile.text);
         }
