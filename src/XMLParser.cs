@@ -78,9 +78,7 @@ public static class XMLParser
 		}
 
 		var data = (UnityEngine.TextAsset)UnityEngine.Resources.Load(folder+fileName);
-		System.IO.TextReader reader = new StringReader(data.text);
-
-		return LoadDoc(reader);
+		return LoadDoc(new StringReader(data.text));
 	}
 
 	public static Results LoadDoc(TextReader _reader)
