@@ -792,7 +792,7 @@ public class EnemyAIControl : MonoBehaviour {
                             // than UnitsToSend. For example, with highestNeighbor 5 and
                             // UnitsToSend 3, it needs more than 8.
                             if(usingBase.myUnitCount > usingBase.highestNeighbor + tempStrat.UnitsToSend) {
-                                float weakestReport = 0;
+                                float highestDefendFlag = 0;
                                 bool reinforcingFriendly = false;
                                 for(int z = 0; z < usingBase.reports.Length; z++)
                                 {
@@ -806,13 +806,13 @@ public class EnemyAIControl : MonoBehaviour {
                                     // friendly report replaces the choice. The self-report counts
                                     // as same-team, so the base may pick itself.
                                     if(usingBase.reports[z].sameTeam) {
-                                        if(usingBase.reports[z].reportingTarget.DefendFlag > weakestReport) {
+                                        if(usingBase.reports[z].reportingTarget.DefendFlag > highestDefendFlag) {
                                             usingBase.targetNeighbor = usingBase.reports[z];
-                                            weakestReport = usingBase.reports[z].reportingTarget.DefendFlag;
+                                            highestDefendFlag = usingBase.reports[z].reportingTarget.DefendFlag;
                                             reinforcingFriendly = true;
-                                        } else if(weakestReport == 0) {
+                                        } else if(highestDefendFlag == 0) {
                                             usingBase.targetNeighbor = usingBase.reports[z];
-                                            weakestReport = usingBase.reports[z].reportingTarget.DefendFlag;
+                                            highestDefendFlag = usingBase.reports[z].reportingTarget.DefendFlag;
                                             reinforcingFriendly = true;
                                         }
                                     } else {
@@ -829,7 +829,7 @@ public class EnemyAIControl : MonoBehaviour {
                             }
                         } else if(tempStrat.bools.friendliesMoreThenEnemies) {
                             if(usingBase.myUnitCount > usingBase.localEnemyUnits + tempStrat.UnitsToSend) {
-                                float weakestReport = 0;
+                                float highestDefendFlag = 0;
                                 bool reinforcingFriendly = false;
                                 for(int z = 0; z < usingBase.reports.Length; z++)
                                 {
@@ -845,16 +845,16 @@ public class EnemyAIControl : MonoBehaviour {
                                     }
                                     if (usingBase.reports[z].sameTeam)
                                     {
-                                        if (usingBase.reports[z].reportingTarget.DefendFlag > weakestReport)
+                                        if (usingBase.reports[z].reportingTarget.DefendFlag > highestDefendFlag)
                                         {
                                             usingBase.targetNeighbor = usingBase.reports[z];
-                                            weakestReport = usingBase.reports[z].reportingTarget.DefendFlag;
+                                            highestDefendFlag = usingBase.reports[z].reportingTarget.DefendFlag;
                                             reinforcingFriendly = true;
                                         }
-                                        else if (weakestReport == 0)
+                                        else if (highestDefendFlag == 0)
                                         {
                                             usingBase.targetNeighbor = usingBase.reports[z];
-                                            weakestReport = usingBase.reports[z].reportingTarget.DefendFlag;
+                                            highestDefendFlag = usingBase.reports[z].reportingTarget.DefendFlag;
                                             reinforcingFriendly = true;
                                         }
                                     }
@@ -869,7 +869,7 @@ public class EnemyAIControl : MonoBehaviour {
                                 }
                             }
                         } else {
-                            float weakestReport = 0;
+                            float highestDefendFlag = 0;
                             bool reinforcingFriendly = false;
                             for(int z = 0; z < usingBase.reports.Length; z++)
                             {
@@ -882,16 +882,16 @@ public class EnemyAIControl : MonoBehaviour {
                                 }
                                 if (usingBase.reports[z].sameTeam)
                                 {
-                                    if (usingBase.reports[z].reportingTarget.DefendFlag > weakestReport)
+                                    if (usingBase.reports[z].reportingTarget.DefendFlag > highestDefendFlag)
                                     {
                                         usingBase.targetNeighbor = usingBase.reports[z];
-                                        weakestReport = usingBase.reports[z].reportingTarget.DefendFlag;
+                                        highestDefendFlag = usingBase.reports[z].reportingTarget.DefendFlag;
                                         reinforcingFriendly = true;
                                     }
-                                    else if (weakestReport == 0)
+                                    else if (highestDefendFlag == 0)
                                     {
                                         usingBase.targetNeighbor = usingBase.reports[z];
-                                        weakestReport = usingBase.reports[z].reportingTarget.DefendFlag;
+                                        highestDefendFlag = usingBase.reports[z].reportingTarget.DefendFlag;
                                         reinforcingFriendly = true;
                                     }
                                 }
