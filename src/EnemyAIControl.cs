@@ -1851,13 +1851,13 @@ public class EnemyAIControl : MonoBehaviour {
 			int baseScore = 0;
 			Base b = allBases [i];
 			int score = 0;
-			bool exists = currentPlayer.isBasePending (b, true);
-			bool pending = b.BaseState == Base.State.Unaligned || b.Team != team;
-			// "attacked" means at least one neighbor belongs to this team.
-			bool attacked = b.neighbors.Any(bNeighbor => bNeighbor.Team == team);
+			bool alreadyPending = currentPlayer.isBasePending (b, true);
+			bool notMine = b.BaseState == Base.State.Unaligned || b.Team != team;
+			// "bordersMine" means at least one neighbor belongs to this team.
+			bool bordersMine = b.neighbors.Any(bNeighbor => bNeighbor.Team == team);
 
             // If base is neutral OR is diff team AND borders one of mine
-            if (pending && attacked)
+            if (notMine && bordersMine)
             {
 
                 // IF base is pending AND my units are attacking them add INT
@@ -1886,12 +1886,12 @@ public class EnemyAIControl : MonoBehaviour {
 					
 				// Owned bases cost their units plus health. Neutral bases cost their growToLevel1
 				// threshold.
-				int helthOrTrigger = b.BaseState == Base.State.OnTeam ? b.myUnitCount + (int) b.Health : b.growToLevel1;
+				int healthOrTrigger = b.BaseState == Base.State.OnTeam ? b.myUnitCount + (int) b.Health : b.growToLevel1;
 
 				if(b.IsUsingShield && b.shieldIcon != null) {
 					var shieldEffect = b.shieldIcon.GetComponent<PowerUpShieldHandler>();
 					if(shieldEffect != null) {
-						helthOrTrigger += PowersValues.ShieldHealth;
+						healthOrTrigger += PowersValues.ShieldHealth;
 					}
 				}
 
@@ -1908,22 +1908,22 @@ public class EnemyAIControl : MonoBehaviour {
 					
                 // A target the team cannot afford, or one already pending, gets 999 added so it
                 // ranks far behind the others.
-                if (helthOrTrigger > currentPlayer.UnitCount || exists == true)
+                if (healthOrTrigger > currentPlayer.UnitCount || alreadyPending == true)
                 {
-                    helthOrTrigger += 999;
+                    healthOrTrigger += 999;
                 }
                 // The value before bonuses and distance is what the caller receives as
                 // threatLevel.
-                baseScore = helthOrTrigger;
+                baseScore = healthOrTrigger;
                 if(b.BaseState == Base.State.Unaligned) {
-                    helthOrTrigger -= (int)(b.MaxLevel * (1 - errorValue));
+                    healthOrTrigger -= (int)(b.MaxLevel * (1 - errorValue));
                 } else {
-                    helthOrTrigger += b.maxLevel;
+                    healthOrTrigger += b.maxLevel;
                 }
-                helthOrTrigger += score;
+                healthOrTrigger += score;
                 // The integer Range excludes its upper bound. With errorPercentage 20, this adds 1
                 // to 19.
-                helthOrTrigger += UnityEngine.Random.Range(1, currentPlayer.errorPercentage);
+                healthOrTrigger += UnityEngine.Random.Range(1, currentPlayer.errorPercentage);
                 int closest = int.MaxValue;
                 for (int j = 0; j < friendlyBases.Count; j++)
                 {
@@ -1940,22 +1940,22 @@ public class EnemyAIControl : MonoBehaviour {
                         }
                     }
                 }
-                helthOrTrigger += closest;
+                healthOrTrigger += closest;
 
                 if (!error)
                 {
-                    if (helthOrTrigger < weakestScore)
+                    if (healthOrTrigger < weakestScore)
                     {
-                        weakestScore = helthOrTrigger;
+                        weakestScore = healthOrTrigger;
                         weakestBase = b;
                         unitsHere = baseScore;
                     }
                 }
                 else
                 {
-                    if (helthOrTrigger > weakestScore)
+                    if (healthOrTrigger > weakestScore)
                     {
-                        weakestScore = helthOrTrigger;
+                        weakestScore = healthOrTrigger;
                         weakestBase = b;
                         unitsHere = 0;
                     }
