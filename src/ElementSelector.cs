@@ -315,7 +315,7 @@ public class ElementSelector : MonoBehaviour
 		Collider2D[] cols = Physics2D.OverlapCircleAll (InputPosition, .1f);
         if (tapToSelect)
         {
-            List<BasicUnit> list = new List<BasicUnit>();
+            List<BasicUnit> tappedUnits = new List<BasicUnit>();
             for (int i = 0; i < cols.Length; i++)
             {
                 if (!GameController.Instance.onlineMode && GameController.Instance.currentLevel != null && cols[i].name.Contains("BlueUnit"))
@@ -324,8 +324,8 @@ public class ElementSelector : MonoBehaviour
                     // Units carrying a power are skipped, so a tap can only select plain units.
                     if (unit.power == BasicUnit.Power.None)
                     {
-                        list.Add(unit);
-                        GameController.Instance.UnitsSelected(list);
+                        tappedUnits.Add(unit);
+                        GameController.Instance.UnitsSelected(tappedUnits);
                         GameController.Instance.UnitsSelectedForTutorial(1);
                         // Setting i past the end stops after the first eligible unit, so a tap
                         // selects at most one unit. The online check below still runs for this i,
@@ -340,8 +340,8 @@ public class ElementSelector : MonoBehaviour
                     BasicUnit unit = cols[i].GetComponent<BasicUnit>();
                     if (unit.power == BasicUnit.Power.None)
                     {
-                        list.Add(unit);
-                        GameController.Instance.UnitsSelected(list);
+                        tappedUnits.Add(unit);
+                        GameController.Instance.UnitsSelected(tappedUnits);
                         GameController.Instance.UnitsSelectedForTutorial(1);
                         i = cols.Length;
                     }
@@ -951,15 +951,15 @@ public class ElementSelector : MonoBehaviour
 
 	public GameObject GetHitObject ()
 	{
-		GameObject _hit = null;
+		GameObject hitObject = null;
 		RaycastHit hit;
 		Vector3 forward = transform.TransformDirection (Vector3.forward);
 		// The ray goes along this object's forward axis for at most 100 units, starting from the
 		// UI-camera input point.
 		if (Physics.Raycast (instance.LocalInputPosition (PowerupInventory.Instance.levelCam), forward, out hit, 100)) 
 		{
-			_hit = hit.transform.gameObject;
+			hitObject = hit.transform.gameObject;
 		}
-		return _hit;
+		return hitObject;
 	}
 }
