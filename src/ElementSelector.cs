@@ -878,7 +878,7 @@ public class ElementSelector : MonoBehaviour
 	{
         // This exits without arming the destination drag on "Level 1", and on other levels unless
         // the "Level 6" pref equals 2. "Level 6" itself always proceeds.
-        if (GameController.Instance.currentLevel != null && (GameController.Instance.currentLevel.levelFileName == "Level 1" || PlayerPrefs.GetInt("Level 6") != 2 && GameController.Instance.currentLevel.levelFileName != "Level 6"))
+        if (GameController.Instance.currentLevel != null && (GameController.Instance.currentLevel.levelFileName == "Level 1" || PlayerPrefs.GetInt("Level 6") != (int)OpenLevelButton.State.Beaten && GameController.Instance.currentLevel.levelFileName != "Level 6"))
         {
             yield break;
         }
