@@ -41,9 +41,9 @@ public class ScreenElement : MonoBehaviour
 
             UIWidget[] widgets = GetComponentsInChildren<UIWidget>();
 
-            foreach (UIWidget widget1 in widgets)
+            foreach (UIWidget w in widgets)
             {
-                widget1.UpdateVisibility(value, value);
+                w.UpdateVisibility(value, value);
             }
         }
     }
