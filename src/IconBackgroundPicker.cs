@@ -218,7 +218,7 @@ public class IconBackgroundPicker : MonoBehaviour {
 			suffix = "_HD";
 		}
 	
-		bool found1 = false;
+		bool iconFound = false;
 		
 		// Every entry whose key is 1 gets its marker shown, and the last one in array order
 		// decides the icon used.
@@ -238,11 +238,11 @@ public class IconBackgroundPicker : MonoBehaviour {
 						icon = G.transform.FindChild("Icon").GetComponent<UISprite>();
 						usingIcons = true;
 					}
-					found1 = true;
+					iconFound = true;
 				}
 			}
 		}
-		if (!found1)
+		if (!iconFound)
 		{
 			// With nothing selected the default is saved as chosen, so the next start finds it.
 			PlayerPrefs.SetInt(defaultIcon.name, 1);
@@ -255,7 +255,7 @@ public class IconBackgroundPicker : MonoBehaviour {
 			}
 		}
 		
-		bool found2 = false;
+		bool backgroundFound = false;
 		foreach (GameObject G in backgrounds)
 		{
 			G.transform.FindChild("Selected").GetComponent<UISprite>().enabled = false;
@@ -266,11 +266,11 @@ public class IconBackgroundPicker : MonoBehaviour {
 				{
 					G.transform.FindChild("Selected").GetComponent<UISprite>().enabled = true;
 					bg = Resources.Load("Backgrounds/" + G.name + suffix) as Texture;
-					found2 = true;
+					backgroundFound = true;
 				}
 			}
 		}
-		if (!found2)
+		if (!backgroundFound)
 		{
 			PlayerPrefs.SetInt(defaultBG.name, 1);
 			defaultBG.transform.FindChild("Selected").GetComponent<UISprite>().enabled = true;
