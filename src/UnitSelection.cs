@@ -43,7 +43,7 @@ public class UnitSelection : MonoBehaviour
 		float selectionRadius = Mathf.Sqrt (_sqrSelectionRadius);
 		
 		Collider2D[] colliders = Physics2D.OverlapCircleAll (_selectionPoint, selectionRadius);
-        int blueUnitCount = 0;
+        int ownUnitCount = 0;
         int greenUnitCount = 0;
         int redUnitCount = 0;
         int orangeUnitCount = 0;
@@ -56,11 +56,11 @@ public class UnitSelection : MonoBehaviour
                     if (selection.gameObject.tag == "BlueUnit")
                     {
                         // The blue label counts levels, including powered units. Only unpowered
-                        // units join the selection, and blueUnitCount counts those units one each.
+                        // units join the selection, and ownUnitCount counts those units one each.
                         totalBlueUnitCount += selection.Level;
                         if (selection.power == BasicUnit.Power.None)
                         {
-                            blueUnitCount++;
+                            ownUnitCount++;
                             selectedUnits.Add(selection);
                         }
                     }
@@ -86,22 +86,22 @@ public class UnitSelection : MonoBehaviour
                     // 3 green, 4 orange) is selectable. Labels are not tallied, so they all hide.
                     if (selection.gameObject.tag == "BlueUnit" && PvpController.Instance.Player == 1 && selection.power == BasicUnit.Power.None)
                     {
-                        blueUnitCount++;
+                        ownUnitCount++;
                         selectedUnits.Add(selection);
                     }
                     else if (selection.gameObject.tag == "RedUnit" && PvpController.Instance.Player == 2 && selection.power == BasicUnit.Power.None)
                     {
-                        blueUnitCount++;
+                        ownUnitCount++;
                         selectedUnits.Add(selection);
                     }
                     else if (selection.gameObject.tag == "GreenUnit" && PvpController.Instance.Player == 3 && selection.power == BasicUnit.Power.None)
                     {
-                        blueUnitCount++;
+                        ownUnitCount++;
                         selectedUnits.Add(selection);
                     }
                     else if (selection.gameObject.tag == "OrangeUnit" && PvpController.Instance.Player == 4 && selection.power == BasicUnit.Power.None)
                     {
-                        blueUnitCount++;
+                        ownUnitCount++;
                         selectedUnits.Add(selection);
                     }
                 }
@@ -180,13 +180,13 @@ public class UnitSelection : MonoBehaviour
 		float selectionRadius = Mathf.Sqrt (_sqrSelectionRadius);
 		
 		Collider2D[] colliders = Physics2D.OverlapCircleAll (_selectionPoint, selectionRadius);
-        int blueUnitCount = 0;
+        int ownUnitCount = 0;
 		for (int i = 0; i < colliders.Length; i++) {
 			BasicUnit selection = colliders [i].GetComponent<BasicUnit> ();
 			if (selection) {
 				if(selection.gameObject.tag == "BlueUnit" && !GameController.Instance.onlineMode && selection.power == BasicUnit.Power.None)
                 {
-                    blueUnitCount++;
+                    ownUnitCount++;
                     Vector3 diff = (selection.transform.position - _selectionPoint);
                     float selectionUnitCenterDistance = Mathf.Sqrt(diff.sqrMagnitude);
                     // A unit splits when its centre is farther than radius minus half its x scale,
@@ -203,7 +203,7 @@ public class UnitSelection : MonoBehaviour
                 {
                     if (selection.gameObject.tag == "BlueUnit" && PvpController.Instance.Player == 1)
                     {
-                        blueUnitCount++;
+                        ownUnitCount++;
                         Vector3 diff = (selection.transform.position - _selectionPoint);
                         float selectionUnitCenterDistance = Mathf.Sqrt(diff.sqrMagnitude);
                         if ((selectionUnitCenterDistance - selectionRadius) > -selection.transform.localScale.x / 2 && selection.Level > 1)
@@ -214,7 +214,7 @@ public class UnitSelection : MonoBehaviour
                     }
                     else if (selection.gameObject.tag == "RedUnit" && PvpController.Instance.Player == 2)
                     {
-                        blueUnitCount++;
+                        ownUnitCount++;
                         Vector3 diff = (selection.transform.position - _selectionPoint);
                         float selectionUnitCenterDistance = Mathf.Sqrt(diff.sqrMagnitude);
                         if ((selectionUnitCenterDistance - selectionRadius) > -selection.transform.localScale.x / 2 && selection.Level > 1)
@@ -225,7 +225,7 @@ public class UnitSelection : MonoBehaviour
                     }
                     else if (selection.gameObject.tag == "GreenUnit" && PvpController.Instance.Player == 3)
                     {
-                        blueUnitCount++;
+                        ownUnitCount++;
                         Vector3 diff = (selection.transform.position - _selectionPoint);
                         float selectionUnitCenterDistance = Mathf.Sqrt(diff.sqrMagnitude);
                         if ((selectionUnitCenterDistance - selectionRadius) > -selection.transform.localScale.x / 2 && selection.Level > 1)
@@ -236,7 +236,7 @@ public class UnitSelection : MonoBehaviour
                     }
                     else if (selection.gameObject.tag == "OrangeUnit" && PvpController.Instance.Player == 4)
                     {
-                        blueUnitCount++;
+                        ownUnitCount++;
                         Vector3 diff = (selection.transform.position - _selectionPoint);
                         float selectionUnitCenterDistance = Mathf.Sqrt(diff.sqrMagnitude);
                         if ((selectionUnitCenterDistance - selectionRadius) > -selection.transform.localScale.x / 2 && selection.Level > 1)
