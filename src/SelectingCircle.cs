@@ -91,13 +91,13 @@ public class SelectingCircle : MonoBehaviour {
 			// This is the drag angle in degrees measured from +Y. The count labels turn by it
 			// minus 45, and each colour label turns back the other way so its text stays upright.
 			float dragDirection = Mathf.Atan2((ElementSelector.instance._dragStartPoint.x - selectionPosition.x)*-1,(ElementSelector.instance._dragStartPoint.y - selectionPosition.y)) * 180 / Mathf.PI;
-			Vector3 pos = new Vector3(0, 0, dragDirection - 45);
-			ElementSelector.instance.UnitsSelectedLabels.transform.localEulerAngles = pos;
-			pos.z = pos.z * -1;
-			ElementSelector.instance.redUnits.gameObject.transform.localEulerAngles = pos;
-			ElementSelector.instance.blueUnits.gameObject.transform.localEulerAngles = pos;
-			ElementSelector.instance.greenUnits.gameObject.transform.localEulerAngles = pos;
-			ElementSelector.instance.orangeUnits.gameObject.transform.localEulerAngles = pos;
+			Vector3 angles = new Vector3(0, 0, dragDirection - 45);
+			ElementSelector.instance.UnitsSelectedLabels.transform.localEulerAngles = angles;
+			angles.z = angles.z * -1;
+			ElementSelector.instance.redUnits.gameObject.transform.localEulerAngles = angles;
+			ElementSelector.instance.blueUnits.gameObject.transform.localEulerAngles = angles;
+			ElementSelector.instance.greenUnits.gameObject.transform.localEulerAngles = angles;
+			ElementSelector.instance.orangeUnits.gameObject.transform.localEulerAngles = angles;
 		}
 	}
 	
