@@ -298,8 +298,7 @@ public class RateController : MonoBehaviour
     {
         get
         {
-            bool r= (PlayerPrefs.GetInt("postponedFeedback") > 0);
-            return r;
+            return (PlayerPrefs.GetInt("postponedFeedback") > 0);
         }
         set
         {
