@@ -52,13 +52,10 @@ public class GunExplodeAnim : MonoBehaviour {
 			
 				for (int x = 0; x < gunPieces.Count; x++)
 				{
-						Vector3 relativePosition = new Vector3(cannonDeathModifier * animationSpeed * tweenedAmt * Mathf.Cos (angles[x]) * 10.0f,  cannonDeathModifier *  animationSpeed * tweenedAmt * Mathf.Sin(angles[x]) * 10.0f, 0.0f);
-					gunPieces[x].transform.localPosition = relativePosition;
-						Vector3 relativeRotation = new Vector3(0.0f, 0.0f, cannonDeathModifier *  rotationAmount * tweenedAmt);
-					gunPieces[x].transform.localEulerAngles = relativeRotation;
-						// Alpha drops from 1 toward 0 as tweenedAmt approaches animationLength.
-						Color tweenColor = new Color(1.0f, 1.0f, 1.0f, 1.0f - tweenedAmt/animationLength);
-					gunPieces[x].color = tweenColor;
+					gunPieces[x].transform.localPosition = new Vector3(cannonDeathModifier * animationSpeed * tweenedAmt * Mathf.Cos (angles[x]) * 10.0f,  cannonDeathModifier *  animationSpeed * tweenedAmt * Mathf.Sin(angles[x]) * 10.0f, 0.0f);
+					gunPieces[x].transform.localEulerAngles = new Vector3(0.0f, 0.0f, cannonDeathModifier *  rotationAmount * tweenedAmt);
+					// Alpha drops from 1 toward 0 as tweenedAmt approaches animationLength.
+					gunPieces[x].color = new Color(1.0f, 1.0f, 1.0f, 1.0f - tweenedAmt/animationLength);
 				}
 			
 			yield return null;
